@@ -1,0 +1,58 @@
+using System;
+using TortaTra.Mobile.PRO.Core.Enums;
+using Newtonsoft.Json;
+
+namespace TortaTra.Mobile.PRO.Data.Models.Entities
+{
+	/// <summary>
+	/// ProductData fields plus a flag for a direct link to the project; keep the keys in step with
+	/// ProductData.
+	/// </summary>
+	public class ProjectProductData
+	{
+		[JsonProperty("productDistributorId")]
+		public int ProductDistributorId { get; set; }
+
+		[JsonProperty("name")]
+		public string Name { get; set; }
+
+		[JsonProperty("supplierName")]
+		public string SupplierName { get; set; }
+
+		[JsonProperty("accountId")]
+		public Guid? AccountId { get; set; }
+
+		[JsonProperty("bits")]
+		public ProductBitsData Bits { get; set; }
+
+		[JsonProperty("expired")]
+		public bool Expired { get; set; }
+
+		[JsonProperty("nonCompliantWithFilters")]
+		public bool NonCompliantWithFilters { get; set; }
+
+		[JsonProperty("gtin")]
+		public string Gtin { get; set; }
+
+		[JsonProperty("manufacturerProductNumber")]
+		public string ManufacturerProductNumber { get; set; }
+
+		[JsonProperty("nobbnr")]
+		public string Nobbnr { get; set; }
+
+		[JsonProperty("hasSds")]
+		public bool HasSds { get; set; }
+
+		[JsonProperty("spnNumber")]
+		public string SPNNumber { get; set; }
+
+		[JsonProperty("countryIndex")]
+		public CountryIndex? CountryIndex { get; set; }
+
+		/// <summary>
+		/// False when the product reaches the project some other way.
+		/// </summary>
+		[JsonProperty("isAttachedDirectlyToProject")]
+		public bool IsAttachedDirectlyToProject { get; set; }
+	}
+}

@@ -1,0 +1,12 @@
+using Newtonsoft.Json;
+
+namespace TortaTra.Mobile.PRO.Data.Models.Entities
+{
+    /// <summary>
+    /// Company name only.
+    /// </summary>
+    public class SimpleCompany
+    {
+        public string CompanyName { get; set; }
+    }
+}

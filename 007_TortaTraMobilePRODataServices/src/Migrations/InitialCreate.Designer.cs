@@ -1,0 +1,29 @@
+using TortaTra.Mobile.PRO.Data.Services.Contexts;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace TortaTra.Mobile.PRO.Data.Services.Migrations
+{
+    partial class InitialCreate
+    {
+        protected override void BuildTargetModel(ModelBuilder modelBuilder)
+        {
+            modelBuilder
+                .HasAnnotation("ProductVersion", "2.0.0-rtm-26452");
+
+            modelBuilder.Entity("TortaTra.Mobile.PRO.Data.Models.Entities.SettingsData", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<int>("LanguageSelected");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("Settings");
+                });
+        }
+    }
+}

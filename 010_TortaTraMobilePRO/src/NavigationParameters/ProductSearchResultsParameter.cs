@@ -1,0 +1,10 @@
+namespace TortaTra.Mobile.PRO.NavigationParameters
+{
+    public class ProductSearchResultsParameter
+    {
+        /// <summary>
+        /// Null unless set; no trimming or validation happens here.
+        /// </summary>
+        public string SearchText { get; set; }
+    }
+}

@@ -1,0 +1,203 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using TortaTra.Mobile.PRO.Application.Interfaces.Device;
+using TortaTra.Mobile.PRO.Application.Interfaces.Settings;
+using TortaTra.Mobile.PRO.Business.Interfaces.Services;
+using TortaTra.Mobile.PRO.Business.Models;
+using TortaTra.Mobile.PRO.ViewModels.Base;
+using TortaTra.Mobile.PRO.ViewModels.Products;
+using Xamarin.Forms;
+using TortaTra.Mobile.PRO.Services;
+
+namespace TortaTra.Mobile.PRO.ViewModels.Favorites
+{
+    /// <summary>
+    /// Keeps every loaded page of favourite companies in Companies and shows a search-filtered view
+    /// of it in VisibleCompanies.
+    /// </summary>
+    public class FavoriteCompaniesViewModel : ViewModelBase
+    {
+        private readonly IFavoritesService _favoritesService;
+        private readonly INavigationService _navigationService;
+        private readonly IAppSettingsService _appSettingsService;
+        private readonly IDeviceService _deviceService;
+        private int _currentIndex;
+        private bool _hasNextPage;
+        private string searchText;
+        private ObservableCollection<Account> _companies;
+        private ObservableCollection<Account> _visibleCompanies;
+        public override string PageTitle => Resources.Resources.FavoriteCompanies;
+        /// <summary>
+        /// Fired with an item's name; a new page is requested only when that name matches the last
+        /// loaded company.
+        /// </summary>
+        public ICommand PageDown => new Command<string>(LoadNextPage);
+        public ICommand OpenCompanyCommand => new Command<string>(OpenCompanyAsync);
+
+        public FavoriteCompaniesViewModel(
+            IFavoritesService favoritesService,
+            INavigationService navigationService,
+            IAppSettingsService appSettingsService,
+            IDeviceService deviceService)
+        {
+            _favoritesService = favoritesService;
+            _navigationService = navigationService;
+            _appSettingsService = appSettingsService;
+            _deviceService = deviceService;
+
+            Companies = new ObservableCollection<Account>();
+        }
+
+        public ObservableCollection<Account> Companies
+        {
+            get
+            {
+                return _companies;
+            }
+
+            set
+            {
+                SetProperty(ref _companies, value);
+            }
+        }
+
+        public ObservableCollection<Account> VisibleCompanies
+        {
+            get
+            {
+                return _visibleCompanies;
+            }
+
+            set
+            {
+                SetProperty(ref _visibleCompanies, value);
+            }
+        }
+
+        /// <summary>
+        /// Setting a different value refilters at once, so the visible list follows each keystroke.
+        /// </summary>
+        public string SearchText
+        {
+            get { return searchText; }
+            set
+            {
+                if (searchText != value)
+                {
+                    searchText = value;
+                    OnPropertyChanged("SearchText");
+                    FilterVisibleProducts();
+                }
+            }
+        }
+
+        public async void OpenCompanyAsync(string companyId)
+        {
+            // Looks up the full loaded list, not the filtered one, so a company can be opened
+            // whatever the search text is.
+            var company = _companies.FirstOrDefault(x => x.AccountId == companyId);
+
+            IsBusy = true;
+
+            if (company != null)
+            {
+                // The busy flag stays set until navigation has finished.
+                await _navigationService.NavigateToAsync<ProductDealerViewModel, Account>(company);
+                IsBusy = false;
+            }
+            IsBusy = false;
+        }
+
+        public override async void OnViewAppearing(object sender, EventArgs e)
+        {
+            await LoadCompaniesAsync();
+            // Shares the same collection instance, so companies added by later pages show up until
+            // the first search replaces it with a copy.
+            VisibleCompanies = Companies;
+        }
+
+        private async Task LoadCompaniesAsync()
+        {
+            try
+            {
+                IsBusy = true;
+
+                // Reset the has next page
+                _hasNextPage = false;
+
+                // Get favorite companies.
+                var currentDistributorId = _appSettingsService.GetAccessToken();
+                var currentUserUniqueId = _appSettingsService.GetCurrentUserUniqueId();
+
+                // Passing SearchText = "" clears the search on every load, and its setter
+                // refilters from the companies loaded so far.
+                var pagedCompanies = await _favoritesService.GetFavoriteCompaniesAsync(
+                    currentUserUniqueId,
+                    SearchText = "",
+                    _currentIndex,
+                    30,
+                    currentDistributorId);
+
+                // If we got a page of favorites then add them to the collection
+                if (pagedCompanies != null && pagedCompanies.Results != null && pagedCompanies.Results.Any())
+                {
+                    // Set the page flag
+                    _hasNextPage = pagedCompanies.HasMore;
+
+                    // Loop through and add the companies
+                    foreach (var company in pagedCompanies.Results)
+                    {
+                        // Results are appended, never cleared, so each OnViewAppearing call adds
+                        // the current page again.
+                        Companies.Add(company);
+                    }
+                }
+                var populated = Companies.Any();
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+        }
+
+        public async void LoadNextPage(string itemName)
+        {
+            if (_hasNextPage)
+            {
+                var latestCompany = Companies.LastOrDefault();
+
+                if (latestCompany != null)
+                {
+                    if (latestCompany.Name == itemName)
+                    {
+                        // The index is advanced before loading and never reset, so paging
+                        // continues from the last page fetched.
+                        _currentIndex++;
+
+                        await LoadCompaniesAsync();
+                    }
+                }
+            }
+        }
+
+        private void FilterVisibleProducts()
+        {
+            if (!string.IsNullOrWhiteSpace(searchText))
+            {
+                // Case-insensitive substring match; a company with a null Name throws here.
+                var filteredCompanies = _companies.Where(x => x.Name.ToLower().Contains(searchText.ToLower()));
+
+                VisibleCompanies = new ObservableCollection<Account>(filteredCompanies);
+            }
+            else
+            {
+                // A copy, so later pages reach the visible list only after the next filter or
+                // appearance.
+                VisibleCompanies = new ObservableCollection<Account>(_companies);
+            }
+        }
+    }
+}
