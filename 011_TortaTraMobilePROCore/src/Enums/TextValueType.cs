@@ -1,0 +1,14 @@
+namespace TortaTra.Mobile.PRO.Core.Enums
+{
+    /// <summary>
+    /// What a shown value is, and so what tapping it opens.
+    /// </summary>
+    public enum TextValueType
+    {
+        Default,
+        Email,
+        Location,
+        Url,
+        PhoneNumber
+    }
+}
