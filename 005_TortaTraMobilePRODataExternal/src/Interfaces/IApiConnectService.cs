@@ -72,9 +72,9 @@ namespace TortaTra.Mobile.PRO.Data.External.Interfaces
         Task<IEnumerable<ProjectProductData>> GetProjectProductsAsync(Guid contactId, int projectId, string accessToken);
         /// <summary>
         /// Paged by pageNumber only; the page size is not a parameter. Optional searchTerm and
-        /// projectId default to null, ordering defaults to ShortName ascending.
+        /// projectId default to null, ordering defaults to Name ascending.
         /// </summary>
-        Task<PagedList<ProjectData>> GetProjectHierarchyLevel(Guid contactId, int pageNumber, string accessToken, string searchTerm = null, int? projectId = null, ProjectHierarchyOrderByEnum orderBy = ProjectHierarchyOrderByEnum.ShortName, bool isDescendingOrder = false);
+        Task<PagedList<ProjectData>> GetProjectHierarchyLevel(Guid contactId, int pageNumber, string accessToken, string searchTerm = null, int? projectId = null, ProjectHierarchyOrderByEnum orderBy = ProjectHierarchyOrderByEnum.Name, bool isDescendingOrder = false);
         
         Task<IEnumerable<ProjectLocationData>> GetUserProjectsLocationsAsync(Guid contactId, ProjectDataType projectDataType, string accessToken);
 

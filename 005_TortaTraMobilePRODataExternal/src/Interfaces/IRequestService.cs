@@ -13,9 +13,10 @@ namespace TortaTra.Mobile.PRO.Data.External.Interfaces
     public interface IRequestService
     {
         /// <summary>
-        /// With throwOnNotFound false a not-found response does not throw.
+        /// With throwOnNotFound false a not-found response does not throw. With withLogs an
+        /// unsuccessful response is written to the debug log.
         /// </summary>
-        Task<TData> GetDataAsync<TData>(Uri requestUri, string accessToken = null, CancellationToken cancellationToken = default(CancellationToken), bool throwOnNotFound = true);
+        Task<TData> GetDataAsync<TData>(Uri requestUri, string accessToken = null, CancellationToken cancellationToken = default(CancellationToken), bool throwOnNotFound = true, bool withLogs = false);
 
         /// <summary>
         /// A body object and a stream are both optional parameters; callers choose which one to

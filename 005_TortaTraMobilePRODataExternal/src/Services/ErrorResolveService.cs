@@ -30,8 +30,8 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
         public ErrorCode? ParseErrorCode(int errorCodeNumber)
         {
             // Enum.TryParse on a numeric string succeeds even for numbers that match no defined
-            // member, so an undefined code still yields a value here.
-            if (!Enum.TryParse(errorCodeNumber.ToString(), out ErrorCode errorCode))
+            // member, so those are turned away by IsDefined.
+            if (!Enum.TryParse(errorCodeNumber.ToString(), out ErrorCode errorCode) || !Enum.IsDefined(typeof(ErrorCode), errorCode))
                 return null;
 
             return errorCode;

@@ -1,6 +1,5 @@
 using AutoMapper;
 using TortaTra.Mobile.PRO.Core.Configuration;
-using TortaTra.Mobile.PRO.Core.Constants;
 using TortaTra.Mobile.PRO.Core.Exceptions;
 using TortaTra.Mobile.PRO.Core.Extensions;
 using TortaTra.Mobile.PRO.Data.External.Extensions;
@@ -75,7 +74,7 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
         /// With throwOnNotFound false, a 404 returns default(TData) instead of throwing
         /// ObjectNotFoundException.
         /// </summary>
-        public async Task<TData> GetDataAsync<TData>(Uri requestUri, string accessToken = null, CancellationToken cancellationToken = default, bool throwOnNotFound = true)
+        public async Task<TData> GetDataAsync<TData>(Uri requestUri, string accessToken = null, CancellationToken cancellationToken = default, bool throwOnNotFound = true, bool withLogs = false)
         {
             AddDefaultHeaders();
 
@@ -94,6 +93,9 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
                 response = await _httpClient.GetAsync(requestUri, cancellationToken);
 
             var json = await response.Content.ReadAsStringAsync();
+
+            if (withLogs && !response.IsSuccessStatusCode)
+                System.Diagnostics.Debug.WriteLine($"GET {requestUri} answered {(int)response.StatusCode}: {json}");
 
             ValidateResponse(requestUri, response, json, throwOnNotFound);
 

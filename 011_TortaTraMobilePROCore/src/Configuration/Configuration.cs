@@ -7,14 +7,14 @@ namespace TortaTra.Mobile.PRO.Core.Configuration
     /// </summary>
     public interface IConfiguration
     {
-        AuthenticationConfiguration Authentication { get; }
+        Authentication Authentication { get; }
         InfrastructureConfiguration Infrastructure { get; }
         SmtpConfiguration SMTP { get; }
     }
 
     public class Configuration : IConfiguration
     {
-        public AuthenticationConfiguration Authentication { get; set; }
+        public Authentication Authentication { get; set; }
         public InfrastructureConfiguration Infrastructure { get; set; }
         public SmtpConfiguration SMTP { get; set; }
     }
@@ -22,7 +22,7 @@ namespace TortaTra.Mobile.PRO.Core.Configuration
     /// <summary>
     /// B2C sign-in: the authority is AuthorityBaseUrl/Tenant/Policies.SignInPolicy.
     /// </summary>
-    public class AuthenticationConfiguration
+    public class Authentication
     {
         public string AuthorityBaseUrl { get; set; }
         public string Tenant { get; set; }
