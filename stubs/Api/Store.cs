@@ -52,8 +52,8 @@ namespace TortaTra.Mobile.PRO.Stubs.Api
         public ResponsibleData Responsible { get; set; } = new ResponsibleData();
         public string Email { get; set; }
         public string PhoneNumber { get; set; }
-        public string StartDate { get; set; }
-        public string EstimatedEndDate { get; set; }
+        public DateTime? StartDate { get; set; }
+        public DateTime? EstimatedEndDate { get; set; }
         public int? SupplierOrganizationElementId { get; set; }
         public HashSet<Guid> ContactIds { get; set; } = new HashSet<Guid>();
         public List<int> Products { get; set; } = new List<int>();
@@ -109,26 +109,6 @@ namespace TortaTra.Mobile.PRO.Stubs.Api
     }
 
     /// <summary>
-    /// A project as the app sends it for creation (the fields of its Project model).
-    /// </summary>
-    public class NewProject
-    {
-        public string Name { get; set; }
-        public string ProjectIdName { get; set; }
-        public string Email { get; set; }
-        public string PhoneNumber { get; set; }
-        public string Address { get; set; }
-        public string PostalCode { get; set; }
-        public string City { get; set; }
-        public string StartDate { get; set; }
-        public string EstimatedEndDate { get; set; }
-        public string ResponsibleName { get; set; }
-        public string ResponsibleEmail { get; set; }
-        public string ResponsiblePhoneNumber { get; set; }
-        public int? ParentProjectId { get; set; }
-    }
-
-    /// <summary>
     /// Picture fields as the app sends them: PhotoName... when it adds one, Name... when it edits one.
     /// </summary>
     public class PhotoInfo
@@ -161,23 +141,6 @@ namespace TortaTra.Mobile.PRO.Stubs.Api
     }
 
     /// <summary>
-    /// A row of the project hierarchy, as Data.External reads it.
-    /// </summary>
-    public class ProjectData : TortaTra.Mobile.PRO.Data.Models.Interfaces.IProjectLocationData
-    {
-        public int Id { get; set; }
-        public string Name { get; set; }
-        public ProjectDataType Type { get; set; }
-        public string ProjectIds { get; set; }
-        public GeoAddressData Coordinates { get; set; }
-        public string FullAddress { get; set; }
-        public bool IsNotAccessibleByUser { get; set; }
-        public bool IsImported { get; set; }
-        public int SubprojectsCount { get; set; }
-        public string Data { get; set; }
-    }
-
-    /// <summary>
     /// Everything the stub knows; one request at a time works on it (see StubServer).
     /// </summary>
     public class Store
@@ -196,7 +159,7 @@ namespace TortaTra.Mobile.PRO.Stubs.Api
         [JsonIgnore]
         public Dictionary<int, byte[]> PictureFiles { get; } = new Dictionary<int, byte[]>();
         [JsonIgnore]
-        public List<object> Errors { get; } = new List<object>();
+        public List<ErrorData> Errors { get; } = new List<ErrorData>();
 
         public static Store Load(string path) => JsonConvert.DeserializeObject<Store>(File.ReadAllText(path));
 

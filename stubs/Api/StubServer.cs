@@ -84,7 +84,10 @@ namespace TortaTra.Mobile.PRO.Stubs.Api
 
             app.MapPost("/log/error", async (HttpRequest request) =>
             {
-                store.Errors.Add(JsonConvert.DeserializeObject(Encoding.UTF8.GetString(await ReadAll(request.Body))));
+                var error = JsonPart<ErrorData>(await ReadParts(request));
+                if (error == null)
+                    return Results.BadRequest();
+                store.Errors.Add(error);
                 return Results.Ok();
             });
             app.MapGet("/log/error", () => Json(store.Errors));
@@ -272,10 +275,12 @@ namespace TortaTra.Mobile.PRO.Stubs.Api
         {
             app.MapPost("/projects", async (HttpRequest request, Guid contactId) =>
             {
-                var newProject = JsonPart<NewProject>(await ReadParts(request));
+                var newProject = JsonPart<ProjectCreationData>(await ReadParts(request));
                 if (newProject == null || string.IsNullOrWhiteSpace(newProject.Name))
                     return Results.BadRequest();
-                if (newProject.ParentProjectId.HasValue && store.Project(newProject.ParentProjectId.Value) == null)
+                // A parent id of 0 creates a top-level project.
+                var parentId = newProject.ParentProjectId > 0 ? newProject.ParentProjectId : (int?)null;
+                if (parentId.HasValue && store.Project(parentId.Value) == null)
                     return Results.NotFound();
                 // The API's error body for a project id that is taken: {"Message": 5043}.
                 if (store.Projects.Any(p => string.Equals(p.ProjectIds, newProject.ProjectIdName, StringComparison.OrdinalIgnoreCase)))
@@ -284,7 +289,7 @@ namespace TortaTra.Mobile.PRO.Stubs.Api
                 var project = new SeedProject
                 {
                     Id = store.NextProjectId(),
-                    ParentId = newProject.ParentProjectId,
+                    ParentId = parentId,
                     Name = newProject.Name,
                     ProjectIds = newProject.ProjectIdName,
                     Address = newProject.Address,
