@@ -1,6 +1,8 @@
 // Stand-in for the product's own web API and mail server (see Program.cs): every route that
 // ApiConnectService, UserConsentApiService and LogExternalService call, answering in the JSON
-// shapes of the project's Data.Models types (Newtonsoft, as the app reads them).
+// shapes of the project's Data.Models types (Newtonsoft, as the app reads them). Query values that
+// change no answer here (the asking contact or user on most lookups) are accepted and not read;
+// the bearer token is not checked.
 using System.Net;
 using System.Text;
 using Microsoft.AspNetCore.StaticFiles;
