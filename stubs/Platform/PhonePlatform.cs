@@ -1,0 +1,148 @@
+// Stand-in for the phone's platform (the Android/iOS head): what the host starts and reads.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace TortaTra.Mobile.PRO.Platform
+{
+    /// <summary>
+    /// The phone's part, for the start example and the tests: Init starts it once,
+    /// LoadApplication hands it the application (as a phone's head does with new App()), Run
+    /// does work on its main thread and waits until that thread settles, and the host reads what
+    /// the user was shown (Alerts, OpenedUris) and queues the buttons the user presses.
+    /// </summary>
+    public static class PhonePlatform
+    {
+        private static readonly object InitLock = new object();
+        private static MainThread _mainThread;
+        private static Alerts _alerts;
+
+        internal static readonly List<Uri> OpenedUrisList = new List<Uri>();
+
+        /// <summary>
+        /// What Device.RuntimePlatform answers; Android unless the host sets it.
+        /// </summary>
+        public static string RuntimePlatform { get; set; } = Device.Android;
+
+        /// <summary>
+        /// The app's private data folder on the phone.
+        /// </summary>
+        public static string AppDataFolder { get; set; } =
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TortaTra.Mobile.PRO");
+
+        /// <summary>
+        /// Alerts and action sheets shown so far, oldest first.
+        /// </summary>
+        public static IReadOnlyList<PhoneAlert> Alerts
+        {
+            get
+            {
+                lock (_alerts)
+                {
+                    return _alerts.Shown.ToArray();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Links handed to other apps (store, mail, dialer) so far, oldest first.
+        /// </summary>
+        public static IReadOnlyList<Uri> OpenedUris
+        {
+            get
+            {
+                lock (OpenedUrisList)
+                {
+                    return OpenedUrisList.ToArray();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Starts the main thread and sets Xamarin.Forms' platform services; later calls do
+        /// nothing.
+        /// </summary>
+        public static void Init()
+        {
+            lock (InitLock)
+            {
+                if (_mainThread != null)
+                {
+                    return;
+                }
+
+                _mainThread = new MainThread();
+                Device.PlatformServices = new PlatformServices(_mainThread);
+                DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
+                _alerts = new Alerts(_mainThread);
+            }
+        }
+
+        /// <summary>
+        /// Puts the application on the screen: its main page appears, and from then on pages
+        /// appear and disappear as the application navigates. Runs on the main thread.
+        /// </summary>
+        public static void LoadApplication(Xamarin.Forms.Application application) =>
+            _mainThread.Send(_ => new Screen(application), null);
+
+        /// <summary>
+        /// Runs the work on the main thread and waits until that thread settles.
+        /// </summary>
+        public static void Run(Action work)
+        {
+            _mainThread.Post(_ => work(), null);
+            WaitIdle();
+        }
+
+        /// <summary>
+        /// Runs the work on the main thread and waits until it has ended and that thread settles.
+        /// </summary>
+        public static void Run(Func<Task> work)
+        {
+            _mainThread.Post(async _ => await work(), null);
+            WaitIdle();
+        }
+
+        /// <summary>
+        /// Waits until the main thread has nothing queued and every async void method started on
+        /// it has ended (thirty seconds unless told), then throws the first exception that went
+        /// unhandled there, as it would have ended the app on a phone.
+        /// </summary>
+        public static void WaitIdle(TimeSpan? timeout = null) => _mainThread.WaitIdle(timeout ?? TimeSpan.FromSeconds(30));
+
+        /// <summary>
+        /// Queues the buttons the user presses on the next alerts and action sheets, one each;
+        /// without one, the user presses the cancel button.
+        /// </summary>
+        public static void Press(params string[] buttons)
+        {
+            lock (_alerts)
+            {
+                foreach (var button in buttons)
+                {
+                    _alerts.Presses.Enqueue(button);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Forgets the alerts shown, the links opened and the presses still queued.
+        /// </summary>
+        public static void Clear()
+        {
+            lock (_alerts)
+            {
+                _alerts.Shown.Clear();
+                _alerts.Presses.Clear();
+            }
+
+            lock (OpenedUrisList)
+            {
+                OpenedUrisList.Clear();
+            }
+        }
+    }
+}
