@@ -54,16 +54,16 @@ namespace TortaTra.Mobile.PRO.AutoMapper
                 cfg.CreateMap<ProjectData, Business.Models.ProjectMainInfo>()
                     .ForMember(
                         dest => dest.Location,
-                        res => res.ResolveUsing(src => CreateLocationModelForProjectData(src)))
+                        res => res.MapFrom((src, dest) => CreateLocationModelForProjectData(src)))
                     .ForMember(dest => dest.IsNewlyCreated, opt => opt.Ignore())
                     .ForMember(dest => dest.SubProjects, opt => opt.Ignore())
-                    .ForMember(dest => dest.AllowActions, opt => opt.UseValue(true))
+                    .ForMember(dest => dest.AllowActions, opt => opt.MapFrom(src => true))
                     .ForMember(dest => dest.SubprojectsCount, res => res.MapFrom(src => src.SubprojectsCount));
 
                 cfg.CreateMap<ProjectData, Business.Models.ContractorMainInfo>()
                     .ForMember(
                         dest => dest.Location,
-                        res => res.ResolveUsing(src => CreateLocationModelForProjectData(src)))
+                        res => res.MapFrom((src, dest) => CreateLocationModelForProjectData(src)))
                     .ForMember(dest => dest.SubContractors, opt => opt.Ignore());
 
                 // Data and Name hold two parts joined by '|'. For example, Data
@@ -73,26 +73,26 @@ namespace TortaTra.Mobile.PRO.AutoMapper
                 cfg.CreateMap<ProjectData, Business.Models.Document>()
                     .ForMember(dest => dest.KortId, res => res.MapFrom(src => src.Id))
                     .ForMember(dest => dest.Path,
-                        res => res.ResolveUsing(src => SplitString(src?.Data).FirstOrDefault()))
+                        res => res.MapFrom((src, dest) => SplitString(src?.Data).FirstOrDefault()))
                     .ForMember(dest => dest.FileExtension,
-                        res => res.ResolveUsing(src => SplitString(src?.Data).LastOrDefault()))
+                        res => res.MapFrom((src, dest) => SplitString(src?.Data).LastOrDefault()))
                     .ForMember(dest => dest.Name,
-                        res => res.ResolveUsing(src => SplitString(src?.Name).FirstOrDefault()))
+                        res => res.MapFrom((src, dest) => SplitString(src?.Name).FirstOrDefault()))
                     .ForMember(dest => dest.Type,
-                        res => res.ResolveUsing(src => SplitString(src?.Name).LastOrDefault()))
+                        res => res.MapFrom((src, dest) => SplitString(src?.Name).LastOrDefault()))
                     .ForMember(dest => dest.RevisionDate, opt => opt.Ignore())
                     .ForMember(dest => dest.DocumentType, opt => opt.Ignore());
 
                 cfg.CreateMap<ProjectLocationData, Business.Models.ProjectLocationInfo>()
                     .ForMember(
                         dest => dest.Location,
-                        res => res.ResolveUsing(src => CreateLocationModelForProjectData(src)));
+                        res => res.MapFrom((src, dest) => CreateLocationModelForProjectData(src)));
 
                 // The Uri constructor throws on a null or relative string, so a picture without
                 // absolute URLs fails the whole mapping call.
                 cfg.CreateMap<PictureData, Business.Models.Picture>()
-                    .ForMember(dest => dest.ImageUrl, res => res.ResolveUsing(src => new Uri(src.ImageUrl)))
-                    .ForMember(dest => dest.ThumbnailUrl, res => res.ResolveUsing(src => new Uri(src.ThumbnailUrl)));
+                    .ForMember(dest => dest.ImageUrl, res => res.MapFrom((src, dest) => new Uri(src.ImageUrl)))
+                    .ForMember(dest => dest.ThumbnailUrl, res => res.MapFrom((src, dest) => new Uri(src.ThumbnailUrl)));
 
                 cfg.CreateMap<Business.Models.Picture, PictureData>()
                     .ForMember(dest => dest.IsForCurrentWorkplace, opt => opt.Ignore());
@@ -103,7 +103,7 @@ namespace TortaTra.Mobile.PRO.AutoMapper
 
                 // Products shown on screen always allow actions.
                 cfg.CreateMap<Business.Models.Product, Application.Models.Entities.ObservableProduct>()
-                   .ForMember(dest => dest.AllowActions, opt => opt.UseValue(true));
+                   .ForMember(dest => dest.AllowActions, opt => opt.MapFrom(src => true));
 
                 cfg.CreateMap<Application.Models.Entities.ObservableProduct, Business.Models.Product>();
 
@@ -143,7 +143,7 @@ namespace TortaTra.Mobile.PRO.AutoMapper
                 // " - Crack".
                 cfg.CreateMap<NonComplianceItemData, Business.Models.DeviationDescription>()
                     .ForMember(dest => dest.Header, res => res.MapFrom(src => src.Filter))
-                    .ForMember(dest => dest.Value, res => res.ResolveUsing(src => src.Code + " - " + src.Description));
+                    .ForMember(dest => dest.Value, res => res.MapFrom((src, dest) => src.Code + " - " + src.Description));
 
                 cfg.CreateMap<AddressData, Business.Models.AddressModel>();
 
