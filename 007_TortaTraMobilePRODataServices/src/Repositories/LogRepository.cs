@@ -1,5 +1,4 @@
 using TortaTra.Mobile.PRO.Data.External.Interfaces;
-using TortaTra.Mobile.PRO.Data.Interfaces.Exceptions;
 using TortaTra.Mobile.PRO.Data.Interfaces.Repositories;
 using System;
 using System.Threading.Tasks;
