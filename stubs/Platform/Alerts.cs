@@ -61,6 +61,38 @@ namespace TortaTra.Mobile.PRO.Platform
         }
 
         /// <summary>
+        /// Shows a toast or snackbar: printed and kept. The user presses a snackbar's action only
+        /// when it is the next button the host queued; the action then runs later on the main
+        /// thread.
+        /// </summary>
+        public void Notice(string message, string actionText, Action action)
+        {
+            var notice = new PhoneAlert
+            {
+                IsNotice = true,
+                Message = message,
+                Buttons = actionText == null ? new string[0] : new[] { actionText }
+            };
+
+            lock (this)
+            {
+                if (actionText != null && Presses.Count > 0 && Presses.Peek() == actionText)
+                {
+                    notice.Pressed = Presses.Dequeue();
+                }
+
+                Shown.Add(notice);
+            }
+
+            Console.WriteLine($"[{notice}]");
+
+            if (notice.Pressed != null)
+            {
+                _mainThread.Post(_ => action?.Invoke(), null);
+            }
+        }
+
+        /// <summary>
         /// A press the dialog cannot take (a queued button it lacks) fails on the main thread,
         /// so the host's wait reports it, and the dialog stays unanswered.
         /// </summary>

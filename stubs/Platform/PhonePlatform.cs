@@ -1,8 +1,18 @@
 // Stand-in for the phone's platform (the Android/iOS head): what the host starts and reads.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
+using TortaTra.Mobile.PRO.Application.Interfaces.Camera;
+using TortaTra.Mobile.PRO.Application.Interfaces.Localization;
+using TortaTra.Mobile.PRO.Application.Interfaces.Media;
+using TortaTra.Mobile.PRO.Application.Interfaces.Network;
+using TortaTra.Mobile.PRO.Application.Interfaces.Permissions;
+using TortaTra.Mobile.PRO.Application.Interfaces.Settings;
+using TortaTra.Mobile.PRO.Application.Interfaces.Sharing;
+using TortaTra.Mobile.PRO.Application.Interfaces.Storage;
+using TortaTra.Mobile.PRO.Application.Interfaces.UserInterface;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -12,7 +22,8 @@ namespace TortaTra.Mobile.PRO.Platform
     /// The phone's part, for the start example and the tests: Init starts it once,
     /// LoadApplication hands it the application (as a phone's head does with new App()), Run
     /// does work on its main thread and waits until that thread settles, and the host reads what
-    /// the user was shown (Alerts, OpenedUris) and queues the buttons the user presses.
+    /// the user was shown (Alerts, OpenedUris, Shared) and queues the buttons the user presses and
+    /// the pictures the camera and gallery give.
     /// </summary>
     public static class PhonePlatform
     {
@@ -21,6 +32,13 @@ namespace TortaTra.Mobile.PRO.Platform
         private static Alerts _alerts;
 
         internal static readonly List<Uri> OpenedUrisList = new List<Uri>();
+        internal static readonly List<string> SharedList = new List<string>();
+
+        /// <summary>
+        /// A blank 1x1 white PNG: the picture the camera and gallery give when the host handed none.
+        /// </summary>
+        private static readonly byte[] PlaceholderPicture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR42mP4//8/AAX+Av4zEpUUAAAAAElFTkSuQmCC");
+        private static readonly Queue<string> Pictures = new Queue<string>();
 
         /// <summary>
         /// What Device.RuntimePlatform answers; Android unless the host sets it.
@@ -34,7 +52,22 @@ namespace TortaTra.Mobile.PRO.Platform
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TortaTra.Mobile.PRO");
 
         /// <summary>
-        /// Alerts and action sheets shown so far, oldest first.
+        /// The phone's language setting; this machine's unless the host sets it.
+        /// </summary>
+        public static CultureInfo DeviceCulture { get; set; } = CultureInfo.CurrentUICulture;
+
+        /// <summary>
+        /// The user's answer when the app asks for the camera or the location.
+        /// </summary>
+        public static bool PermissionsGranted { get; set; } = true;
+
+        /// <summary>
+        /// The version of the installed app package (the phone head's, which is not in the repo).
+        /// </summary>
+        public static string AppVersion { get; set; } = "2.0.0";
+
+        /// <summary>
+        /// Alerts, action sheets and notices (toasts, snackbars) shown so far, oldest first.
         /// </summary>
         public static IReadOnlyList<PhoneAlert> Alerts
         {
@@ -62,8 +95,22 @@ namespace TortaTra.Mobile.PRO.Platform
         }
 
         /// <summary>
-        /// Starts the main thread and sets Xamarin.Forms' platform services; later calls do
-        /// nothing.
+        /// Files handed to the share sheet or the mail app so far, oldest first.
+        /// </summary>
+        public static IReadOnlyList<string> Shared
+        {
+            get
+            {
+                lock (SharedList)
+                {
+                    return SharedList.ToArray();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Starts the main thread, sets Xamarin.Forms' platform services and registers the phone's
+        /// services that DependencyResolver takes from DependencyService; later calls do nothing.
         /// </summary>
         public static void Init()
         {
@@ -78,6 +125,15 @@ namespace TortaTra.Mobile.PRO.Platform
                 Device.PlatformServices = new PlatformServices(_mainThread);
                 DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
                 _alerts = new Alerts(_mainThread);
+                DependencyService.RegisterSingleton<IAlertService>(new AlertService(_alerts));
+                DependencyService.Register<IPermissionService, PermissionService>();
+                DependencyService.Register<ILocalizationService, LocalizationService>();
+                DependencyService.Register<INetworkService, NetworkService>();
+                DependencyService.Register<IFileStorageService, FileStorageService>();
+                DependencyService.Register<ICameraService, CameraService>();
+                DependencyService.Register<IShareService, ShareService>();
+                DependencyService.Register<IMediaService, MediaService>();
+                DependencyService.Register<IAppInfoService, AppInfoService>();
             }
         }
 
@@ -129,7 +185,27 @@ namespace TortaTra.Mobile.PRO.Platform
         }
 
         /// <summary>
-        /// Forgets the alerts shown, the links opened and the presses still queued.
+        /// Hands the camera or the gallery the picture file the user takes or picks next.
+        /// </summary>
+        public static void HandPicture(string filePath)
+        {
+            lock (Pictures)
+            {
+                Pictures.Enqueue(filePath);
+            }
+        }
+
+        internal static byte[] NextPicture()
+        {
+            lock (Pictures)
+            {
+                return Pictures.Count > 0 ? File.ReadAllBytes(Pictures.Dequeue()) : PlaceholderPicture;
+            }
+        }
+
+        /// <summary>
+        /// Forgets the alerts shown, the links opened, the files shared and the presses and
+        /// pictures still queued.
         /// </summary>
         public static void Clear()
         {
@@ -142,6 +218,16 @@ namespace TortaTra.Mobile.PRO.Platform
             lock (OpenedUrisList)
             {
                 OpenedUrisList.Clear();
+            }
+
+            lock (SharedList)
+            {
+                SharedList.Clear();
+            }
+
+            lock (Pictures)
+            {
+                Pictures.Clear();
             }
         }
     }

@@ -15,17 +15,17 @@ namespace TortaTra.Mobile.PRO.Platform
     /// </summary>
     internal sealed class Screen
     {
-        private readonly Application _app;
+        private readonly Xamarin.Forms.Application _app;
         private readonly ConditionalWeakTable<Page, object> _hooked = new ConditionalWeakTable<Page, object>();
         private List<Page> _shown = new List<Page>();
         private bool _clearingModals;
 
-        public Screen(Application app)
+        public Screen(Xamarin.Forms.Application app)
         {
             _app = app;
             _app.PropertyChanged += (sender, e) =>
             {
-                if (e.PropertyName == nameof(Application.MainPage))
+                if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage))
                 {
                     OnMainPageChanged();
                 }

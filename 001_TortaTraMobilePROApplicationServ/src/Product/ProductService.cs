@@ -5,6 +5,8 @@ using TortaTra.Mobile.PRO.Application.Models.Message;
 using TortaTra.Mobile.PRO.Business.Interfaces.Services;
 using System;
 using System.Threading.Tasks;
+// Business.Interfaces.Services has an IProductService too; this service is the application one.
+using IProductService = TortaTra.Mobile.PRO.Application.Interfaces.Product.IProductService;
 
 namespace TortaTra.Mobile.PRO.Application.Services.Product
 {

@@ -39,6 +39,10 @@ namespace TortaTra.Mobile.PRO.Core.Configuration
 
     public class InfrastructureConfiguration
     {
+        /// <summary>
+        /// The name the app's errors are logged under.
+        /// </summary>
+        public string ApplicationName { get; set; }
         public ApiConfiguration AppAndRegistrationApi { get; set; }
         public string LoggingServiceUrl { get; set; }
         public string SQLiteDatabase { get; set; }
