@@ -1,7 +1,7 @@
 namespace TortaTra.Mobile.PRO.Application.Interfaces.File
 {
     /// <summary>
-    /// File types; the app resolves it from the container but calls none of its members.
+    /// File types. DependencyResolver registers it; no file calls its members.
     /// </summary>
     public interface IFileService
     {

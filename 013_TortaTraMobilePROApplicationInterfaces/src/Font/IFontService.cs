@@ -1,7 +1,7 @@
 namespace TortaTra.Mobile.PRO.Application.Interfaces.Font
 {
     /// <summary>
-    /// The icon font; the app registers it in the container but calls none of its members.
+    /// The icon font. DependencyResolver registers it; no file calls its members.
     /// </summary>
     public interface IFontService
     {
