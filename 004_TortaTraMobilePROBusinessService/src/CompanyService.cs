@@ -1,6 +1,9 @@
 using TortaTra.Mobile.PRO.Business.Interfaces.Services;
 using TortaTra.Mobile.PRO.Data.Interfaces.Repositories;
+using AutoMapper;
+using TortaTra.Mobile.PRO.Business.Models;
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace TortaTra.Mobile.PRO.Business.Services
@@ -20,6 +23,17 @@ namespace TortaTra.Mobile.PRO.Business.Services
         public async Task<string> GetCompanyForContactIdAsync(Guid contactId, string accessToken)
         {
             return await _companyRepository.GetCompanyForContactIdAsync(contactId, accessToken);
+        }
+
+        public async Task<IEnumerable<Supplier>> SearchSuppliersAsync(int projectId, string searchTerm, int pageNumber, int pageSize, Guid? userId, string accessToken)
+        {
+            var data = await _companyRepository.SearchSuppliersAsync(projectId, searchTerm, pageNumber, pageSize, userId, accessToken);
+            return Mapper.Map<List<Supplier>>(data);
+        }
+
+        public async Task<bool> InviteSupplierAsync(int supplierOrganizationElementId, Guid? userId, int projectId, string email, string accessToken)
+        {
+            return await _companyRepository.InviteSupplierAsync(supplierOrganizationElementId, userId, projectId, email, accessToken);
         }
     }
 }
