@@ -1,11 +1,8 @@
 using TortaTra.Mobile.PRO.Cells;
 using TortaTra.Mobile.PRO.DependencyResolution;
-using TortaTra.Mobile.PRO.Excpetions;
-using TortaTra.Mobile.PRO.PO.ViewModels.Projects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Runtime.CompilerServices;
-using TortaTra.Mobile.PRO.Models;
 
 [assembly:InternalsVisibleToAttribute("TortaTra.Mobile.PRO.iOS")]
 [assembly:InternalsVisibleToAttribute("TortaTra.Mobile.PRO.Android")]

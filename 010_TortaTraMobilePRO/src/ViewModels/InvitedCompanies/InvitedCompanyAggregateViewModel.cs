@@ -134,7 +134,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
 
         private async Task NavigateToMapsAsync()
         {
-            _ = await _navigationService.NavigateToAsync<InvitedCompanyLocationsViewModel, int>(_invitedCompanyId);
+            await _navigationService.NavigateToAsync<InvitedCompanyLocationsViewModel, int>(_invitedCompanyId);
         }
     }
 }

@@ -9,7 +9,6 @@ using TortaTra.Mobile.PRO.Entities;
 using TortaTra.Mobile.PRO.NavigationParameters;
 using TortaTra.Mobile.PRO.Resources;
 using TortaTra.Mobile.PRO.Services;
-using TortaTra.Mobile.PRO.Services.Base;
 using TortaTra.Mobile.PRO.ViewModels.Base;
 using TortaTra.Mobile.PRO.ViewModels.Interfaces;
 using PRO.NavigationParameters;

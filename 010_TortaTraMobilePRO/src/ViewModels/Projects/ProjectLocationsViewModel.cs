@@ -1,7 +1,6 @@
 using TortaTra.Mobile.PRO.Application.Interfaces.Settings;
 using TortaTra.Mobile.PRO.Business.Interfaces.Services;
 using TortaTra.Mobile.PRO.Business.Models;
-using TortaTra.Mobile.PRO.Services.Base;
 using TortaTra.Mobile.PRO.ViewModels.Base;
 using TortaTra.Mobile.PRO.ViewModels.Interfaces;
 using TortaTra.Mobile.PRO.Resources;

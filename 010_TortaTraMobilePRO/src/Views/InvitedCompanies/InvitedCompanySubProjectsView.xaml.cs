@@ -1,8 +1,6 @@
 using TortaTra.Mobile.PRO.Business.Interfaces;
-using TortaTra.Mobile.PRO.Callbacks.EventArguments;
 using TortaTra.Mobile.PRO.Cells;
 using TortaTra.Mobile.PRO.Data.Models;
-using TortaTra.Mobile.PRO.Enumerations;
 using TortaTra.Mobile.PRO.Views.Base;
 
 
