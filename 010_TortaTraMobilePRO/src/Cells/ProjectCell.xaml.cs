@@ -88,7 +88,15 @@ namespace TortaTra.Mobile.PRO.Cells
         private static void PopupControlPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             if (!(bindable is ProjectCell projectCell)) return;
-            projectCell.FloatingPopupBehavior.PopupControl = projectCell.PopupControl;
+            projectCell.RefreshPopupControl();
+        }
+
+        /// <summary>
+        /// Rows without actions get no popup host, so a tap on them opens nothing.
+        /// </summary>
+        private void RefreshPopupControl()
+        {
+            FloatingPopupBehavior.PopupControl = Project != null && Project.AllowActions ? PopupControl : null;
         }
 
         private void RefreshProjectCellData()
@@ -97,10 +105,9 @@ namespace TortaTra.Mobile.PRO.Cells
             OnPropertyChanged(nameof(ProjectContainsSubProjects));
             OnPropertyChanged(nameof(SubProjectsCount));
 
-            if (Project == null) return;
+            RefreshPopupControl();
 
-            // Rows without actions take no taps, so their options popup never opens.
-            ProjectStack.IsEnabled = Project.AllowActions;
+            if (Project == null) return;
 
             if (!Project.AllowActions || Project.IsNotAccessibleByUser)
             {
