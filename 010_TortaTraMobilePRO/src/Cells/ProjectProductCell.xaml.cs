@@ -26,7 +26,7 @@ namespace TortaTra.Mobile.PRO.Cells
         {
             get
             {
-                return GetValue<int?>(ProjectIdProperty);
+                return this.GetValue<int?>(ProjectIdProperty);
             }
             set
             {
@@ -42,7 +42,7 @@ namespace TortaTra.Mobile.PRO.Cells
         {
             get
             {
-                return GetValue<MessagedObservableProjectProduct>(ProductProperty);
+                return this.GetValue<MessagedObservableProjectProduct>(ProductProperty);
             }
             set
             {
@@ -58,7 +58,7 @@ namespace TortaTra.Mobile.PRO.Cells
         {
             get
             {
-                return GetValue<IAsyncCommand>(RemovedFromProjectCommandProperty);
+                return this.GetValue<IAsyncCommand>(RemovedFromProjectCommandProperty);
             }
             set
             {
@@ -111,7 +111,7 @@ namespace TortaTra.Mobile.PRO.Cells
         /// This handler is async void, so any exception from navigation, such as a null Product,
         /// escapes to the synchronization context instead of a caller.
         /// </summary>
-        public async void OnProductTapped(object sender, ItemTappedEventArgs e)
+        public async void OnProductTapped(object sender, EventArgs e)
         {
             // Ignore taps while a removal is running, so the details page cannot open for a
             // product that is being removed.

@@ -26,7 +26,7 @@ namespace TortaTra.Mobile.PRO.Cells
 
         public SelectableData<ProjectMainInfo> Project
         {
-            get => GetValue<SelectableData<ProjectMainInfo>>(ProjectProperty);
+            get => this.GetValue<SelectableData<ProjectMainInfo>>(ProjectProperty);
             set => SetValue(ProjectProperty, value);
         }
         
@@ -35,7 +35,7 @@ namespace TortaTra.Mobile.PRO.Cells
 
         public ICommand SubProjectsClickedCommand
         {
-            get => GetValue<ICommand>(SubProjectsClickedCommandProperty);
+            get => this.GetValue<ICommand>(SubProjectsClickedCommandProperty);
             set => SetValue(SubProjectsClickedCommandProperty, value);
         }
 
@@ -44,7 +44,7 @@ namespace TortaTra.Mobile.PRO.Cells
 
         public string CurrentProjectName
         {
-            get => GetValue<string>(CurrentProjectNameProperty);
+            get => this.GetValue<string>(CurrentProjectNameProperty);
             set => SetValue(CurrentProjectNameProperty, value);
         }
 

@@ -205,7 +205,7 @@ namespace TortaTra.Mobile.PRO.Views
         {
             // The address is passed as typed, with no trimming or validation.
             MapParameter param = new MapParameter { AddressToGeocode = address };
-            await _navigationService.NavigateToAsync<MapViewModel, MapParameter>(param, isModal: false);
+            await _navigationService.NavigateToAsync<MapViewModel, MapParameter>(param);
         }
 
         private void NavigateToWebBrowser(string url)

@@ -9,6 +9,7 @@ using TortaTra.Mobile.PRO.Application.Models.Messaging;
 using TortaTra.Mobile.PRO.Application.Models.UserInterface;
 using TortaTra.Mobile.PRO.Business.Interfaces.Services;
 using TortaTra.Mobile.PRO.Business.Models;
+using TortaTra.Mobile.PRO.Commands;
 using TortaTra.Mobile.PRO.ViewModels.Interfaces;
 using TortaTra.Mobile.PRO.Enums;
 using Xamarin.Forms;

@@ -7,7 +7,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
     using System.Threading.Tasks;
     using System.Windows.Input;
 
-    using AutoMapper;
+    using global::AutoMapper;
 
     using TortaTra.Mobile.PRO.Application.Interfaces.Filter;
     using TortaTra.Mobile.PRO.Application.Interfaces.Settings;

@@ -207,7 +207,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                             ProjectId = projectId
                         };
 
-                        await _navigationService.NavigateToAsync<ProjectAggregateViewModel, ProjectAggregateParameter>(parameter, stackNewNavigationPageOnTop: true);
+                        await _navigationService.NavigateToAsync<ProjectAggregateViewModel, ProjectAggregateParameter>(parameter);
                     }
                     return;
                 }
@@ -310,8 +310,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
         public void SubscribeForMessages()
         {
             _messagingService.Subscribe<ViewModelBase, int>(this, "project_selected_for_add_image", ProjectsSelected);
-            // Registered as a strong subscription, unlike the project selection one.
-            _messagingService.Subscribe<ViewModelBase, ImageEditedParameter>(this, "image_edited", ImageEdited, isWeakSubscription: false);
+            _messagingService.Subscribe<ViewModelBase, ImageEditedParameter>(this, "image_edited", ImageEdited);
         }
     }
 }

@@ -18,10 +18,10 @@ using TortaTra.Mobile.PRO.Services;
 using TortaTra.Mobile.PRO.ViewModels.Base;
 using TortaTra.Mobile.PRO.ViewModels.Interfaces;
 using Xamarin.Forms;
-using Resources = TortaTra.Mobile.PRO.Resources.Resources;
 
 namespace TortaTra.Mobile.PRO.ViewModels.Projects
 {
+    using Resources = TortaTra.Mobile.PRO.Resources.Resources;
     /// <inheritdoc cref="ViewModelBase" />
     /// <inheritdoc cref="IParameterizedViewModel{TParameter}" />
     public class SelectableProjectsListViewModel : ViewModelBase, IParameterizedViewModel<SelectableProjectsListParameter>

@@ -8,7 +8,6 @@ using TortaTra.Mobile.PRO.Views.ListViews;
 
 using TortaTra.Mobile.PRO.Cells;
 using TortaTra.Mobile.PRO.Cells.Base;
-using TortaTra.Mobile.PRO.Controls;
 using TortaTra.Mobile.PRO.Converters;
 
 namespace TortaTra.Mobile.PRO.Views.Projects

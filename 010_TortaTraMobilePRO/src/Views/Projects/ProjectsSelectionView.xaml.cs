@@ -117,7 +117,7 @@ namespace TortaTra.Mobile.PRO.Views.Projects
                 Message = this.MessageKey,
                 SelectionMode = this.SelectionMode
             };
-            await _navigationService.NavigateToAsync<SelectableProjectsViewModel, SelectableProjectsParameter>(_selectedProjectParameter, navigationHistory: false);
+            await _navigationService.NavigateToAsync<SelectableProjectsViewModel, SelectableProjectsParameter>(_selectedProjectParameter);
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace TortaTra.Mobile.PRO.Views.Projects
                 ProjectName = ProjectInfo.Name
             };
 
-            await _navigationService.NavigateToAsync<ProjectAggregateViewModel, ProjectAggregateParameter>(projectOverviewParameter, navigationHistory: false);
+            await _navigationService.NavigateToAsync<ProjectAggregateViewModel, ProjectAggregateParameter>(projectOverviewParameter);
 
         }
 
