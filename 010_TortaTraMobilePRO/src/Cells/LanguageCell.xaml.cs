@@ -10,7 +10,7 @@ namespace TortaTra.Mobile.PRO.Cells
     {
         #region Bindable Properties
 
-        public static readonly BindableProperty LanguageDefinitionProperty = BindableProperty.Create(nameof(LanguageDefinition), typeof(LanguageDefinition), typeof(ProjectCell), null, BindingMode.TwoWay);
+        public static readonly BindableProperty LanguageDefinitionProperty = BindableProperty.Create(nameof(LanguageDefinition), typeof(LanguageDefinition), typeof(LanguageCell), null, BindingMode.TwoWay);
         public LanguageDefinition LanguageDefinition
         {
             get => this.GetValue<LanguageDefinition>(LanguageDefinitionProperty);

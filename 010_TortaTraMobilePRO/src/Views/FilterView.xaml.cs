@@ -36,9 +36,9 @@ namespace TortaTra.Mobile.PRO.Views
             {
                 // The style is looked up lazily and cached. If the "textButton" key is missing it
                 // stays null, and the lookup runs again on the next get.
-                if(_textButtonStyle == null && Application.Current.Resources.ContainsKey("textButton"))
+                if(_textButtonStyle == null && Xamarin.Forms.Application.Current.Resources.ContainsKey("textButton"))
                 {
-                    _textButtonStyle = Application.Current.Resources["textButton"] as Style;
+                    _textButtonStyle = Xamarin.Forms.Application.Current.Resources["textButton"] as Style;
                 }
 
                 return _textButtonStyle;

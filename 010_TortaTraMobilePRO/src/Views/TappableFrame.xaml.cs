@@ -23,13 +23,13 @@ namespace TortaTra.Mobile.PRO.Views
         /// </summary>
         public FilterModel Filter
         {
-            get => GetValue<FilterModel>(FilterProperty);
+            get => this.GetValue<FilterModel>(FilterProperty);
             set => SetValue(FilterProperty, value);
         }
     
         public ICommand OnTapCommand
         {
-            get => GetValue<ICommand>(OnTapCommandProperty);
+            get => this.GetValue<ICommand>(OnTapCommandProperty);
             set => SetValue(OnTapCommandProperty, value);
         }
 

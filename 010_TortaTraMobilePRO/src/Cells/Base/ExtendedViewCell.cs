@@ -23,7 +23,7 @@ namespace TortaTra.Mobile.PRO.Cells.Base
         public static readonly BindableProperty StartingOperationCommandProperty = BindableProperty.Create(nameof(StartingOperationCommand), typeof(ICommand), typeof(ExtendedViewCell), default(ICommand));
         public ICommand StartingOperationCommand
         {
-            get { return GetValue<ICommand>(StartingOperationCommandProperty); }
+            get { return this.GetValue<ICommand>(StartingOperationCommandProperty); }
             set { SetValue(StartingOperationCommandProperty, value); }
         }
 
@@ -33,7 +33,7 @@ namespace TortaTra.Mobile.PRO.Cells.Base
         public static readonly BindableProperty EndedOperationCommandProperty = BindableProperty.Create(nameof(EndedOperationCommand), typeof(ICommand), typeof(ExtendedViewCell), default(ICommand));
         public ICommand EndedOperationCommand
         {
-            get { return GetValue<ICommand>(EndedOperationCommandProperty); }
+            get { return this.GetValue<ICommand>(EndedOperationCommandProperty); }
             set { SetValue(EndedOperationCommandProperty, value); }
         }
 
@@ -42,14 +42,14 @@ namespace TortaTra.Mobile.PRO.Cells.Base
         public static readonly BindableProperty SelectedBackgroundColorProperty = BindableProperty.Create(nameof(SelectedBackgroundColor), typeof(Color), typeof(ExtendedViewCell), Constants.UserInterface.SelectedViewCellBackgroundColor);
         public Color SelectedBackgroundColor
         {
-            get { return GetValue<Color>(SelectedBackgroundColorProperty); }
+            get { return this.GetValue<Color>(SelectedBackgroundColorProperty); }
             set { SetValue(SelectedBackgroundColorProperty, value); }
         }
 
         public static readonly BindableProperty DisabledBackgroundColorProperty = BindableProperty.Create(nameof(DisabledBackgroundColor), typeof(Color), typeof(ExtendedViewCell), Constants.UserInterface.DisabledViewCellBackgroundColor);
         public Color DisabledBackgroundColor
         {
-            get { return GetValue<Color>(DisabledBackgroundColorProperty); }
+            get { return this.GetValue<Color>(DisabledBackgroundColorProperty); }
             set { SetValue(DisabledBackgroundColorProperty, value); }
         }
 

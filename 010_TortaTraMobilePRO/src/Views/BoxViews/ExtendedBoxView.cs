@@ -16,7 +16,7 @@ namespace TortaTra.Mobile.PRO.Views.BoxViews
             typeof(double),
             typeof(ExtendedBoxView),
             0.0,
-            mode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay);
         public double CornerRadius
         {
             get => (double)GetValue(CornerRadiusProperty);
@@ -32,7 +32,7 @@ namespace TortaTra.Mobile.PRO.Views.BoxViews
             typeof(int),
             typeof(ExtendedBoxView),
             0,
-            mode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay);
 
         public int BorderThickness
         {
@@ -45,7 +45,7 @@ namespace TortaTra.Mobile.PRO.Views.BoxViews
             typeof(Color),
             typeof(ExtendedBoxView),
             Color.White,
-            mode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay);
         public Color BorderColor
         {
             get => (Color)GetValue(BorderColorProperty);
@@ -57,7 +57,7 @@ namespace TortaTra.Mobile.PRO.Views.BoxViews
             typeof(bool),
             typeof(ExtendedBoxView),
             false,
-            mode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay);
 
         public bool HasShadow
         {

@@ -32,7 +32,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
 
         public ICommand Command
         {
-            get => GetValue<ICommand>(CommandProperty);
+            get => this.GetValue<ICommand>(CommandProperty);
             set => SetValue(CommandProperty, value);
         }
 
@@ -40,7 +40,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
 
         public object CommandParameter
         {
-            get => GetValue<object>(CommandParameterProperty);
+            get => this.GetValue<object>(CommandParameterProperty);
             set => SetValue(CommandParameterProperty, value);
         }
 
@@ -48,7 +48,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
 
         public AppIcon Icon
         {
-            get => GetValue<AppIcon>(IconProperty);
+            get => this.GetValue<AppIcon>(IconProperty);
             set => SetValue(IconProperty, value);
         }
 
@@ -56,7 +56,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
 
         public string Text
         {
-            get => GetValue<string>(TextProperty);
+            get => this.GetValue<string>(TextProperty);
             set => SetValue(TextProperty, value);
         }
 

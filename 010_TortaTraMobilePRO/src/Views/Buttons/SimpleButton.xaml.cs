@@ -20,7 +20,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
             typeof(ICommand),
             typeof(SimpleButton),
             null,
-            mode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay);
 
         public ICommand Command
         {
@@ -36,7 +36,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
             set => SetValue(CommandParameterProperty, value);
         }
 
-        public static readonly BindableProperty TextProperty = BindableProperty.Create("Text", typeof(string), typeof(SimpleButton), string.Empty, mode: BindingMode.TwoWay);
+        public static readonly BindableProperty TextProperty = BindableProperty.Create("Text", typeof(string), typeof(SimpleButton), string.Empty, defaultBindingMode: BindingMode.TwoWay);
 
         public string Text
         {
@@ -44,7 +44,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
             set => SetValue(TextProperty, value);
         }
 
-        public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create("FontAttributes", typeof(FontAttributes), typeof(SimpleButton), FontAttributes.None, mode: BindingMode.TwoWay);
+        public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create("FontAttributes", typeof(FontAttributes), typeof(SimpleButton), FontAttributes.None, defaultBindingMode: BindingMode.TwoWay);
 
         public FontAttributes FontAttributes
         {
@@ -59,7 +59,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
             typeof(double),
             typeof(SimpleButton),
             Button.FontSizeProperty.DefaultValue,
-            mode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay);
         public double FontSize
         {
             get => this.GetValue<double>(FontSizeProperty);
@@ -73,7 +73,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
             typeof(Color),
             typeof(SimpleButton),
             Label.TextColorProperty.DefaultValue,
-            mode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay);
 
         public Color TextColor
         {
@@ -85,7 +85,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
             typeof(Color),
             typeof(SimpleButton),
             Color.White,
-            mode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay);
 
         public Color FillColor
         {
@@ -97,7 +97,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
             typeof(TextAlignment),
             typeof(SimpleButton),
             TextAlignment.Center,
-            mode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay);
 
         public TextAlignment HorizontalContentAlignment
         {
@@ -113,7 +113,7 @@ namespace TortaTra.Mobile.PRO.Views.Buttons
             typeof(Thickness),
             typeof(SimpleButton),
             new Thickness(15),
-            mode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay);
 
         public Thickness Padding
         {

@@ -1,7 +1,6 @@
 using TortaTra.Mobile.PRO.Application.Models.Enums;
 using TortaTra.Mobile.PRO.Application.Models.UserInterface;
 using TortaTra.Mobile.PRO.Behaviors;
-using TortaTra.Mobile.PRO.Behaviors.Base;
 using TortaTra.Mobile.PRO.Extensions;
 using System;
 using System.Windows.Input;
@@ -27,31 +26,31 @@ namespace TortaTra.Mobile.PRO.Views.FloatingAction
 
         public string Text
         {
-            get => GetValue<string>(TextProperty);
+            get => this.GetValue<string>(TextProperty);
             set => SetValue(TextProperty, value);
         }
 
         public AppIcon Icon
         {
-            get => GetValue<AppIcon>(IconProperty);
+            get => this.GetValue<AppIcon>(IconProperty);
             set => SetValue(IconProperty, value);
         }
 
         public Color ButtonColor
         {
-            get => GetValue<Color>(ButtonColorProperty);
+            get => this.GetValue<Color>(ButtonColorProperty);
             set => SetValue(ButtonColorProperty, value);
         }
 
         public FabSize Size
         {
-            get => GetValue<FabSize>(SizeProperty);
+            get => this.GetValue<FabSize>(SizeProperty);
             set => SetValue(SizeProperty, value);
         }
 
         public ICommand Command
         {
-            get => GetValue<ICommand>(CommandProperty);
+            get => this.GetValue<ICommand>(CommandProperty);
             set => SetValue(CommandProperty, value);
         }
 

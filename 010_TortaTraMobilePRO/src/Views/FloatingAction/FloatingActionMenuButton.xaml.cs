@@ -40,19 +40,19 @@ namespace TortaTra.Mobile.PRO.Views.FloatingAction
 
         public IList<FloatingActionItemWrapper> MenuItems
         {
-            get => GetValue<IList<FloatingActionItemWrapper>>(MenuItemsProperty);
+            get => this.GetValue<IList<FloatingActionItemWrapper>>(MenuItemsProperty);
             set => SetValue(MenuItemsProperty, value);
         }
 
         public View BackgroundView
         {
-            get => GetValue<View>(BackgroundViewProperty);
+            get => this.GetValue<View>(BackgroundViewProperty);
             set => SetValue(BackgroundViewProperty, value);
         }
 
         public FloatingMenuDirection MenuDirection
         {
-            get => GetValue<FloatingMenuDirection>(MenuDirectionProperty);
+            get => this.GetValue<FloatingMenuDirection>(MenuDirectionProperty);
             set => SetValue(MenuDirectionProperty, value);
         }
 

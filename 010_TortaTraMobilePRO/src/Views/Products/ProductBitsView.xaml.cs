@@ -63,7 +63,7 @@ namespace TortaTra.Mobile.PRO.Views.Products
             if (bindable is ProductBitsView itemView && itemView.Command != null) {
                 TouchEffect.SetColor(itemView.MainStackLayout, Constants.UserInterface.PrimaryColor);
                 EffectsConfig.SetChildrenInputTransparent(itemView.MainStackLayout, true);
-                Commands.SetTap(itemView.MainStackLayout, itemView.Command);
+                XamEffects.Commands.SetTap(itemView.MainStackLayout, itemView.Command);
             }
         }
 

@@ -19,7 +19,7 @@ namespace TortaTra.Mobile.PRO.Views.Tab
 
         public string Header
         {
-            get { return GetValue<string>(HeaderProperty); }
+            get { return this.GetValue<string>(HeaderProperty); }
             set { SetValue(HeaderProperty, value); }
         }
 
@@ -32,7 +32,7 @@ namespace TortaTra.Mobile.PRO.Views.Tab
 
         public Color TextColor
         {
-            get { return GetValue<Color>(TextColorProperty); }
+            get { return this.GetValue<Color>(TextColorProperty); }
             set { SetValue(TextColorProperty, value); }
         }
 
@@ -48,7 +48,7 @@ namespace TortaTra.Mobile.PRO.Views.Tab
 
         public Color IndicatorColor
         {
-            get { return GetValue<Color>(IndicatorColorProperty); }
+            get { return this.GetValue<Color>(IndicatorColorProperty); }
             set { SetValue(IndicatorColorProperty, value); }
         }
 
@@ -66,7 +66,7 @@ namespace TortaTra.Mobile.PRO.Views.Tab
 
         public ICommand TappedCommand
         {
-            get { return GetValue<ICommand>(TappedCommandProperty); }
+            get { return this.GetValue<ICommand>(TappedCommandProperty); }
             set { SetValue(TappedCommandProperty, value); }
         }
 

@@ -57,12 +57,12 @@ namespace TortaTra.Mobile.PRO.Views.ToggleButtons
             if (toggleStatus == false)
             {
                 await _productService.RemoveProductFromFavoritesAsync(userId, Product.ProductDistributorId, Product, accessToken);
-                _alertService.DisplayShortAlert(Resources.Resources.SuccessfullyRemovedFromFavorite);
+                _alertService.DisplayShortAlert(TortaTra.Mobile.PRO.Resources.Resources.SuccessfullyRemovedFromFavorite);
             }
             else
             {
                 await _productService.AddProductToFavoritesAsync(userId, Product.ProductDistributorId, Product, accessToken);
-                _alertService.DisplayShortAlert(Resources.Resources.SuccessfullyAddedToFavorite);
+                _alertService.DisplayShortAlert(TortaTra.Mobile.PRO.Resources.Resources.SuccessfullyAddedToFavorite);
             }
         }
     }

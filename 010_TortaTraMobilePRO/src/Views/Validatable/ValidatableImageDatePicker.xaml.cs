@@ -15,7 +15,7 @@ namespace TortaTra.Mobile.PRO.Views.Validatable
         public static readonly BindableProperty ValidationInputProperty = BindableProperty.Create(nameof(ValidationInput), typeof(ValidatableObject<DateTime>), typeof(ValidatableImageDatePicker));
         public ValidatableObject<DateTime> ValidationInput
         {
-            get { return GetValue<ValidatableObject<DateTime>>(ValidationInputProperty); }
+            get { return this.GetValue<ValidatableObject<DateTime>>(ValidationInputProperty); }
             set { SetValue(ValidationInputProperty, value); }
         }
         public ICommand ValidationCommand => new Command(ValidateEntry);

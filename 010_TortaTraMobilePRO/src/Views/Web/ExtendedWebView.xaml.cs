@@ -12,11 +12,11 @@ namespace TortaTra.Mobile.PRO.Views.Web
         #region BINDABLE PROPERTIES
 
         public static readonly BindableProperty SourceProperty = BindableProperty.Create("Source", typeof(WebViewSource), typeof(ExtendedWebView));
-        public WebViewSource Source { get => GetValue<WebViewSource>(SourceProperty); set => SetValue(SourceProperty, value); }
+        public WebViewSource Source { get => this.GetValue<WebViewSource>(SourceProperty); set => SetValue(SourceProperty, value); }
 
 
         public static readonly BindableProperty DisplayNavigationProperty = BindableProperty.Create("DisplayNavigation", typeof(bool), typeof(ExtendedWebView), true);
-        public bool DisplayNavigation { get => GetValue<bool>(DisplayNavigationProperty); set => SetValue(DisplayNavigationProperty, value); }
+        public bool DisplayNavigation { get => this.GetValue<bool>(DisplayNavigationProperty); set => SetValue(DisplayNavigationProperty, value); }
 
         public bool IsLoading
         {
