@@ -14,13 +14,19 @@ namespace TortaTra.Mobile.PRO.Services
     {
         void RegisterConnections();
 
-        Page Resolve<TViewModel>()
+        /// <summary>
+        /// setStateAction, when given, runs on the page just built, e.g. to configure its view model.
+        /// </summary>
+        Page Resolve<TViewModel>(Action<Page> setStateAction = null)
             where TViewModel : ViewModelBase;
 
         Page Resolve<TViewModel, TParameter>(TParameter viewModelArgument)
             where TViewModel : ViewModelBase, IParameterizedViewModel<TParameter>;
 
-        PageView ResolveView<TViewModel>()
+        /// <summary>
+        /// setStateAction, when given, runs on the view just built, e.g. to configure its view model.
+        /// </summary>
+        PageView ResolveView<TViewModel>(Action<PageView> setStateAction = null)
             where TViewModel : ViewModelBase;
 
         PageView ResolveView<TViewModel, TParameter>(TParameter viewModelArgument)
