@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using TortaTra.Mobile.PRO.Application.Models.Enums;
 using TortaTra.Mobile.PRO.Views.FloatingAction;
@@ -90,14 +91,14 @@ namespace TortaTra.Mobile.PRO.Behaviors
             {
                 _view.TranslationY = _translationY + _foldDistance;
                 _view.IsVisible = true;
-                _view.FadeTo(1, FoldOutTime);
-                await _view.TranslateTo(0, _translationY, FoldOutTime);
+                await Task.WhenAll(_view.FadeTo(1, FoldOutTime), _view.TranslateTo(0, _translationY, FoldOutTime));
             }
             else
             {
-                _view.FadeTo(0, FoldInTime);
-                await _view.TranslateTo(0, _translationY + _foldDistance, FoldInTime);
-                _view.IsVisible = false;
+                await Task.WhenAll(_view.FadeTo(0, FoldInTime), _view.TranslateTo(0, _translationY + _foldDistance, FoldInTime));
+
+                // The menu may have opened again while this item folded in.
+                _view.IsVisible = _isVisible;
             }
         }
     }
