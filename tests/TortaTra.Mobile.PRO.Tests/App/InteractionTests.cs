@@ -50,10 +50,14 @@ namespace TortaTra.Mobile.PRO.Tests.App
             Assert.False(page.CancellationTokenSource.IsCancellationRequested);
         }
 
+        /// <summary>
+        /// A project picker selects the tapped row, one at a time; a product picker's rows are
+        /// ticked by their cells' checkboxes. Either way the view model hears the selected rows.
+        /// </summary>
         [Theory]
         [InlineData(false, new[] { "b" })]
         [InlineData(true, new[] { "a", "b" })]
-        public void ExtendedListView_selects_tapped_rows_one_at_a_time_unless_multi_select(bool multiSelect, string[] selected)
+        public void ExtendedListView_reports_the_selected_rows_one_at_a_time_unless_multi_select(bool multiSelect, string[] selected)
         {
             var rows = new[] { "a", "b", "off" }.Select(r => new SelectableData<string>(r)).ToList();
             rows[2].Status = CellStatus.Disabled;
@@ -67,8 +71,9 @@ namespace TortaTra.Mobile.PRO.Tests.App
                 DisabledItemSelectedCommand = new Command<ISelectableData>(item => refused = item)
             };
 
-            list.NotifyRowTapped(0, null);
-            list.NotifyRowTapped(1, null);
+            Action<int> pick = multiSelect ? i => rows[i].Status = CellStatus.Selected : i => list.NotifyRowTapped(i, null);
+            pick(0);
+            pick(1);
             list.NotifyRowTapped(2, null);
 
             Assert.Equal(selected, reported.Cast<SelectableData<string>>().Select(r => r.Data));

@@ -1,7 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using TortaTra.Mobile.PRO.Application.Models.Enums;
 using TortaTra.Mobile.PRO.Application.Models.UserInterface;
@@ -11,10 +14,11 @@ using Xamarin.Forms;
 namespace TortaTra.Mobile.PRO.Views.ListViews
 {
     /// <summary>
-    /// The app's list. A tapped row runs ItemTappedCommand; rows that are ISelectableData are
-    /// selected by tapping (one at a time unless MultiSelectEnabled) and ItemsSelectedCommand gets
-    /// the selected rows, while a tap on a disabled row only runs DisabledItemSelectedCommand. A
-    /// row coming into sight runs PageDownCommand with that row, and the last row LoadMoreCommand.
+    /// The app's list. A tapped row runs ItemTappedCommand. Rows that are ISelectableData carry
+    /// their selection in Status: a single-select list selects the tapped row, a multi-select list
+    /// is ticked through its cells; ItemsSelectedCommand gets the selected rows whenever they
+    /// change, and a tap on a disabled row runs DisabledItemSelectedCommand. A row coming into
+    /// sight runs PageDownCommand with that row, and the last row LoadMoreCommand.
     /// With FiltersEnabled, a FilterView heads the list. Scrolling down slides BottomViewToHide
     /// out of sight, scrolling up brings it back.
     /// </summary>
@@ -51,6 +55,9 @@ namespace TortaTra.Mobile.PRO.Views.ListViews
         public static readonly BindableProperty FiltersMultiSelectEnabledProperty = BindableProperty.Create(nameof(FiltersMultiSelectEnabled), typeof(bool), typeof(ExtendedListView), false);
 
         private double _lastScrollY;
+        private bool _updatingSelection;
+        private IEnumerable _watchedItemsSource;
+        private List<ISelectableData> _reportedSelection = new List<ISelectableData>();
 
         public ICommand ItemTappedCommand
         {
@@ -159,41 +166,109 @@ namespace TortaTra.Mobile.PRO.Views.ListViews
 
             if (e.Item is ISelectableData selectableItem)
             {
-                SelectItem(selectableItem);
+                if (selectableItem.Status == CellStatus.Disabled)
+                {
+                    ExecuteCommand(DisabledItemSelectedCommand, selectableItem);
+                }
+                else if (!MultiSelectEnabled)
+                {
+                    selectableItem.Status = selectableItem.Status == CellStatus.Selected ? CellStatus.Default : CellStatus.Selected;
+                }
             }
 
             ExecuteCommand(ItemTappedCommand, e.Item);
         }
 
-        private void SelectItem(ISelectableData tappedItem)
+        protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
-            if (tappedItem.Status == CellStatus.Disabled)
+            base.OnPropertyChanged(propertyName);
+
+            if (propertyName == ItemsSourceProperty.PropertyName)
             {
-                ExecuteCommand(DisabledItemSelectedCommand, tappedItem);
+                WatchItemsSource();
+            }
+        }
+
+        /// <summary>
+        /// Follows the Status of the rows of a new ItemsSource, also of rows added later; the rows
+        /// selected already count as reported.
+        /// </summary>
+        private void WatchItemsSource()
+        {
+            if (_watchedItemsSource is INotifyCollectionChanged oldCollection)
+            {
+                oldCollection.CollectionChanged -= Items_CollectionChanged;
+            }
+
+            WatchItems(_watchedItemsSource, false);
+            _watchedItemsSource = ItemsSource;
+
+            if (_watchedItemsSource is INotifyCollectionChanged newCollection)
+            {
+                newCollection.CollectionChanged += Items_CollectionChanged;
+            }
+
+            WatchItems(_watchedItemsSource, true);
+            _reportedSelection = GetSelectedItems();
+        }
+
+        private void Items_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            WatchItems(e.OldItems, false);
+            WatchItems(e.NewItems, true);
+        }
+
+        private void WatchItems(IEnumerable items, bool watch)
+        {
+            foreach (var item in items?.OfType<ISelectableData>().OfType<INotifyPropertyChanged>() ?? Enumerable.Empty<INotifyPropertyChanged>())
+            {
+                item.PropertyChanged -= Item_PropertyChanged;
+
+                if (watch)
+                {
+                    item.PropertyChanged += Item_PropertyChanged;
+                }
+            }
+        }
+
+        /// <summary>
+        /// A row selected by a tap or by its cell (e.g. a checkbox) clears the others in a
+        /// single-select list; whenever the selected rows differ from those last reported,
+        /// ItemsSelectedCommand gets them.
+        /// </summary>
+        private void Item_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (_updatingSelection || e.PropertyName != nameof(ISelectableData.Status))
+            {
                 return;
             }
 
-            var items = ItemsSource?.OfType<ISelectableData>().ToList() ?? new List<ISelectableData>();
+            var changedItem = (ISelectableData)sender;
 
-            if (tappedItem.Status == CellStatus.Selected)
+            if (!MultiSelectEnabled && changedItem.Status == CellStatus.Selected)
             {
-                tappedItem.Status = CellStatus.Default;
-            }
-            else
-            {
-                if (!MultiSelectEnabled)
+                _updatingSelection = true;
+
+                foreach (var item in GetSelectedItems().Where(i => i != changedItem))
                 {
-                    foreach (var item in items.Where(i => i.Status == CellStatus.Selected))
-                    {
-                        item.Status = CellStatus.Default;
-                    }
+                    item.Status = CellStatus.Default;
                 }
 
-                tappedItem.Status = CellStatus.Selected;
+                _updatingSelection = false;
             }
 
-            IList selectedItems = items.Where(i => i.Status == CellStatus.Selected).ToList();
-            ExecuteCommand(ItemsSelectedCommand, selectedItems);
+            var selectedItems = GetSelectedItems();
+
+            if (!selectedItems.SequenceEqual(_reportedSelection))
+            {
+                _reportedSelection = selectedItems;
+                ExecuteCommand(ItemsSelectedCommand, (IList)selectedItems);
+            }
+        }
+
+        private List<ISelectableData> GetSelectedItems()
+        {
+            return ItemsSource?.OfType<ISelectableData>().Where(i => i.Status == CellStatus.Selected).ToList() ?? new List<ISelectableData>();
         }
 
         private void ExtendedListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
