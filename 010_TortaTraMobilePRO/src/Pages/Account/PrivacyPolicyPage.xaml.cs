@@ -1,7 +1,5 @@
-using TortaTra.Mobile.PRO.Core.Interfaces;
 using TortaTra.Mobile.PRO.DependencyResolution;
 using TortaTra.Mobile.PRO.Pages.Base;
-using TortaTra.Mobile.PRO.Pages.Projects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
