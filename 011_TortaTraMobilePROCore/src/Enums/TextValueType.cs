@@ -9,6 +9,14 @@ namespace TortaTra.Mobile.PRO.Core.Enums
         Email,
         Location,
         Url,
-        PhoneNumber
+        PhoneNumber,
+        /// <summary>
+        /// AccountInfoView names Location so.
+        /// </summary>
+        Address = Location,
+        /// <summary>
+        /// AccountInfoView names PhoneNumber so.
+        /// </summary>
+        Phone = PhoneNumber
     }
 }
