@@ -18,6 +18,7 @@ using TortaTra.Mobile.PRO.Data.Services.Repositories;
 using TortaTra.Mobile.PRO.NavigationParameters;
 using TortaTra.Mobile.PRO.Services;
 using TortaTra.Mobile.PRO.Stubs.Api;
+using TortaTra.Mobile.PRO.Tests.StartAndAccount;
 using TortaTra.Mobile.PRO.Validation;
 using TortaTra.Mobile.PRO.ViewModels.InvitedCompanies;
 using TortaTra.Mobile.PRO.ViewModels.Projects;
@@ -37,12 +38,27 @@ namespace TortaTra.Mobile.PRO.Tests.Projects
     {
         private static readonly Guid Ola = Guid.Parse("11111111-1111-1111-1111-111111111111");
 
-        private readonly Fake<IAlertService> _alerts = Fake<IAlertService>.Create();
-        private readonly Fake<IMessagingService> _messages = Fake<IMessagingService>.Create();
-        private readonly Fake<INavigationService> _navigation = Fake<INavigationService>.Create();
-        private readonly Fake<IAppSettingsService> _settings = Fake<IAppSettingsService>.Create()
-            .Reply(nameof(IAppSettingsService.GetAccessToken), _ => "token")
-            .Reply(nameof(IAppSettingsService.GetCurrentUserUniqueId), _ => Ola);
+        private readonly Dictionary<string, object> _answers = new Dictionary<string, object>
+        {
+            [nameof(IAppSettingsService.GetAccessToken)] = "token",
+            [nameof(IAppSettingsService.GetCurrentUserUniqueId)] = Ola
+        };
+
+        private readonly IAlertService _alertService;
+        private readonly IMessagingService _messagingService;
+        private readonly INavigationService _navigationService;
+        private readonly IAppSettingsService _settings;
+        private readonly Recorder<IAlertService> _alerts;
+        private readonly Recorder<IMessagingService> _messages;
+        private readonly Recorder<INavigationService> _navigation;
+
+        public ProjectFormTests()
+        {
+            _alertService = Recorder<IAlertService>.Create(out _alerts);
+            _messagingService = Recorder<IMessagingService>.Create(out _messages);
+            _navigationService = Recorder<INavigationService>.Create(out _navigation);
+            _settings = Recorder<IAppSettingsService>.Create(out _, (name, args) => _answers.TryGetValue(name, out var answer) ? answer : null);
+        }
 
         private static readonly string[] ProjectFields =
         {
@@ -115,9 +131,9 @@ namespace TortaTra.Mobile.PRO.Tests.Projects
         [InlineData("Facade", "North wall", false, true)]
         public async Task A_picture_edit_is_saved_only_with_a_name_and_a_description(string name, string description, bool? saved, bool sent)
         {
-            var pictures = Fake<IPictureService>.Create().Reply(nameof(IPictureService.UpdatePictureAsync), _ => saved);
+            var pictureService = Recorder<IPictureService>.Create(out var pictures, (name, args) => saved);
             var picture = new Picture { Id = 1, Name = "Old", Description = "Old text" };
-            var page = new ProjectPictureViewModel(null, null, null, pictures.Object, _settings.Object, _alerts.Object, _messages.Object, _navigation.Object);
+            var page = new ProjectPictureViewModel(null, null, null, pictureService, _settings, _alertService, _messagingService, _navigationService);
             page.ConfigureView(new ProjectPictureParameter { Picture = picture, ProjectId = 100 });
             page.EditPictureCommand.Execute(null);
             page.PictureName.Value = name;
@@ -158,7 +174,7 @@ namespace TortaTra.Mobile.PRO.Tests.Projects
                     Infrastructure = new InfrastructureConfiguration { AppAndRegistrationApi = new ApiConfiguration { BaseUrl = stub.Urls.First() } }
                 };
                 var api = new ApiConnectService(configuration, new RequestService(new ErrorResolveService(), configuration));
-                var results = new InviteSupplierSearchResultViewModel(new CompanyService(new CompanyRepository(api)), _settings.Object, _navigation.Object, _alerts.Object);
+                var results = new InviteSupplierSearchResultViewModel(new CompanyService(new CompanyRepository(api)), _settings, _navigationService, _alertService);
                 results.ConfigureView(new InviteSupplierSearchResultParameter { SearchText = "maler", ProjectId = 200 });
 
                 results.OnViewAppearing(null, EventArgs.Empty);
@@ -168,7 +184,7 @@ namespace TortaTra.Mobile.PRO.Tests.Projects
                 Assert.Equal((504, "Maler Olsen AS", true), (results.SelectedSupplierId, results.SelectedSupplierName, results.SupplierSelected));
 
                 await ((IAsyncCommand)results.InviteSupplierCommand).ExecuteAsync(null);
-                Assert.Equal(nameof(INavigationService.PopToAsync), Assert.Single(_navigation.Calls).Name);
+                Assert.Equal("PopToAsync<ProjectAggregateViewModel>", Assert.Single(_navigation.Calls).Name);
                 Assert.False(results.SupplierSelected);
 
                 results.SelectSupplierCommand.Execute($"{supplier.OrganizationElementId}/{supplier.Email}");

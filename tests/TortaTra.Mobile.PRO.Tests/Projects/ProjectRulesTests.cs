@@ -11,6 +11,7 @@ using TortaTra.Mobile.PRO.Business.Interfaces.Services;
 using TortaTra.Mobile.PRO.Business.Models;
 using TortaTra.Mobile.PRO.Commands;
 using TortaTra.Mobile.PRO.NavigationParameters;
+using TortaTra.Mobile.PRO.Tests.StartAndAccount;
 using TortaTra.Mobile.PRO.ViewModels.Images;
 using TortaTra.Mobile.PRO.ViewModels.Projects;
 using Xunit;
@@ -26,16 +27,33 @@ namespace TortaTra.Mobile.PRO.Tests.Projects
     {
         private static readonly Guid Ola = Guid.Parse("11111111-1111-1111-1111-111111111111");
 
-        private readonly Fake<IProjectService> _projects = Fake<IProjectService>.Create();
-        private readonly Fake<IProductService> _products = Fake<IProductService>.Create();
-        private readonly Fake<IAlertService> _alerts = Fake<IAlertService>.Create();
-        private readonly Fake<IAppSettingsService> _settings = Fake<IAppSettingsService>.Create()
-            .Reply(nameof(IAppSettingsService.GetAccessToken), _ => "token")
-            .Reply(nameof(IAppSettingsService.GetCurrentUserUniqueId), _ => Ola);
+        private readonly Dictionary<string, object> _answers = new Dictionary<string, object>
+        {
+            [nameof(IAppSettingsService.GetAccessToken)] = "token",
+            [nameof(IAppSettingsService.GetCurrentUserUniqueId)] = Ola
+        };
+
+        private readonly IProjectService _projectService;
+        private readonly IProductService _productService;
+        private readonly IAlertService _alertService;
+        private readonly IAppSettingsService _settings;
+        private readonly Recorder<IProjectService> _projects;
+        private readonly Recorder<IProductService> _products;
+        private readonly Recorder<IAlertService> _alerts;
+
+        public ProjectRulesTests()
+        {
+            _projectService = Recorder<IProjectService>.Create(out _projects, Answer);
+            _productService = Recorder<IProductService>.Create(out _products, Answer);
+            _alertService = Recorder<IAlertService>.Create(out _alerts, Answer);
+            _settings = Recorder<IAppSettingsService>.Create(out _, Answer);
+        }
+
+        private object Answer(string name, object[] args) => _answers.TryGetValue(name, out var answer) ? answer : null;
 
         private TakePictureViewModel CompletePictureForm()
         {
-            var form = new TakePictureViewModel(null, null, null, _projects.Object, _settings.Object, _alerts.Object);
+            var form = new TakePictureViewModel(null, null, null, _projectService, _settings, _alertService);
             form.Project.Value = new ProjectInfo { Id = 100 };
             form.ProjectId = 100;
             form.ImageTitle = "Facade";
@@ -77,7 +95,7 @@ namespace TortaTra.Mobile.PRO.Tests.Projects
         [Fact]
         public async Task A_complete_picture_form_uploads_the_file_and_keeps_only_the_project()
         {
-            _projects.Reply(nameof(IProjectService.AddPictureToProjectAsync), _ => (int?)7);
+            _answers[nameof(IProjectService.AddPictureToProjectAsync)] = (int?)7;
             var form = CompletePictureForm();
             Assert.True(form.SelectionIsComplete);
 
@@ -101,9 +119,9 @@ namespace TortaTra.Mobile.PRO.Tests.Projects
         public void Delivery_information_asks_for_the_products_or_the_projects_companies(bool projectContainsProduct, string asked, int sortingOptions)
         {
             var companies = new List<ProductDeliveryCompany> { new ProductDeliveryCompany { CompanyName = "Elektro Vest AS", ProjectId = 110 } };
-            _products.Reply(nameof(IProductService.GetProductDeliveryCompaniesForProjectAsync), _ => companies);
-            _projects.Reply(nameof(IProjectService.GetAllDeliveryCompaniesForProjectAsync), _ => companies);
-            var page = new ProjectsDeliveryInformationViewModel(null, _products.Object, _settings.Object, _projects.Object, new FilterService());
+            _answers[nameof(IProductService.GetProductDeliveryCompaniesForProjectAsync)] = companies;
+            _answers[nameof(IProjectService.GetAllDeliveryCompaniesForProjectAsync)] = companies;
+            var page = new ProjectsDeliveryInformationViewModel(null, _productService, _settings, _projectService, new FilterService());
             page.ConfigureView(new ProjectsDeliveryInformationParameter { ProductDistributorId = 1004, ProjectId = 100, ProjectContainsProduct = projectContainsProduct });
 
             page.OnViewAppearing(null, EventArgs.Empty);
