@@ -26,7 +26,7 @@ namespace TortaTra.Mobile.PRO.Cells
         public static readonly BindableProperty ProductProperty =
             BindableProperty.Create(nameof(Product), typeof(MessagedObservableProduct), typeof(FavoriteProductCell), default(MessagedObservableProduct), BindingMode.OneWay);
 
-        public MessagedObservableProduct Product { get => GetValue<MessagedObservableProduct>(ProductProperty); set => SetValue(ProductProperty, value); }
+        public MessagedObservableProduct Product { get => this.GetValue<MessagedObservableProduct>(ProductProperty); set => SetValue(ProductProperty, value); }
         public IAsyncCommand ToggleFavoritesChangingCommand { get; set; }
         public ICommand ToggleFavoritesChangedCommand { get; set; }
         public ICommand AddToProjectCommand { get; set; }

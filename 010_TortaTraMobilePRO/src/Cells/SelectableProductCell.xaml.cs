@@ -32,9 +32,9 @@ namespace TortaTra.Mobile.PRO.Cells
         /// </summary>
         public ICommand AddProductCommandInternal => new Command(AddProduct);
         public ICommand CheckboxToggledCommand => new Command<bool>(CheckboxToggled);
-        public SelectableData<MessagedObservableProduct> Product { get => GetValue<SelectableData<MessagedObservableProduct>>(ProductProperty); set => SetValue(ProductProperty, value); }
-        public int? ProjectId { get => GetValue<int?>(ProjectIdProperty); set => SetValue(ProjectIdProperty, value); }
-        public ICommand AddProductCommand { get => GetValue<ICommand>(AddProductCommandProperty); set => SetValue(AddProductCommandProperty, value); }
+        public SelectableData<MessagedObservableProduct> Product { get => this.GetValue<SelectableData<MessagedObservableProduct>>(ProductProperty); set => SetValue(ProductProperty, value); }
+        public int? ProjectId { get => this.GetValue<int?>(ProjectIdProperty); set => SetValue(ProjectIdProperty, value); }
+        public ICommand AddProductCommand { get => this.GetValue<ICommand>(AddProductCommandProperty); set => SetValue(AddProductCommandProperty, value); }
         public ICommand ProductBitsCommand { get; set; }
 
         public SelectableProductCell()
@@ -78,7 +78,7 @@ namespace TortaTra.Mobile.PRO.Cells
                 ProjectId = ProjectId
             };
 
-            await _navigationService.NavigateToAsync<ProductAggregateViewModel, ProductAggregateParameter>(navigationParameter, withoutRefreshing: false);
+            await _navigationService.NavigateToAsync<ProductAggregateViewModel, ProductAggregateParameter>(navigationParameter, false);
         }
 
         private void AddProduct()

@@ -28,21 +28,21 @@ namespace TortaTra.Mobile.PRO.Cells
         public static readonly BindableProperty ProductProperty = BindableProperty.Create(nameof(Product), typeof(MessagedObservableProduct), typeof(SelectedProductCell), default(MessagedObservableProduct));
         public MessagedObservableProduct Product
         {
-            get { return GetValue<MessagedObservableProduct>(ProductProperty); }
+            get { return this.GetValue<MessagedObservableProduct>(ProductProperty); }
             set { SetValue(ProductProperty, value); }
         }
 
         public static readonly BindableProperty ProjectIdProperty = BindableProperty.Create(nameof(ProjectId), typeof(int?), typeof(SelectedProductCell), default(int?));
         public int? ProjectId
         {
-            get { return GetValue<int?>(ProjectIdProperty); }
+            get { return this.GetValue<int?>(ProjectIdProperty); }
             set { SetValue(ProjectIdProperty, value); }
         }
 
         public static readonly BindableProperty RemoveSelectedProductCommandProperty = BindableProperty.Create(nameof(RemoveSelectedProductCommand), typeof(ICommand), typeof(SelectedProductCell), null);
         public ICommand RemoveSelectedProductCommand
         {
-            get { return GetValue<ICommand>(RemoveSelectedProductCommandProperty); }
+            get { return this.GetValue<ICommand>(RemoveSelectedProductCommandProperty); }
             set { SetValue(RemoveSelectedProductCommandProperty, value); }
         }
 

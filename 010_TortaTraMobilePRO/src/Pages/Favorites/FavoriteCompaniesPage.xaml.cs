@@ -1,4 +1,3 @@
-using TortaTra.Mobile.PRO.Business.Models;
 using TortaTra.Mobile.PRO.Pages.Base;
 using TortaTra.Mobile.PRO.ViewModels.Favorites;
 using Xamarin.Forms;
@@ -22,7 +21,7 @@ namespace TortaTra.Mobile.PRO.Pages.Favorites
         /// </summary>
         private void OnCompanyAppearing(object sender, ItemVisibilityEventArgs e)
         {
-            if (BindingContext is FavoriteCompaniesViewModel viewModel && e.Item is Account company)
+            if (BindingContext is FavoriteCompaniesViewModel viewModel && e.Item is Business.Models.Account company)
             {
                 viewModel.PageDown.Execute(company.Name);
             }

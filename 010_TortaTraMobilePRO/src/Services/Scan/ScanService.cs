@@ -1,6 +1,5 @@
 using TortaTra.Mobile.PRO.Application.Interfaces.Device;
 using TortaTra.Mobile.PRO.Application.Interfaces.Permissions;
-using TortaTra.Mobile.PRO.Application.Interfaces.Scan;
 using TortaTra.Mobile.PRO.Application.Models.Scan;
 using TortaTra.Mobile.PRO.Resources;
 using TortaTra.Mobile.PRO.Views.BoxViews;
@@ -12,6 +11,10 @@ using Xamarin.Forms;
 using ZXing;
 using ZXing.Mobile;
 using ZXing.Net.Mobile.Forms;
+// ZXing has a BarcodeFormat too; the service answers in the app's own.
+using BarcodeFormat = TortaTra.Mobile.PRO.Application.Models.Scan.BarcodeFormat;
+// Xamarin.Forms has an ImageButton too; the close button is the app's own, with ClickCommand.
+using ImageButton = TortaTra.Mobile.PRO.Views.Buttons.ImageButton;
 
 namespace TortaTra.Mobile.PRO.Services.Scan
 {

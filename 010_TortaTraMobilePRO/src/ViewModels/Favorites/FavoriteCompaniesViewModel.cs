@@ -14,6 +14,9 @@ using TortaTra.Mobile.PRO.Services;
 
 namespace TortaTra.Mobile.PRO.ViewModels.Favorites
 {
+    // Inside this namespace a bare Account is the namespace ViewModels.Account.
+    using Account = TortaTra.Mobile.PRO.Business.Models.Account;
+
     /// <summary>
     /// Keeps every loaded page of favourite companies in Companies and shows a search-filtered view
     /// of it in VisibleCompanies.

@@ -18,6 +18,8 @@ using TortaTra.Mobile.PRO.Application.Interfaces.Product;
 using TortaTra.Mobile.PRO.Application.Interfaces.Messaging;
 using TortaTra.Mobile.PRO.Entities;
 using TortaTra.Mobile.PRO.Commands;
+// Business.Interfaces.Services has an IProductService too; the favourite messages come from the application one.
+using IProductService = TortaTra.Mobile.PRO.Application.Interfaces.Product.IProductService;
 
 namespace TortaTra.Mobile.PRO.ViewModels.Favorites
 {
@@ -153,7 +155,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
                 return;
             }
 
-            var addedProduct = AutoMapper.Mapper.Map<MessagedObservableProduct>(message.Product);
+            var addedProduct = global::AutoMapper.Mapper.Map<MessagedObservableProduct>(message.Product);
 
             // The new product goes into the full list, and the filter below decides whether it is
             // visible.
@@ -195,7 +197,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
                 // Load all favorite products
                 var allFavorites = await _favoritesService.GetAllFavoriteProductsAsync(currentUserUniqueId, accessToken);
 
-                var allFavoriteVisibleProducts = AutoMapper.Mapper.Map<List<MessagedObservableProduct>>(allFavorites);
+                var allFavoriteVisibleProducts = global::AutoMapper.Mapper.Map<List<MessagedObservableProduct>>(allFavorites);
 
                 // A copy of the mapped list, so adds and removes change only this view model's
                 // list.

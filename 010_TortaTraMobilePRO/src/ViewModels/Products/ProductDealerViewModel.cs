@@ -2,7 +2,6 @@ using TortaTra.Mobile.PRO.Application.Interfaces.Settings;
 using TortaTra.Mobile.PRO.Business.Interfaces.Services;
 using TortaTra.Mobile.PRO.Business.Models;
 using TortaTra.Mobile.PRO.Services.Documents;
-using TortaTra.Mobile.PRO.Utilities;
 using TortaTra.Mobile.PRO.ViewModels.Base;
 using TortaTra.Mobile.PRO.ViewModels.Interfaces;
 using Xamarin.Forms;
@@ -10,6 +9,9 @@ using TortaTra.Mobile.PRO.Extensions;
 
 namespace TortaTra.Mobile.PRO.ViewModels.Products
 {
+    // Inside this namespace a bare Account is the namespace ViewModels.Account.
+    using Account = TortaTra.Mobile.PRO.Business.Models.Account;
+
     /// <summary>
     /// Shows one dealer that is passed in by navigation. Nothing is fetched, so Account is only
     /// what ConfigureView received.

@@ -7,7 +7,6 @@ using TortaTra.Mobile.PRO.Commands;
 using TortaTra.Mobile.PRO.Extensions;
 using TortaTra.Mobile.PRO.Services;
 using TortaTra.Mobile.PRO.Services.Documents;
-using TortaTra.Mobile.PRO.Utilities;
 using TortaTra.Mobile.PRO.ViewModels.Base;
 using TortaTra.Mobile.PRO.ViewModels.Interfaces;
 using System;
@@ -22,6 +21,9 @@ using TortaTra.Mobile.PRO.Application.Models.UserInterface;
 
 namespace TortaTra.Mobile.PRO.ViewModels.Products
 {
+    // Inside this namespace a bare Account is the namespace ViewModels.Account.
+    using Account = TortaTra.Mobile.PRO.Business.Models.Account;
+
     /// <summary>
     /// Lists the dealers of one product distributor. The full list is kept in _allDealers, and
     /// Dealers holds the current search and sort result built from it.

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using TortaTra.Mobile.PRO.Data.External.Products;
 using TortaTra.Mobile.PRO.ViewModels.Base;
 
 namespace TortaTra.Mobile.PRO.ViewModels.Products

@@ -7,6 +7,9 @@ using TortaTra.Mobile.PRO.ViewModels.Interfaces;
 
 namespace TortaTra.Mobile.PRO.ViewModels.Products
 {
+    // Inside this namespace a bare Account is the namespace ViewModels.Account.
+    using Account = TortaTra.Mobile.PRO.Business.Models.Account;
+
     /// <summary>
     /// Shows the supplier account for a product, identified by the distributor id passed to
     /// ConfigureView.

@@ -8,7 +8,6 @@ using TortaTra.Mobile.PRO.Business.Interfaces.Services;
 using TortaTra.Mobile.PRO.Business.Models;
 using TortaTra.Mobile.PRO.Commands;
 using TortaTra.Mobile.PRO.Entities;
-using TortaTra.Mobile.PRO.Messaging;
 using TortaTra.Mobile.PRO.NavigationParameters;
 using TortaTra.Mobile.PRO.Services;
 using TortaTra.Mobile.PRO.ViewModels.Base;

@@ -261,7 +261,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
                 ProjectId = ProjectId
             };
 
-            _ = await _navigationService.NavigateToAsync<ScanViewModel, ScanParameter>(scanParameter, false);
+            await _navigationService.NavigateToAsync<ScanViewModel, ScanParameter>(scanParameter, false);
         }
 
         private void ProductsAddedToSelection(ViewModelBase sender, ProductsAddedParameter productsAddedParameter)
@@ -285,7 +285,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
                 ProjectId = ProjectId
             };
 
-            _ = await _navigationService.NavigateToAsync<ProductSearchViewModel, ProductSearchParameter>(searchParameter, false);
+            await _navigationService.NavigateToAsync<ProductSearchViewModel, ProductSearchParameter>(searchParameter, false);
         }
 
         private void FilterItems()

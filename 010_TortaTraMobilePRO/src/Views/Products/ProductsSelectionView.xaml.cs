@@ -113,7 +113,7 @@ namespace TortaTra.Mobile.PRO.Views.Products
 
         public IEnumerable<MessagedObservableProduct> Products
         {
-            get => GetValue<IEnumerable<MessagedObservableProduct>>(ProductsProperty);
+            get => this.GetValue<IEnumerable<MessagedObservableProduct>>(ProductsProperty);
             set => SetValue(ProductsProperty, value);
         }
 
@@ -122,7 +122,7 @@ namespace TortaTra.Mobile.PRO.Views.Products
 
         public ProductsSelectionMode SelectionMode
         {
-            get => GetValue<ProductsSelectionMode>(SelectionModeProperty);
+            get => this.GetValue<ProductsSelectionMode>(SelectionModeProperty);
             set => SetValue(SelectionModeProperty, value);
         }
 
@@ -131,7 +131,7 @@ namespace TortaTra.Mobile.PRO.Views.Products
 
         public bool MultipleSelectionEnabled
         {
-            get => GetValue<bool>(MultipleSelectionEnabledProperty);
+            get => this.GetValue<bool>(MultipleSelectionEnabledProperty);
             set => SetValue(MultipleSelectionEnabledProperty, value);
         }
 
@@ -140,7 +140,7 @@ namespace TortaTra.Mobile.PRO.Views.Products
 
         public bool Extended
         {
-            get => GetValue<bool>(ExtendedProperty);
+            get => this.GetValue<bool>(ExtendedProperty);
             set => SetValue(ExtendedProperty, value);
         }
 
@@ -153,7 +153,7 @@ namespace TortaTra.Mobile.PRO.Views.Products
 
         public bool IsSelected
         {
-            get => GetValue<bool>(IsSelectedProperty);
+            get => this.GetValue<bool>(IsSelectedProperty);
             set => SetValue(IsSelectedProperty, value);
         }
 
@@ -162,7 +162,7 @@ namespace TortaTra.Mobile.PRO.Views.Products
 
         public int? ProjectId
         {
-            get => GetValue<int?>(ProjectIdProperty);
+            get => this.GetValue<int?>(ProjectIdProperty);
             set => SetValue(ProjectIdProperty, value);
         }
 
