@@ -74,7 +74,7 @@ namespace TortaTra.Mobile.PRO.Cells {
             MainGrid.BindingContext = this;
         }
 
-        public async void OnProductTapped(object sender, ItemTappedEventArgs e) {
+        public async void OnProductTapped(object sender, EventArgs e) {
         	if (this.IsBusy) return;
             await NavigateToProductOverviewAsync();
         }

@@ -56,7 +56,7 @@ namespace TortaTra.Mobile.PRO.Cells
             MainGrid.BindingContext = this;
         }
 
-        public async void OnProductTapped(object sender, ItemTappedEventArgs e)
+        public async void OnProductTapped(object sender, EventArgs e)
         {
             // Taps are ignored while a favourite change is in progress, between the changing and
             // changed commands.

@@ -39,7 +39,7 @@ namespace TortaTra.Mobile.PRO.Cells
             MainProductView.BindingContext = this;
         }
 
-        public async void OnProductTapped(object sender, ItemTappedEventArgs e)
+        public async void OnProductTapped(object sender, EventArgs e)
         {
             // Taps are ignored while the cell reports busy.
             if (IsBusy)

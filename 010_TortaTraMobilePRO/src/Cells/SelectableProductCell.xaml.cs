@@ -52,7 +52,7 @@ namespace TortaTra.Mobile.PRO.Cells
         }
 
         #region Event Handler
-        public async void OnProductTapped(object sender, ItemTappedEventArgs e)
+        public async void OnProductTapped(object sender, EventArgs e)
         {
             // A tap during an add is dropped rather than queued.
             if (IsBusy)

@@ -79,7 +79,7 @@ namespace TortaTra.Mobile.PRO.Cells
 
         #region Events
 
-        public async void OnProductTapped(object sender, ItemTappedEventArgs e)
+        public async void OnProductTapped(object sender, EventArgs e)
         {
             // Taps are ignored while IsBusy is true.
             if (IsBusy) return;
