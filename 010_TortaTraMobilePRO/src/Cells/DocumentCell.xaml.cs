@@ -60,9 +60,9 @@ namespace TortaTra.Mobile.PRO.Cells
                         await _documentService.OpenDocumentAsync(documentUri, Document.Name, type);
                         break;
                     // Any type without a viewer in the app is passed to an outside app along with
-                    // its extension.
+                    // its extension, dotted as the download expects (as the web view passes it).
                     default:
-                        await _documentService.OpenDocumentExternalAsync(documentUri, Document.FileExtension, Document.Name);
+                        await _documentService.OpenDocumentExternalAsync(documentUri, $".{Document.FileExtension}", Document.Name);
                         break;
                 }
             }

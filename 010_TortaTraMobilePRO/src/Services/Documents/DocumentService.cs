@@ -66,10 +66,9 @@ namespace TortaTra.Mobile.PRO.Services.Documents
             if (document == null || string.IsNullOrEmpty(document.FileExtension))
                 return DocumentType.Unknown;
 
-            // Path.GetExtension accepts either "pdf" or ".pdf"? No: a bare "pdf" has no dot, so it
-            // yields "" and maps to Unknown. Only values that contain a dot, such as ".pdf" or
-            // "a.pdf", resolve to a known type.
-            var fileExtension = Path.GetExtension(document.FileExtension).ToLower();
+            // Documents carry their extension without the dot ("pdf"), so one is put in front
+            // before Path.GetExtension reads it; ".pdf" and "a.pdf" resolve the same way.
+            var fileExtension = Path.GetExtension("." + document.FileExtension).ToLower();
             switch (fileExtension)
             {
                 case ".doc":
