@@ -51,7 +51,7 @@ namespace TortaTra.Mobile.PRO
             {
                 cfg.CreateMap<Business.Models.Product, MessagedObservableProduct>()
                 .ForMember(dest => dest.ReceiverId, opt => opt.Ignore())
-                .ForMember(dest => dest.AllowActions, opt => opt.UseValue(true));
+                .ForMember(dest => dest.AllowActions, opt => opt.MapFrom(src => true));
                 cfg.CreateMap<MessagedObservableProduct, Business.Models.Product>();
 
                 // Data and Status are ignored because the constructor builds Data through the
@@ -66,7 +66,7 @@ namespace TortaTra.Mobile.PRO
                 // business layer always allow actions.
                 cfg.CreateMap<Business.Models.ProjectProduct, MessagedObservableProjectProduct>()
                 .ForMember(dest => dest.ReceiverId, opt => opt.Ignore())
-                .ForMember(dest => dest.AllowActions, opt => opt.UseValue(true));
+                .ForMember(dest => dest.AllowActions, opt => opt.MapFrom(src => true));
                 cfg.CreateMap<MessagedObservableProjectProduct, Business.Models.ProjectProduct>();
 
                 cfg.CreateMap<Business.Models.ProjectProduct, SelectableData<MessagedObservableProjectProduct>>()

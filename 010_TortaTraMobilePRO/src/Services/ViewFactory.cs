@@ -321,7 +321,7 @@ namespace TortaTra.Mobile.PRO.Services
             // can show.
             viewModel.PageTitlePropertyChanged += (sender, args) => { view.PageTitle = viewModel.PageTitle; };
 
-            view.ViewAppearing += (sender, e) =>
+            view.Appearing += (sender, e) =>
             {
                 if (viewModel is IMessagingReceiver messagingReceiver)
                 {
