@@ -17,6 +17,7 @@ while (shown is IPageContainer<Page> container && container.CurrentPage != null)
     shown = container.CurrentPage;
 }
 
+Console.WriteLine($"Main page: {mainPage.GetType().Name}");
 Console.WriteLine($"Page: {shown.GetType().Name} '{shown.Title}'");
 if (mainPage is TabbedPage tabbedPage)
 {

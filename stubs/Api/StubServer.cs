@@ -54,6 +54,7 @@ namespace TortaTra.Mobile.PRO.Stubs.Api
 
             var store = Store.Load(builder.Configuration["seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
             var app = builder.Build();
+            app.Lifetime.ApplicationStopped.Register(smtp.Dispose);
 
             // One request at a time works on the store.
             var gate = new SemaphoreSlim(1);

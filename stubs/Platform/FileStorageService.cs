@@ -10,7 +10,7 @@ using Xamarin.Forms;
 namespace TortaTra.Mobile.PRO.Platform
 {
     /// <summary>
-    /// The files shipped with the app (beside it, in AppContext.BaseDirectory), the local database
+    /// The files shipped with the app (in PhonePlatform.PackageFolder), the local database
     /// in PhonePlatform.AppDataFolder, and downloaded files handed to a viewer app.
     /// </summary>
     internal sealed class FileStorageService : IFileStorageService
@@ -19,7 +19,7 @@ namespace TortaTra.Mobile.PRO.Platform
         /// Read at once: DependencyResolver waits on this at startup, on the main thread.
         /// </summary>
         public Task<string> ReadAsStringAsync(string fileName) =>
-            Task.FromResult(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, fileName)));
+            Task.FromResult(File.ReadAllText(Path.Combine(PhonePlatform.PackageFolder, fileName)));
 
         /// <summary>
         /// The database file lives in the app's data folder; the data layer creates and migrates it.

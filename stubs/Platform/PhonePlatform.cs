@@ -52,6 +52,12 @@ namespace TortaTra.Mobile.PRO.Platform
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TortaTra.Mobile.PRO");
 
         /// <summary>
+        /// The folder of the files shipped with the app (its package), such as config.prod.json;
+        /// beside the host unless the host sets another.
+        /// </summary>
+        public static string PackageFolder { get; set; } = AppContext.BaseDirectory;
+
+        /// <summary>
         /// The phone's language setting; this machine's unless the host sets it.
         /// </summary>
         public static CultureInfo DeviceCulture { get; set; } = CultureInfo.CurrentUICulture;
