@@ -1,0 +1,99 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using TortaTra.Mobile.PRO.Pages.Check;
+using TortaTra.Mobile.PRO.ViewModels.Check;
+using TortaTra.Mobile.PRO.ViewModels.Projects;
+using TortaTra.Mobile.PRO.Views.Products;
+using TortaTra.Mobile.PRO.Views.Projects;
+using Xamarin.Forms;
+using Xunit;
+using Strings = TortaTra.Mobile.PRO.Resources.Resources;
+
+namespace TortaTra.Mobile.PRO.Tests.Jobs
+{
+    /// <summary>
+    /// H1-H4: the check tab, signed in; project 100 holds 1001 and not 1005.
+    /// </summary>
+    [Collection("Phone")]
+    public class CheckJobTests : IDisposable
+    {
+        private readonly AppHarness _app = new AppHarness();
+
+        public void Dispose() => _app.Dispose();
+
+        [Theory]
+        [InlineData(1001, true)]
+        [InlineData(1005, false)]
+        public void H1_a_product_searched_from_the_check_tab_is_checked_against_the_picked_project(int product, bool found)
+        {
+            var check = CheckProduct(product);
+
+            Assert.IsType<CheckPage>(_app.Shown);
+            Assert.True(check.SelectionIsCompleted);
+            Assert.Equal(found, check.ShowProductExistsFrame);
+            Assert.Equal(!found, check.ShowProductNotFoundFrame);
+        }
+
+        [Fact]
+        public void H2_a_product_not_found_is_added_to_the_project()
+        {
+            var check = CheckProduct(1005);
+
+            _app.Execute("AddProductToProjectCommand");
+
+            Assert.Contains(_app.Alerts, a => a.Message == Strings.CheckProductAddedToProject);
+            Assert.False(check.ShowProductNotFoundFrame);
+            Assert.Contains(_app.Get<JArray>("/projects/100/products"), p => (int)p["productDistributorId"] == 1005);
+        }
+
+        [Theory]
+        [InlineData(1001, "InfoCommand")]
+        [InlineData(1005, "FeedbackCommand")]
+        public void H3_info_or_feedback_opens_the_delivery_information(int product, string command)
+        {
+            CheckProduct(product);
+
+            _app.Execute(command);
+
+            var delivery = _app.ViewModel<ProjectsDeliveryInformationViewModel>();
+            Assert.Equal(command == "InfoCommand", delivery.ProjectContainsProduct);
+            Assert.NotEmpty(delivery.ProductDeliveryCompanies);
+        }
+
+        [Theory]
+        [InlineData("NewCheckCommand", 100)]
+        [InlineData("CancelCommand", null)]
+        public void H4_a_new_check_keeps_the_project_and_cancel_clears_both(string command, int? project)
+        {
+            var check = CheckProduct(1001);
+
+            _app.Execute(command);
+
+            Assert.Equal(project, check.ProjectId);
+            Assert.Null(check.Products);
+            Assert.False(check.SelectionIsCompleted || check.ShowProductExistsFrame);
+        }
+
+        /// <summary>
+        /// Signed in, the check tab: project 100 through the project picker, then the product
+        /// through a search for "gips".
+        /// </summary>
+        private CheckViewModel CheckProduct(int product)
+        {
+            _app.SignIn();
+            _app.Execute("CheckNavigationCommand");
+            _app.Execute("SelectProjectCommand", viewModel: Find<ProjectsSelectionView>(_app.Shown));
+            var list = _app.ViewModel<SelectableProjectsViewModel>().Pages[0].BindingContext;
+            _app.Execute("ProjectsSelectedCommand", ((SelectableProjectsListViewModel)list).Projects.Where(p => p.Data.Id == 100).ToList(), list);
+            _app.Execute("SelectProjectCommand", viewModel: list);
+            _app.Execute("NavigateToSearchCommand", viewModel: Find<ProductsSelectionView>(_app.Shown));
+            _app.Execute("SearchCommand", "gips");
+            _app.Execute("CheckProductFromCellCommand", product);
+            return _app.ViewModel<CheckViewModel>();
+        }
+
+        internal static T Find<T>(Element root) where T : Element =>
+            root as T ?? ((IElementController)root).LogicalChildren.Select(Find<T>).FirstOrDefault(e => e != null);
+    }
+}
