@@ -83,14 +83,22 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         {
             _app.SignIn();
             _app.Execute("CheckNavigationCommand");
-            _app.Execute("SelectProjectCommand", viewModel: Find<ProjectsSelectionView>(_app.Shown));
-            var list = _app.ViewModel<SelectableProjectsViewModel>().Pages[0].BindingContext;
-            _app.Execute("ProjectsSelectedCommand", ((SelectableProjectsListViewModel)list).Projects.Where(p => p.Data.Id == 100).ToList(), list);
-            _app.Execute("SelectProjectCommand", viewModel: list);
+            PickProject(_app, Find<ProjectsSelectionView>(_app.Shown), 100);
             _app.Execute("NavigateToSearchCommand", viewModel: Find<ProductsSelectionView>(_app.Shown));
             _app.Execute("SearchCommand", "gips");
             _app.Execute("CheckProductFromCellCommand", product);
             return _app.ViewModel<CheckViewModel>();
+        }
+
+        /// <summary>
+        /// Picks the project through the picker that the selection view opens (G13).
+        /// </summary>
+        internal static void PickProject(AppHarness app, Element selectionView, int project)
+        {
+            app.Execute("SelectProjectCommand", viewModel: selectionView);
+            var list = app.ViewModel<SelectableProjectsViewModel>().Pages[0].BindingContext;
+            app.Execute("ProjectsSelectedCommand", ((SelectableProjectsListViewModel)list).Projects.Where(p => p.Data.Id == project).ToList(), list);
+            app.Execute("SelectProjectCommand", viewModel: list);
         }
 
         internal static T Find<T>(Element root) where T : Element =>

@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
+using TortaTra.Mobile.PRO.Application.Models.UserInterface;
+using TortaTra.Mobile.PRO.DependencyResolution;
+using TortaTra.Mobile.PRO.NavigationParameters;
+using TortaTra.Mobile.PRO.Pages.Projects;
+using TortaTra.Mobile.PRO.Platform;
+using TortaTra.Mobile.PRO.Services;
+using TortaTra.Mobile.PRO.ViewModels.Images;
+using TortaTra.Mobile.PRO.ViewModels.Projects;
+using TortaTra.Mobile.PRO.Views.Projects;
+using Xamarin.Forms;
+using Xunit;
+using Strings = TortaTra.Mobile.PRO.Resources.Resources;
+using static TortaTra.Mobile.PRO.Tests.Jobs.CheckJobTests;
+
+namespace TortaTra.Mobile.PRO.Tests.Jobs
+{
+    /// <summary>
+    /// I1-I5: pictures, signed in (I5 as a guest); the camera takes the picture the test hands it.
+    /// </summary>
+    [Collection("Phone")]
+    public class ImagesJobTests : IDisposable
+    {
+        private static readonly byte[] Photo = { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3, 0xFF, 0xD9 };
+
+        private readonly AppHarness _app = new AppHarness();
+
+        public void Dispose() => _app.Dispose();
+
+        [Fact]
+        public void I1_a_picture_taken_on_the_picture_tab_is_saved_to_the_picked_project()
+        {
+            var picture = TakePicture(100, "Vegg");
+
+            _app.Execute("SavePictureCommand");
+
+            Assert.Contains(_app.Alerts, a => a.Message == Strings.SuccessfullyAddedPicture);
+            Assert.False(picture.ShowPictureForm);
+            Assert.Equal(100, picture.ProjectId);
+            var saved = _app.Get<JArray>("/projects/100/photos").Single(p => (string)p["name"] == "Vegg");
+            Assert.Equal(Photo, new HttpClient().GetByteArrayAsync((string)saved["imageUrl"]).Result);
+        }
+
+        [Theory]
+        [InlineData(100, null)]
+        [InlineData(null, "Vegg")]
+        public void I1_without_a_title_or_a_project_nothing_is_saved(int? project, string title)
+        {
+            var picture = TakePicture(project, title);
+
+            _app.Execute("SavePictureCommand");
+
+            Assert.False(picture.SelectionIsComplete);
+            Assert.Equal(project == null, picture.Project.Errors.Any());
+            Assert.Empty(_app.Alerts);
+            Assert.Equal(2, _app.Get<JArray>("/projects/100/photos").Count);
+        }
+
+        [Fact]
+        public void I2_the_new_picture_page_shares_the_picture_and_adds_it_to_the_picked_project()
+        {
+            _app.SignIn();
+            _app.Execute("ProjectsNavigationCommand");
+            var file = Path.Combine(_app.Folder, "wall.jpg");
+            File.WriteAllBytes(file, Photo);
+            _app.Run(() => DependencyResolver.Resolve<INavigationService>().NavigateToAsync<ProjectNewPictureViewModel, ProjectNewPictureParameter>(
+                new ProjectNewPictureParameter { ImageInfo = new ImageInfo { FilePath = file }, ImageTitle = "Vegg", ImageDescription = "Mot sør" }));
+            PickProject(_app, Find<ProjectsSelectionView>(_app.Shown), 200);
+
+            _app.Execute("SharePictureCommand");
+            _app.Execute("AddPictureCommand");
+
+            Assert.Equal(Photo, File.ReadAllBytes(PhonePlatform.Shared.Single(s => Path.GetFileName(s) == "Vegg.jpg")));
+            Assert.Contains(_app.Alerts, a => a.Message == Strings.ImageAddedSuccessfully);
+            Assert.IsType<ProjectAggregatePage>(_app.Shown);
+            Assert.Contains(_app.Get<JArray>("/projects/200/photos"), p => (string)p["name"] == "Vegg");
+        }
+
+        /// <summary>
+        /// Signed in, the picture tab: the camera opens on appearing and takes Photo; then the
+        /// project through the picker (unless null), the title and a description.
+        /// </summary>
+        private TakePictureViewModel TakePicture(int? project, string title)
+        {
+            _app.SignIn();
+            var file = Path.Combine(_app.Folder, "photo.jpg");
+            File.WriteAllBytes(file, Photo);
+            PhonePlatform.HandPicture(file);
+            _app.Execute("TakePictureNavigationCommand");
+            var picture = _app.ViewModel<TakePictureViewModel>();
+            if (project.HasValue)
+            {
+                PickProject(_app, Find<SimpleProjectsSelectionView>(_app.Shown), project.Value);
+            }
+
+            _app.Run(() =>
+            {
+                picture.ImageTitle = title;
+                picture.ImageDescription = "Mot sør";
+            });
+            return picture;
+        }
+    }
+}
