@@ -44,7 +44,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
     /// that sends the token first renews it through MSAL (RequestService), which fails here
     /// (TokenAcquiringException), so jobs that call the server with the token store no user.
     /// Dispose ends the app: its message receivers are unsubscribed (the registry is static) and
-    /// the phone's and settings' places are given back.
+    /// the phone's and settings' places are given back, and a page left open modally is closed.
     /// </summary>
     public sealed class AppHarness : IDisposable
     {
@@ -57,13 +57,14 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         private readonly WebApplication _stub;
 
         // The phone's and the settings' places before this test, given back when it ends.
-        private readonly (string Settings, string Package, string AppData, CultureInfo Culture) _before =
-            (CrossSettings.FilePath, PhonePlatform.PackageFolder, PhonePlatform.AppDataFolder, PhonePlatform.DeviceCulture);
+        private readonly (string Settings, string Package, string AppData, CultureInfo Culture, string Version) _before =
+            (CrossSettings.FilePath, PhonePlatform.PackageFolder, PhonePlatform.AppDataFolder, PhonePlatform.DeviceCulture, PhonePlatform.AppVersion);
 
         /// <summary>
-        /// Starts the stubs and the app; the guest start has settled when this returns.
+        /// Starts the stubs and the app (its installed version as given); the guest start has
+        /// settled when this returns.
         /// </summary>
-        public AppHarness()
+        public AppHarness(string appVersion = "2.0.0")
         {
             _stub = StubServer.Start("http://127.0.0.1:0", 0);
             BaseUrl = _stub.Urls.First();
@@ -80,6 +81,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             PhonePlatform.PackageFolder = Folder;
             PhonePlatform.AppDataFolder = Path.Combine(Folder, "data");
             PhonePlatform.DeviceCulture = new CultureInfo("en-GB");
+            PhonePlatform.AppVersion = appVersion;
             global::AutoMapper.Mapper.Reset();
             PhonePlatform.Init();
             PhonePlatform.Clear();
@@ -185,8 +187,15 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
         public void Dispose()
         {
-            PhonePlatform.Run(() =>
+            PhonePlatform.Run(async () =>
             {
+                // A page left open modally is closed (the scanner waits for a code till then).
+                var navigation = MainPage.Navigation;
+                while (navigation.ModalStack.Count > 0)
+                {
+                    await navigation.PopModalAsync(false);
+                }
+
                 // The app's message registry is static and keeps its receivers: those of this app
                 // (pages still shown or replaced) must not answer the next test's messages.
                 var registry = (IDictionary<Guid, IList<MessagingActiveSubscription>>)typeof(MessagingService)
@@ -199,7 +208,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
                 registry.Clear();
                 Xamarin.Forms.Application.Current = null;
             });
-            (CrossSettings.FilePath, PhonePlatform.PackageFolder, PhonePlatform.AppDataFolder, PhonePlatform.DeviceCulture) = _before;
+            (CrossSettings.FilePath, PhonePlatform.PackageFolder, PhonePlatform.AppDataFolder, PhonePlatform.DeviceCulture, PhonePlatform.AppVersion) = _before;
             _stub.StopAsync().GetAwaiter().GetResult();
             ((IDisposable)_stub).Dispose();
             try
