@@ -7,8 +7,8 @@ using TortaTra.Mobile.PRO.Platform;
 using Xamarin.Forms;
 
 PhonePlatform.Init();
+// Run waits until the main thread settles: the start page has appeared and routed on.
 PhonePlatform.Run(() => PhonePlatform.LoadApplication(new App()));
-PhonePlatform.WaitIdle();
 
 var mainPage = Xamarin.Forms.Application.Current.MainPage;
 var shown = mainPage.Navigation.ModalStack.LastOrDefault() ?? mainPage;
