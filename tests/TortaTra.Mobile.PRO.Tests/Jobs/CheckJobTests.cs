@@ -102,6 +102,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         }
 
         internal static T Find<T>(Element root) where T : Element =>
-            root as T ?? ((IElementController)root).LogicalChildren.Select(Find<T>).FirstOrDefault(e => e != null);
+            root as T ?? ((IElementController)root).LogicalChildren.Append((root as ContentView)?.Content).Append((root as ScrollView)?.Content)
+                .Where(e => e != null).Select(Find<T>).FirstOrDefault(e => e != null);
     }
 }

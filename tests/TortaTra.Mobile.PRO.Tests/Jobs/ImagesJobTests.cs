@@ -80,6 +80,27 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.Contains(_app.Get<JArray>("/projects/200/photos"), p => (string)p["name"] == "Vegg");
         }
 
+        [Fact]
+        public void I3_explore()
+        {
+            _app.SignIn();
+            _app.Execute("CheckNavigationCommand");
+            var selection = Find<ProjectsSelectionView>(_app.Shown);
+            PickProject(_app, selection, 100);
+            _app.Execute("SelectedProjectTappedCommand", viewModel: selection);
+            var aggregate = _app.ViewModel<ProjectAggregateViewModel>();
+            Console.WriteLine(_app.Shown.GetType().Name + " " + aggregate.Pages.Count);
+            _app.Execute("TabChangedCommand", 6, Find<TortaTra.Mobile.PRO.Views.Tab.TabView>(_app.Shown));
+            var pictures = aggregate.Pages[6];
+            Console.WriteLine(pictures.GetType().Name + " " + pictures.BindingContext.GetType().Name + " " + string.Join(",", ((ProjectPicturesViewModel)pictures.BindingContext).PictureIds ?? new System.Collections.ObjectModel.ObservableCollection<int>()));
+            var grid = Find<TortaTra.Mobile.PRO.Views.GridViews.ExtendedGridView>(pictures);
+            void Dump(Element e, string ind) { Console.WriteLine(ind + e.GetType().Name); foreach (var c in ((IElementController)e).LogicalChildren) Dump(c, ind + " "); if (e is ContentView cv && cv.Content != null) {Console.WriteLine(ind+"content:"); Dump(cv.Content, ind+" ");} if (e is ScrollView sv) Console.WriteLine(ind + "sv content " + sv.Content); }
+            Console.WriteLine("grid items " + grid.ItemsSource + " ctx " + grid.BindingContext + " content ctx " + pictures.Content.BindingContext + " parent " + pictures.Parent);
+            Dump(pictures, "");
+            var image = Find<TortaTra.Mobile.PRO.Views.Images.ImageView>(pictures);
+            Console.WriteLine("image " + image?.PictureId + " " + image?.Picture?.Name);
+        }
+
         /// <summary>
         /// Signed in, the picture tab: the camera opens on appearing and takes Photo; then the
         /// project through the picker (unless null), the title and a description.
