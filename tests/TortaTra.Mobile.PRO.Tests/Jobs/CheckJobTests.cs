@@ -96,7 +96,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         internal static void PickProject(AppHarness app, Element selectionView, int project)
         {
             app.Execute("SelectProjectCommand", viewModel: selectionView);
-            var list = app.ViewModel<SelectableProjectsViewModel>().Pages[0].BindingContext;
+            var list = app.ViewModel<SelectableProjectsViewModel>().Pages[0].Content.BindingContext;
             app.Execute("ProjectsSelectedCommand", ((SelectableProjectsListViewModel)list).Projects.Where(p => p.Data.Id == project).ToList(), list);
             app.Execute("SelectProjectCommand", viewModel: list);
         }

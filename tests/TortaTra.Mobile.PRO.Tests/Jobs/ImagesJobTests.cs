@@ -11,7 +11,9 @@ using TortaTra.Mobile.PRO.Platform;
 using TortaTra.Mobile.PRO.Services;
 using TortaTra.Mobile.PRO.ViewModels.Images;
 using TortaTra.Mobile.PRO.ViewModels.Projects;
+using TortaTra.Mobile.PRO.Views.Images;
 using TortaTra.Mobile.PRO.Views.Projects;
+using TortaTra.Mobile.PRO.Views.Tab;
 using Xamarin.Forms;
 using Xunit;
 using Strings = TortaTra.Mobile.PRO.Resources.Resources;
@@ -81,24 +83,58 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         }
 
         [Fact]
-        public void I3_explore()
+        public void I3_a_project_picture_is_shared_edited_and_deleted()
+        {
+            var pictures = OpenPicture();
+
+            _app.Execute("SharePictureCommand");
+            _app.Execute("EditPictureCommand");
+            _app.ViewModel<ProjectPictureViewModel>().PictureName.Value = "Fasade nord ferdig";
+            _app.Execute("SaveEditCommand");
+
+            Assert.Single(PhonePlatform.Shared, s => Path.GetFileName(s) == "Fasade nord");
+            Assert.Contains(_app.Alerts, a => a.Message == Strings.PictureUpdatedSuccessfully);
+            Assert.Equal("Fasade nord ferdig", (string)_app.Get<JObject>("/photos/1")["name"]);
+
+            _app.Press(Strings.OK);
+            _app.Execute("DeletePictureCommand");
+
+            Assert.Contains(_app.Alerts, a => a.Message == Strings.PictureRemovedSuccessfully);
+            Assert.IsType<ProjectAggregatePage>(_app.Shown);
+            Assert.Equal(new[] { 2 }, pictures.PictureIds);
+            Assert.DoesNotContain(_app.Get<JArray>("/projects/100/photos"), p => (int)p["id"] == 1);
+        }
+
+        [Fact]
+        public void I3_a_picture_edited_to_an_empty_name_is_not_saved()
+        {
+            OpenPicture();
+            var picture = _app.ViewModel<ProjectPictureViewModel>();
+
+            _app.Execute("EditPictureCommand");
+            picture.PictureName.Value = "";
+            _app.Execute("SaveEditCommand");
+
+            Assert.True(picture.InEditMode);
+            Assert.NotEmpty(picture.PictureName.Errors);
+            Assert.Equal("Fasade nord", (string)_app.Get<JObject>("/photos/1")["name"]);
+        }
+
+        /// <summary>
+        /// Signed in: project 100's overview from the check tab's project card, its pictures tab
+        /// (G11), a tap on picture 1.
+        /// </summary>
+        private ProjectPicturesViewModel OpenPicture()
         {
             _app.SignIn();
             _app.Execute("CheckNavigationCommand");
             var selection = Find<ProjectsSelectionView>(_app.Shown);
             PickProject(_app, selection, 100);
             _app.Execute("SelectedProjectTappedCommand", viewModel: selection);
-            var aggregate = _app.ViewModel<ProjectAggregateViewModel>();
-            Console.WriteLine(_app.Shown.GetType().Name + " " + aggregate.Pages.Count);
-            _app.Execute("TabChangedCommand", 6, Find<TortaTra.Mobile.PRO.Views.Tab.TabView>(_app.Shown));
-            var pictures = aggregate.Pages[6];
-            Console.WriteLine(pictures.GetType().Name + " " + pictures.BindingContext.GetType().Name + " " + string.Join(",", ((ProjectPicturesViewModel)pictures.BindingContext).PictureIds ?? new System.Collections.ObjectModel.ObservableCollection<int>()));
-            var grid = Find<TortaTra.Mobile.PRO.Views.GridViews.ExtendedGridView>(pictures);
-            void Dump(Element e, string ind) { Console.WriteLine(ind + e.GetType().Name); foreach (var c in ((IElementController)e).LogicalChildren) Dump(c, ind + " "); if (e is ContentView cv && cv.Content != null) {Console.WriteLine(ind+"content:"); Dump(cv.Content, ind+" ");} if (e is ScrollView sv) Console.WriteLine(ind + "sv content " + sv.Content); }
-            Console.WriteLine("grid items " + grid.ItemsSource + " ctx " + grid.BindingContext + " content ctx " + pictures.Content.BindingContext + " parent " + pictures.Parent);
-            Dump(pictures, "");
-            var image = Find<TortaTra.Mobile.PRO.Views.Images.ImageView>(pictures);
-            Console.WriteLine("image " + image?.PictureId + " " + image?.Picture?.Name);
+            _app.Execute("TabChangedCommand", 6, Find<TabView>(_app.Shown));
+            var tab = _app.ViewModel<ProjectAggregateViewModel>().Pages[6];
+            _app.Execute("TappedInternalCommand", viewModel: Find<ImageView>(tab));
+            return (ProjectPicturesViewModel)tab.Content.BindingContext;
         }
 
         /// <summary>
