@@ -13,6 +13,9 @@ using TortaTra.Mobile.PRO.ViewModels.Images;
 using TortaTra.Mobile.PRO.ViewModels.Projects;
 using TortaTra.Mobile.PRO.Views.Images;
 using TortaTra.Mobile.PRO.Views.Projects;
+using TortaTra.Mobile.PRO.Views.Validatable;
+using TortaTra.Mobile.PRO.Pages.Images;
+using TortaTra.Mobile.PRO.Services.Documents;
 using TortaTra.Mobile.PRO.Views.Tab;
 using Xamarin.Forms;
 using Xunit;
@@ -118,6 +121,33 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.True(picture.InEditMode);
             Assert.NotEmpty(picture.PictureName.Errors);
             Assert.Equal("Fasade nord", (string)_app.Get<JObject>("/photos/1")["name"]);
+        }
+
+        [Fact]
+        public void I4_a_captured_photo_is_previewed_shared_and_deleted()
+        {
+            var picture = TakePicture(100, "Vegg");
+            _app.Execute("OpenPictureCommand", viewModel: Find<ValidatableImagePicker>(_app.Shown));
+
+            _app.Execute("ShareImageCommand");
+            _app.Press(Strings.OK);
+            _app.Execute("DeleteImageCommand");
+
+            Assert.Equal(Photo, File.ReadAllBytes(PhonePlatform.Shared.Single(s => Path.GetFileName(s) == picture.TakePictureImageName)));
+            Assert.IsType<TakePicturePage>(_app.Shown);
+            Assert.Null(picture.ProjectImageInfo.Value);
+        }
+
+        [Fact]
+        public void I5_a_document_image_opens_in_the_image_page_and_is_shared()
+        {
+            var url = new Uri(_app.BaseUrl + "/files/documents/5003.png");
+            _app.Run(() => DependencyResolver.Resolve<IDocumentService>().OpenImageAsync(url, "Produktbilde.png"));
+
+            _app.Execute("SharePictureCommand");
+
+            Assert.IsType<ImagePage>(_app.Shown);
+            Assert.Equal(new HttpClient().GetByteArrayAsync(url).Result, File.ReadAllBytes(PhonePlatform.Shared.Single()));
         }
 
         /// <summary>
