@@ -6,6 +6,7 @@ using TortaTra.Mobile.PRO.ViewModels.Check;
 using TortaTra.Mobile.PRO.ViewModels.Projects;
 using TortaTra.Mobile.PRO.Views.Products;
 using TortaTra.Mobile.PRO.Views.Projects;
+using TortaTra.Mobile.PRO.Views.Tab;
 using Xamarin.Forms;
 using Xunit;
 using Strings = TortaTra.Mobile.PRO.Resources.Resources;
@@ -99,6 +100,20 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             var list = app.ViewModel<SelectableProjectsViewModel>().Pages[0].Content.BindingContext;
             app.Execute("ProjectsSelectedCommand", ((SelectableProjectsListViewModel)list).Projects.Where(p => p.Data.Id == project).ToList(), list);
             app.Execute("SelectProjectCommand", viewModel: list);
+        }
+
+        /// <summary>
+        /// Signed in: project 100's overview from the check tab's project card, on the tab asked.
+        /// </summary>
+        internal static T ProjectTab<T>(AppHarness app, int tab)
+        {
+            app.SignIn();
+            app.Execute("CheckNavigationCommand");
+            var selection = Find<ProjectsSelectionView>(app.Shown);
+            PickProject(app, selection, 100);
+            app.Execute("SelectedProjectTappedCommand", viewModel: selection);
+            app.Execute("TabChangedCommand", tab, Find<TabView>(app.Shown));
+            return (T)app.ViewModel<ProjectAggregateViewModel>().Pages[tab].Content.BindingContext;
         }
 
         internal static T Find<T>(Element root) where T : Element =>

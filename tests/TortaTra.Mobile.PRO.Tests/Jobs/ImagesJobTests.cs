@@ -16,7 +16,6 @@ using TortaTra.Mobile.PRO.Views.Projects;
 using TortaTra.Mobile.PRO.Views.Validatable;
 using TortaTra.Mobile.PRO.Pages.Images;
 using TortaTra.Mobile.PRO.Services.Documents;
-using TortaTra.Mobile.PRO.Views.Tab;
 using Xamarin.Forms;
 using Xunit;
 using Strings = TortaTra.Mobile.PRO.Resources.Resources;
@@ -156,15 +155,9 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         /// </summary>
         private ProjectPicturesViewModel OpenPicture()
         {
-            _app.SignIn();
-            _app.Execute("CheckNavigationCommand");
-            var selection = Find<ProjectsSelectionView>(_app.Shown);
-            PickProject(_app, selection, 100);
-            _app.Execute("SelectedProjectTappedCommand", viewModel: selection);
-            _app.Execute("TabChangedCommand", 6, Find<TabView>(_app.Shown));
-            var tab = _app.ViewModel<ProjectAggregateViewModel>().Pages[6];
-            _app.Execute("TappedInternalCommand", viewModel: Find<ImageView>(tab));
-            return (ProjectPicturesViewModel)tab.Content.BindingContext;
+            var pictures = ProjectTab<ProjectPicturesViewModel>(_app, 6);
+            _app.Execute("TappedInternalCommand", viewModel: Find<ImageView>(_app.ViewModel<ProjectAggregateViewModel>().Pages[6]));
+            return pictures;
         }
 
         /// <summary>

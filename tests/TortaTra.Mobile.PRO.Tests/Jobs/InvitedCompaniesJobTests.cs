@@ -8,7 +8,6 @@ using TortaTra.Mobile.PRO.Pages.InvitedCompanies;
 using TortaTra.Mobile.PRO.Pages.Projects;
 using TortaTra.Mobile.PRO.ViewModels.InvitedCompanies;
 using TortaTra.Mobile.PRO.ViewModels.Projects;
-using TortaTra.Mobile.PRO.Views.Projects;
 using TortaTra.Mobile.PRO.Views.Tab;
 using Xamarin.Forms;
 using Xunit;
@@ -59,7 +58,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         [Fact]
         public void J3_a_supplier_found_from_the_sub_contractors_tab_is_invited_to_the_project()
         {
-            _app.Execute("NavigateToSearchCompaniesCommand", viewModel: ProjectTab<ProjectSubContractorsViewModel>(1));
+            _app.Execute("NavigateToSearchCompaniesCommand", viewModel: ProjectTab<ProjectSubContractorsViewModel>(_app, 1));
             _app.Execute("SearchCommand", "Rørlegger");
             var result = _app.ViewModel<InviteSupplierSearchResultViewModel>();
             var supplier = Assert.Single(result.Suppliers);
@@ -77,27 +76,11 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         /// </summary>
         private InvitedCompanyAggregateViewModel OpenInvitedCompany()
         {
-            var contractors = ProjectTab<ProjectSubContractorsViewModel>(1);
+            var contractors = ProjectTab<ProjectSubContractorsViewModel>(_app, 1);
             var cell = new ContractorCell { Contractor = contractors.SubContractors.Single(), ParentProjectId = 100 };
             // The list raises the tapped row's Tapped through Cell.OnTapped.
             _app.Run(() => typeof(Cell).GetMethod("OnTapped", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cell, null));
             return _app.ViewModel<InvitedCompanyAggregateViewModel>();
         }
-
-        /// <summary>
-        /// Signed in: project 100's overview from the check tab's project card, on the tab asked.
-        /// </summary>
-        internal static T ProjectTab<T>(AppHarness app, int tab)
-        {
-            app.SignIn();
-            app.Execute("CheckNavigationCommand");
-            var selection = Find<ProjectsSelectionView>(app.Shown);
-            PickProject(app, selection, 100);
-            app.Execute("SelectedProjectTappedCommand", viewModel: selection);
-            app.Execute("TabChangedCommand", tab, Find<TabView>(app.Shown));
-            return (T)app.ViewModel<ProjectAggregateViewModel>().Pages[tab].Content.BindingContext;
-        }
-
-        private T ProjectTab<T>(int tab) => ProjectTab<T>(_app, tab);
     }
 }
