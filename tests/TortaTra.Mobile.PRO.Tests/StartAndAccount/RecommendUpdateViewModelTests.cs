@@ -12,7 +12,7 @@ namespace TortaTra.Mobile.PRO.Tests.StartAndAccount
     {
         /// <summary>
         /// On the Android phone, Update opens the app's store page; Not now restarts the app with
-        /// the consent and version checks.
+        /// the consent check and without the version check.
         /// </summary>
         [Fact]
         public void Update_opens_the_store_and_not_now_restarts_the_app()
@@ -25,7 +25,7 @@ namespace TortaTra.Mobile.PRO.Tests.StartAndAccount
             update.CanelUpdateCommand.Execute(null);
 
             Assert.Equal(new[] { new Uri("market://details?id=com.example.app") }, PhonePlatform.OpenedUris);
-            Assert.Equal("ReInitializeApp:True,True", string.Join(";", navigated.Calls.Select(c => $"{c.Name}:{string.Join(",", c.Args)}")));
+            Assert.Equal("ReInitializeApp:True,False", string.Join(";", navigated.Calls.Select(c => $"{c.Name}:{string.Join(",", c.Args)}")));
         }
     }
 }

@@ -46,13 +46,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.NotifyUpdate
         }
 
         /// <summary>
-        /// Cancelling restarts the app flow through the navigation service, not a pop. IsBusy is
-        /// reset right after, since ReInitializeApp is not awaited.
+        /// Cancelling restarts the app flow through the navigation service, not a pop, without the
+        /// version check that would show this page again. IsBusy is reset right after, since
+        /// ReInitializeApp is not awaited.
         /// </summary>
         async Task CancelUpdate()
         {
             IsBusy = true;
-            _navigationService.ReInitializeApp();
+            _navigationService.ReInitializeApp(checkAppVersion: false);
             IsBusy = false;
         }
     }
