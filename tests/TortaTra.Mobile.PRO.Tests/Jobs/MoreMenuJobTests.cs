@@ -8,6 +8,7 @@ using TortaTra.Mobile.PRO.Pages.Account;
 using TortaTra.Mobile.PRO.Pages.Initial;
 using TortaTra.Mobile.PRO.Pages.Settings;
 using TortaTra.Mobile.PRO.Pages.Web;
+using TortaTra.Mobile.PRO.Platform;
 using TortaTra.Mobile.PRO.Services;
 using TortaTra.Mobile.PRO.ViewModels.Account;
 using TortaTra.Mobile.PRO.ViewModels.Initial;
@@ -138,6 +139,12 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             var web = Assert.IsType<WebViewPage>(_app.Shown);
             Assert.Equal(Strings.Help, web.Title);
             Assert.Equal("https://helpdesk.example/support/solutions/folders/80000434816", ((UrlWebViewSource)_app.ViewModel<WebViewModel>().WebViewSource).Url);
+
+            // Help offers neither share nor e-mail.
+            _app.Execute("ShareCommand");
+            _app.Execute("EmailCommand");
+            Assert.Empty(PhonePlatform.OpenedUris);
+            Assert.Empty(PhonePlatform.Shared);
         }
 
         [Fact]
