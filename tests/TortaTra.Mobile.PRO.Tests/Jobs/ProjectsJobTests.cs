@@ -97,5 +97,80 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.NotEmpty(map.Locations);
             Assert.All(map.Locations, l => Assert.Contains("Bryggen", l.Address));
         }
+        /// <summary>
+        /// Opens the create form from the list's button and fills it in; the fields not given are
+        /// those of a valid project.
+        /// </summary>
+        private ProjectCreateViewModel CreateForm(params (string Field, string Value)[] values)
+        {
+            _app.Execute("NavigateToProjectCreateCommand", null, List);
+            var form = _app.ViewModel<ProjectCreateViewModel>();
+            var fields = new Dictionary<string, string>
+            {
+                ["ProjectName"] = "Fjordparken", ["ProjectId"] = "P-2025-100", ["EmailAddress"] = "fjordparken@example.no",
+                ["PhoneNumber"] = "+47 22 00 22 00", ["Address"] = "Fjordveien 2", ["PostalCode"] = "0150", ["City"] = "Oslo",
+                ["ContactName"] = "Ola Nordmann", ["ContactEmail"] = "ola.nordmann@example.no", ["ContactPhoneNumber"] = "+47 900 88 888"
+            };
+            foreach (var (field, value) in values)
+            {
+                fields[field] = value;
+            }
+
+            foreach (var field in fields)
+            {
+                ((Validation.ValidatableObject<string>)typeof(ProjectCreateViewModel).GetProperty(field.Key).GetValue(form)).Value = field.Value;
+            }
+
+            return form;
+        }
+
+        [Fact]
+        public void G3_a_created_project_is_held_by_the_server_and_listed()
+        {
+            CreateForm();
+            _app.Execute("SubmitProjectDataCommand");
+
+            Assert.Equal(Strings.ProjectCreatedSuccessfully, _app.Alerts.Single().Message);
+            Assert.IsType<ProjectsPage>(_app.Shown);
+            var created = Rows<ProjectMainInfo>(_app, 0).Single(p => p.Name == "Fjordparken");
+            Assert.Equal("P-2025-100", (string)_app.Get<JObject>($"/projects/{created.Id}/information")["projectIds"]);
+        }
+
+        [Fact]
+        public void G3_a_taken_project_id_is_refused_and_the_form_stays()
+        {
+            CreateForm(("ProjectId", "P-2024-001"));
+            _app.Execute("SubmitProjectDataCommand");
+
+            Assert.Equal(Strings.DuplicatedProjectIdError, _app.Alerts.Single().Message);
+            Assert.IsType<ProjectCreatePage>(_app.Shown);
+        }
+
+        /// <summary>
+        /// Missing fields and invalid e-mails show their errors; a start after the end is told in an
+        /// alert; nothing is sent.
+        /// </summary>
+        [Theory]
+        [InlineData("ProjectName", "", "RequiredWithStar", null)]
+        [InlineData("ContactEmail", "ola.nordmann", "EmailAddressIsInvalid", null)]
+        [InlineData(null, null, null, "IncorrectFromToDates")]
+        public void G3_a_mistake_in_the_form_is_shown_and_nothing_is_created(string field, string value, string error, string alert)
+        {
+            var form = CreateForm((field ?? "City", value ?? "Oslo"));
+            form.StartDate.Value = alert == null ? DateTime.Today : DateTime.Today.AddDays(1);
+            form.EstimatedEndDate.Value = DateTime.Today;
+            _app.Execute("SubmitProjectDataCommand");
+
+            Assert.IsType<ProjectCreatePage>(_app.Shown);
+            Assert.Equal(alert == null ? new string[0] : new[] { Strings.ResourceManager.GetString(alert) }, _app.Alerts.Select(a => a.Message));
+            if (field != null)
+            {
+                var invalid = (Validation.ValidatableObject<string>)typeof(ProjectCreateViewModel).GetProperty(field).GetValue(form);
+                Assert.Equal(Strings.ResourceManager.GetString(error), invalid.Errors.Single());
+            }
+
+            // 301 would be the new project's id
+            Assert.Throws<System.Net.Http.HttpRequestException>(() => _app.Get<JObject>("/projects/301/information"));
+        }
     }
 }
