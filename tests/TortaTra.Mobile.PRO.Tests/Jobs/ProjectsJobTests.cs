@@ -172,5 +172,93 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             // 301 would be the new project's id
             Assert.Throws<System.Net.Http.HttpRequestException>(() => _app.Get<JObject>("/projects/301/information"));
         }
+        [Fact]
+        public void G4_a_tapped_project_opens_its_overview_with_seven_tabs()
+        {
+            OpenProject(1);
+
+            Assert.Equal("Nordbyen skole", _app.ViewModel<ProjectAggregateViewModel>().ProjectName);
+            Assert.Equal(new[] { Strings.General, Strings.SubContractors, Strings.SubProjects, Strings.Products, Strings.Documents, Strings.SDS, Strings.Pictures },
+                All(_app.Shown).OfType<TabView>().Single().PageHeaders);
+        }
+
+        [Fact]
+        public void G5_the_details_tab_shows_the_project_and_its_responsible()
+        {
+            OpenProject(1);
+
+            var details = Tab<ProjectDetailsViewModel>(_app, 0).ProjectInfo;
+            Assert.Equal(("Nordbyen skole", "P-2024-001", "0560", "Per Berg"), (details.Name, details.ProjectIds, details.Postcode, details.ResponsibleName));
+        }
+
+        [Fact]
+        public void G6_the_sub_contractors_tab_lists_the_invited_companies()
+        {
+            OpenProject(1);
+
+            Tab<ProjectSubContractorsViewModel>(_app, 1);
+            Assert.Equal(new[] { "Elektro Vest AS" }, Rows<ContractorMainInfo>(_app, 1).Select(c => c.Name));
+        }
+
+        [Fact]
+        public void G7_the_sub_projects_tab_lists_and_sorts_the_sub_projects()
+        {
+            OpenProject(1);
+
+            var subProjects = Tab<ProjectSubProjectsViewModel>(_app, 2);
+            Assert.Equal(new[] { 101, 102 }, Rows<ProjectMainInfo>(_app, 2).Select(p => p.Id));
+
+            subProjects.SortingOptions.Last().IsSelected = true;
+            _app.Execute("SortingOptionChangedCommand", null, subProjects);
+            Assert.Equal(new[] { 102, 101 }, Rows<ProjectMainInfo>(_app, 2).Select(p => p.Id));
+        }
+
+        [Fact]
+        public void G8_a_product_removed_from_the_products_tab_leaves_the_list_and_the_project()
+        {
+            OpenProject(1);
+
+            var products = Tab<ProjectProductsViewModel>(_app, 3);
+            Assert.Equal(new[] { 1001, 1003, 1002, 1004 }, Rows<MessagedObservableProjectProduct>(_app, 3).Select(p => p.ProductDistributorId));
+
+            _app.Press(Strings.Delete);
+            _app.Execute("ProductRemovedFromProjectCommand", 1001, products);
+
+            Assert.Equal(Strings.ProductRemovedSuccessfully, _app.Alerts.Last().Message);
+            Assert.Equal(new[] { 1003, 1002, 1004 }, Rows<MessagedObservableProjectProduct>(_app, 3).Select(p => p.ProductDistributorId));
+            Assert.Equal(new[] { 1003, 1002, 1004 }, _app.Get<JArray>("/projects/100/products").Select(p => (int)p["productDistributorId"]));
+        }
+
+        /// <summary>
+        /// G9 all documents of the project's products, G10 only the safety data sheets.
+        /// </summary>
+        [Theory]
+        [InlineData(4, "5001,5002,5003,5006,5004,5005,5007")]
+        [InlineData(5, "5004,5007")]
+        public void G9_G10_the_documents_tabs_list_the_products_documents(int tab, string documents)
+        {
+            OpenProject(1);
+
+            Tab<object>(_app, tab);
+            Assert.Equal(documents, string.Join(",", Rows<Document>(_app, tab).Select(d => d.KortId)));
+        }
+
+        [Fact]
+        public void G11_the_pictures_tab_shows_the_pictures_of_the_project_and_below()
+        {
+            OpenProject(1);
+
+            Assert.Equal(new[] { 1, 2 }, Tab<ProjectPicturesViewModel>(_app, 6).PictureIds);
+        }
+
+        [Fact]
+        public void G12_the_overview_map_shows_the_locations_of_the_project_and_below()
+        {
+            OpenProject(1);
+            _app.Execute("NavigateToMapsCommand");
+
+            Assert.IsType<ProjectLocationsPage>(_app.Shown);
+            Assert.Equal(4, _app.ViewModel<ProjectLocationsViewModel>().Locations.Count());
+        }
     }
 }
