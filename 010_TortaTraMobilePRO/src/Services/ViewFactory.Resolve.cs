@@ -37,9 +37,9 @@ namespace TortaTra.Mobile.PRO.Services
             where TViewModel : ViewModelBase
         {
             var view = (PageView)DependencyResolver.Resolve(ResolveTypeView<TViewModel>());
-            // On the content, as the rest of the factory reads it: the tab view moves the content
-            // into a view of its own, whose binding context is the page view.
-            view.Content.BindingContext = DependencyResolver.Resolve<TViewModel>();
+            // Also on the content, as the rest of the factory reads it: the tab view moves the
+            // content into a view of its own, whose binding context is the page view.
+            view.BindingContext = view.Content.BindingContext = DependencyResolver.Resolve<TViewModel>();
             RegisterViewForViewModel<TViewModel>(view);
             setStateAction?.Invoke(view);
             return view;

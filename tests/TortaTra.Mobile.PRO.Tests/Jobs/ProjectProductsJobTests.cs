@@ -16,8 +16,9 @@ using Strings = TortaTra.Mobile.PRO.Resources.Resources;
 namespace TortaTra.Mobile.PRO.Tests.Jobs
 {
     /// <summary>
-    /// G13 (the project picker) and G14 (add products to a project) from the Add products tab of
-    /// a signed-in start against the stubs.
+    /// G13 (the project picker) and G14 (add products to a project) from the Add products tab,
+    /// G15 (delivery information) and G16 (feedback) from the Check tab (after H1), of a
+    /// signed-in start against the stubs.
     /// </summary>
     [Collection("Phone")]
     public class ProjectProductsJobTests : IDisposable
@@ -40,6 +41,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         /// </summary>
         private void PickProject(int projectId, int? parentId = null)
         {
+
             _app.Execute("SelectProjectCommand", null, ViewOnPage<ProjectsSelectionView>());
             Assert.IsType<SelectableProjectsPage>(_app.Shown);
             var list = ProjectsJobTests.Tab<SelectableProjectsListViewModel>(_app, 0);
@@ -108,6 +110,59 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
             Assert.Equal(Strings.ErrorOccurred, _app.Alerts.Last().Message);
             Assert.Equal(new[] { 1001 }, _app.ViewModel<AddProductsViewModel>().Products.Select(p => p.ProductDistributorId));
+        }
+        /// <summary>
+        /// From the Check tab: project 100 and the product checked (H1), then its info (in the
+        /// project) or feedback (not in it) button.
+        /// </summary>
+        private ProjectsDeliveryInformationViewModel DeliveryInformation(int product)
+        {
+            _app.SelectTab(1);
+            PickProject(100);
+            _app.Execute("NavigateToSearchCommand", null, ViewOnPage<ProductsSelectionView>());
+            _app.Execute("SearchCommand", "gips");
+            _app.Execute("CheckProductFromCellCommand", product);
+            _app.Execute(product == 1001 ? "InfoCommand" : "FeedbackCommand");
+            Assert.IsType<ProjectsDeliveryInformationPage>(_app.Shown);
+            return _app.ViewModel<ProjectsDeliveryInformationViewModel>();
+        }
+
+        private string[] Companies => _app.ViewModel<ProjectsDeliveryInformationViewModel>().ProductDeliveryCompanies.Select(c => c.CompanyName).ToArray();
+
+        /// <summary>
+        /// The product's deliveries to the project, or all the project's deliveries when it does
+        /// not hold the product; searched by company.
+        /// </summary>
+        [Theory]
+        [InlineData(1001, "Byggvare Grossist AS")]
+        [InlineData(1005, "Byggvare Grossist AS,Proff Byggvarer AS,Byggvare Grossist AS")]
+        public void G15_the_delivery_information_lists_the_delivering_companies(int product, string companies)
+        {
+            var delivery = DeliveryInformation(product);
+
+            Assert.Equal(companies.Split(','), Companies);
+            _app.Execute("SearchChangedCommand", "proff", delivery);
+            Assert.Equal(companies.Split(',').Where(c => c.StartsWith("Proff")), Companies);
+        }
+
+        [Fact]
+        public void G16_feedback_calls_or_mails_the_project_responsible()
+        {
+            DeliveryInformation(1001);
+            var list = ProjectsJobTests.All(_app.Shown).OfType<Views.ListViews.ExtendedListView>().First();
+            _app.Execute("FeedbackCommand", null, ((Xamarin.Forms.ITemplatedItemsView<Xamarin.Forms.Cell>)list).TemplatedItems[0]);
+            Assert.IsType<ProjectFeedbackPage>(_app.Shown);
+
+            _app.Execute("CallCommand");
+            _app.Execute("EmailCommand");
+
+            var uris = Platform.PhonePlatform.OpenedUris.Select(u => Uri.UnescapeDataString(u.OriginalString)).ToArray();
+            Assert.Equal("tel:+47 900 11 111", uris[0]);
+            Assert.StartsWith("mailto:per.berg@byggmester-nord.example.no?subject=", uris[1]);
+            Assert.Contains("Gipsplate Standard 12,5 mm", uris[1]);
+            Assert.Contains("Nordic Gips AS", uris[1]);
+            Assert.Contains("Byggmester Nord AS", uris[1]);
+            Assert.Contains("P-2024-001", uris[1]);
         }
     }
 }
