@@ -101,9 +101,11 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         /// Opens the create form from the list's button and fills it in; the fields not given are
         /// those of a valid project.
         /// </summary>
-        private ProjectCreateViewModel CreateForm(params (string Field, string Value)[] values)
+        private ProjectCreateViewModel CreateForm(params (string Field, string Value)[] values) => CreateForm(List, values);
+
+        private ProjectCreateViewModel CreateForm(object from, params (string Field, string Value)[] values)
         {
-            _app.Execute("NavigateToProjectCreateCommand", null, List);
+            _app.Execute("NavigateToProjectCreateCommand", null, from);
             var form = _app.ViewModel<ProjectCreateViewModel>();
             var fields = new Dictionary<string, string>
             {
@@ -134,6 +136,19 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.IsType<ProjectsPage>(_app.Shown);
             var created = Rows<ProjectMainInfo>(_app, 0).Single(p => p.Name == "Fjordparken");
             Assert.Equal("P-2025-100", (string)_app.Get<JObject>($"/projects/{created.Id}/information")["projectIds"]);
+        }
+
+        [Fact]
+        public void G3_a_sub_project_created_from_the_sub_projects_tab_is_held_below_its_project()
+        {
+            OpenProject(1);
+            var form = CreateForm(Tab<ProjectSubProjectsViewModel>(_app, 2));
+            Assert.Equal(Strings.SubProjectCreate, form.PageTitle);
+            _app.Execute("SubmitProjectDataCommand");
+
+            Assert.IsType<ProjectAggregatePage>(_app.Shown);
+            Assert.Equal("Fjordparken", Rows<ProjectMainInfo>(_app, 2).Last().Name);
+            Assert.Equal(5, _app.Get<JArray>("/projects/100/project-locations").Count);
         }
 
         [Fact]
@@ -229,6 +244,20 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.Equal(new[] { 1003, 1002, 1004 }, _app.Get<JArray>("/projects/100/products").Select(p => (int)p["productDistributorId"]));
         }
 
+        [Fact]
+        public void G8_a_product_searched_from_the_products_tab_is_added_to_the_project()
+        {
+            OpenProject(1);
+            _app.Execute("AddProductFromSearchCommand", null, Tab<ProjectProductsViewModel>(_app, 3));
+            _app.Execute("SearchCommand", "gips");
+            _app.Execute("AddProductFromCellCommand", 1005);
+
+            var addProducts = _app.ViewModel<ViewModels.Products.AddProductsViewModel>();
+            Assert.Equal((100, 1005), (addProducts.ProjectId, addProducts.Products.Single().ProductDistributorId));
+            _app.Execute("AddProductCommand");
+            Assert.Contains(_app.Get<JArray>("/projects/100/products"), p => (int)p["productDistributorId"] == 1005);
+        }
+
         /// <summary>
         /// G9 all documents of the project's products, G10 only the safety data sheets.
         /// </summary>
@@ -249,6 +278,8 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             OpenProject(1);
 
             Assert.Equal(new[] { 1, 2 }, Tab<ProjectPicturesViewModel>(_app, 6).PictureIds);
+            // the pictures can be tapped open
+            Assert.True(All(All(_app.Shown).OfType<TabView>().Single().PageViews.Last().Content).OfType<Views.GridViews.ExtendedGridView>().Single().IsEnabled);
         }
 
         [Fact]
