@@ -247,7 +247,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
             };
             // The inspection screen is sent the product before the navigation back.
             // ProductAddedFromScan is false for a choice made from this list.
-            _messagingService.Send(this, "product_selected_for_check_product", parameter);
+            _messagingService.Send<ViewModelBase, ProductSelectedParameter>(this, "product_selected_for_check_product", parameter);
             await _navigationService.PopToAsync<CheckViewModel>();
         }
 

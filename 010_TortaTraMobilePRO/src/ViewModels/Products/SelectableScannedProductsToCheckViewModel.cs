@@ -224,7 +224,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
             };
             // The message is sent before navigating back. ProductAddedFromScan is false here as
             // well, even though these rows come from a scan.
-            _messagingService.Send(this, "product_selected_for_check_product", parameter);
+            _messagingService.Send<ViewModelBase, ProductSelectedParameter>(this, "product_selected_for_check_product", parameter);
             await _navigationService.PopToAsync<CheckViewModel>();
         }
     }
