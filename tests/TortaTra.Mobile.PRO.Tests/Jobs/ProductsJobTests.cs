@@ -1,10 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using TortaTra.Mobile.PRO.Cells;
+using TortaTra.Mobile.PRO.Pages.Check;
+using TortaTra.Mobile.PRO.Pages.Images;
 using TortaTra.Mobile.PRO.Pages.Products;
+using TortaTra.Mobile.PRO.Pages.Web;
+using TortaTra.Mobile.PRO.ViewModels.Check;
 using TortaTra.Mobile.PRO.ViewModels.Products;
 using TortaTra.Mobile.PRO.Views.Entries;
+using TortaTra.Mobile.PRO.Views.Products;
 using TortaTra.Mobile.PRO.Views.Tab;
 using Xamarin.Forms;
 using Xunit;
@@ -97,6 +103,107 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
             Assert.IsType<ProductDealerPage>(_app.Shown);
             Assert.Equal(dealers.Dealers[0].Name, _app.ViewModel<ProductDealerViewModel>().Account.Name);
+        }
+    
+        [Fact]
+        public void D7_the_status_of_a_non_compliant_product_shows_why()
+        {
+            _app.SelectTab(2);
+            Search("gips");
+            TapProduct("Gipsplate Våtrom 12,5 mm");
+            _app.Execute("ProductBitsTappedCommand", viewModel: OverviewTab<ProductDetailsViewModel>(0));
+
+            Assert.IsType<ProductStatusPage>(_app.Shown);
+            Assert.NotEmpty(_app.ViewModel<ProductStatusViewModel>().NonCompliantDescriptions);
+        }
+
+        /// <summary>
+        /// A pdf opens in the web view, a picture in the image page.
+        /// </summary>
+        [Theory]
+        [InlineData("pdf", typeof(WebViewPage))]
+        [InlineData("png", typeof(ImagePage))]
+        public void D8_the_documents_tab_lists_the_documents_and_a_tap_opens_one(string extension, Type page)
+        {
+            _app.SelectTab(2);
+            Search("gips");
+            TapProduct("Gipsplate Standard 12,5 mm");
+            var documents = OverviewTab<ProductDocumentsViewModel>(1).Documents;
+            Assert.Equal(3, documents.Count);
+
+            var cell = new DocumentCell { Document = documents.First(d => d.FileExtension == extension) };
+            // The list raises the tapped row's Tapped through Cell.OnTapped.
+            _app.Run(() => typeof(Cell).GetMethod("OnTapped", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cell, null));
+
+            Assert.IsType(page, _app.Shown);
+        }
+
+        /// <summary>
+        /// Signs in and opens the add-products (0) or check (1) tab from Home.
+        /// </summary>
+        internal static void SignedInTab(AppHarness app, int tab)
+        {
+            app.SignIn();
+            app.Execute(tab == 0 ? "AddProductsNavigationCommand" : "CheckNavigationCommand");
+        }
+
+        /// <summary>
+        /// Executes a command of the products selection card on the page shown.
+        /// </summary>
+        internal static void Card(AppHarness app, string command) =>
+            app.Execute(command, viewModel: Find<ProductsSelectionView>(app.Shown));
+
+        private IEnumerable<int> Added() =>
+            _app.ViewModel<AddProductsViewModel>().Products.Select(p => p.ProductDistributorId);
+
+        [Fact]
+        public void D3_D14_products_picked_from_search_go_to_the_basket_and_from_there_to_the_add_page()
+        {
+            SignedInTab(_app, 0);
+            Card(_app, "NavigateToSearchCommand");
+            Search("gips");
+            var results = _app.ViewModel<SelectableProductsSearchResultsViewModel>();
+            _app.Execute("ProductsSelectedCommand", results.Products.Where(p => p.Data.ProductDistributorId <= 1002).ToList());
+            _app.Execute("CompleteProductsSelectionCommand");
+            Assert.Equal(new[] { 1001, 1002 }, Added());
+
+            Card(_app, "ViewSelectedProductsCommand");
+            Assert.IsType<SelectedProductsPage>(_app.Shown);
+            _app.Execute("RemoveSelectedProductCommand", 1002);
+            _app.Execute("AddAllProductsCommand");
+
+            Assert.IsType<AddProductsPage>(_app.Shown);
+            Assert.Equal(new[] { 1001 }, Added());
+        }
+
+        [Fact]
+        public void D15_select_more_searches_again_and_adds_to_the_products_already_picked()
+        {
+            SignedInTab(_app, 0);
+            Card(_app, "NavigateToSearchCommand");
+            Search("Gipsplate Standard");
+            _app.Execute("AddProductFromCellCommand", 1001);
+
+            Card(_app, "SelectMoreProductsCommand");
+            Assert.IsType<ProductsPage>(_app.Shown);
+            _app.Execute("NavigateToProductsSearchCommand");
+            Search("Våtrom");
+            _app.Execute("AddProductFromCellCommand", 1002);
+
+            Assert.Equal(new[] { 1001, 1002 }, Added());
+        }
+
+        [Fact]
+        public void D4_a_product_picked_from_search_on_the_check_tab_comes_back_to_the_check()
+        {
+            SignedInTab(_app, 1);
+            Card(_app, "NavigateToSearchCommand");
+            Search("gips");
+            Assert.IsType<SelectableProductsToCheckPage>(_app.Shown);
+            _app.Execute("CheckProductFromCellCommand", 1002);
+
+            Assert.IsType<CheckPage>(_app.Shown);
+            Assert.Equal(1002, Assert.Single(_app.ViewModel<CheckViewModel>().Products).ProductDistributorId);
         }
     }
 }
