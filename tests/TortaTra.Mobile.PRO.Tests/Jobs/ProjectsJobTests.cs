@@ -195,6 +195,9 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.Equal("Nordbyen skole", _app.ViewModel<ProjectAggregateViewModel>().ProjectName);
             Assert.Equal(new[] { Strings.General, Strings.SubContractors, Strings.SubProjects, Strings.Products, Strings.Documents, Strings.SDS, Strings.Pictures },
                 All(_app.Shown).OfType<TabView>().Single().PageHeaders);
+
+            _app.Execute("CheckProjectCommand");
+            Assert.Equal(100, _app.ViewModel<ViewModels.Check.CheckViewModel>().ProjectId);
         }
 
         [Fact]
@@ -242,6 +245,10 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.Equal(Strings.ProductRemovedSuccessfully, _app.Alerts.Last().Message);
             Assert.Equal(new[] { 1003, 1002, 1004 }, Rows<MessagedObservableProjectProduct>(_app, 3).Select(p => p.ProductDistributorId));
             Assert.Equal(new[] { 1003, 1002, 1004 }, _app.Get<JArray>("/projects/100/products").Select(p => (int)p["productDistributorId"]));
+
+            // and stays out of the list when it is sorted again
+            _app.Execute("SortingOptionChangedCommand", null, products);
+            Assert.DoesNotContain(1001, Rows<MessagedObservableProjectProduct>(_app, 3).Select(p => p.ProductDistributorId));
         }
 
         [Fact]

@@ -237,6 +237,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                 if (productToRemove != null)
                 {
                     Products.Remove(productToRemove);
+                    _allProducts = _allProducts.Where(p => p != productToRemove).ToList();
                 }
 
                 _alertService.DisplayShortAlert(Resx.ProductRemovedSuccessfully);
