@@ -163,6 +163,9 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.Contains("Nordic Gips AS", uris[1]);
             Assert.Contains("Byggmester Nord AS", uris[1]);
             Assert.Contains("P-2024-001", uris[1]);
+
+            _app.Execute("ProjectTappedCommand");
+            Assert.IsType<ProjectAggregatePage>(_app.Shown);
         }
     }
 }
