@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TortaTra.Mobile.PRO.Cells;
+using TortaTra.Mobile.PRO.Pages.Check;
+using TortaTra.Mobile.PRO.Pages.Images;
+using TortaTra.Mobile.PRO.Pages.Products;
+using TortaTra.Mobile.PRO.Pages.Web;
+using TortaTra.Mobile.PRO.ViewModels.Check;
+using TortaTra.Mobile.PRO.ViewModels.Products;
+using TortaTra.Mobile.PRO.Views.Entries;
+using TortaTra.Mobile.PRO.Views.Products;
+using TortaTra.Mobile.PRO.Views.Tab;
+using Xamarin.Forms;
+using Xunit;
+using Strings = TortaTra.Mobile.PRO.Resources.Resources;
+
+namespace TortaTra.Mobile.PRO.Tests.Jobs
+{
+    /// <summary>
+    /// D1-D17: product search, results, selection, the product overview and its tabs, favourites,
+    /// the product request, the basket and the orphan pages, from the app's start against the stubs.
+    /// </summary>
+    [Collection("Phone")]
+    public class ProductsJobTests : IDisposable
+    {
+        private readonly AppHarness _app = new AppHarness();
+
+        public void Dispose() => _app.Dispose();
+
+        /// <summary>
+        /// The first view of that type inside the element (a page's content, a view's children).
+        /// </summary>
+        internal static T Find<T>(Element root) where T : Element =>
+            root as T ?? ((IElementController)root).LogicalChildren.Select(Find<T>).FirstOrDefault(found => found != null);
+
+        private void Search(string text)
+        {
+            var entry = Find<SearchEntry>(_app.Shown);
+            _app.Run(() => entry.SearchText.Value = text);
+            _app.Execute("SearchButtonTappedCommand", viewModel: entry);
+        }
+
+        /// <summary>
+        /// Taps the product's row in the list shown (the list makes a ProductCell for each row).
+        /// </summary>
+        private void TapProduct(string name)
+        {
+            var product = _app.ViewModel<ProductsSearchResultsViewModel>().Products.First(p => p.Name == name);
+            _app.Run(() => new ProductCell { Product = product }.OnProductTapped(null, EventArgs.Empty));
+        }
+
+        /// <summary>
+        /// Selects that tab of the product overview, as the tab bar does, and gives back its view model.
+        /// </summary>
+        private T OverviewTab<T>(int index)
+        {
+            var tabs = Find<TabView>(_app.Shown);
+            _app.Execute("TabChangedCommand", index, tabs);
+            _app.Execute("PositionSelectedCommand", null, tabs);
+            return (T)_app.ViewModel<ProductAggregateViewModel>().Pages[index].BindingContext;
+        }
+
+        [Fact]
+        public void D1_D2_a_guest_search_opens_the_results_with_the_matching_products()
+        {
+            _app.SelectTab(2);
+            Search("gips");
+
+            Assert.IsType<ProductSearchResultsPage>(_app.Shown);
+            var results = _app.ViewModel<ProductsSearchResultsViewModel>();
+            Assert.Equal(4, results.Products.Count);
+            Assert.All(results.Products, p => Assert.Contains("Gips", p.Name));
+        }
+    
+        [Theory]
+        [InlineData("")]
+        [InlineData("   ")]
+        public void D1_an_empty_search_shows_required_and_opens_nothing(string text)
+        {
+            _app.SelectTab(2);
+            Search(text);
+
+            Assert.IsType<ProductSearchPage>(_app.Shown);
+            Assert.Equal(Strings.RequiredWithStar, Assert.Single(_app.Alerts).Message);
+        }
+
+        [Fact]
+        public void D5_D6_D9_D10_the_overview_of_a_found_product_shows_its_details_manufacturer_and_dealers()
+        {
+            _app.SelectTab(2);
+            Search("gips");
+            TapProduct("Gipsplate Standard 12,5 mm");
+
+            Assert.IsType<ProductAggregatePage>(_app.Shown);
+            Assert.Equal(1001, OverviewTab<ProductDetailsViewModel>(0).Product.ProductDistributorId);
+            Assert.Equal("Nordic Gips AS", OverviewTab<ProductManufacturerViewModel>(2).Account.Name);
+            var dealers = OverviewTab<ProductDealersViewModel>(3);
+            Assert.Equal(2, dealers.Dealers.Count);
+
+            _app.Execute("OpenDealerCommand", dealers.Dealers[0], dealers);
+
+            Assert.IsType<ProductDealerPage>(_app.Shown);
+            Assert.Equal(dealers.Dealers[0].Name, _app.ViewModel<ProductDealerViewModel>().Account.Name);
+        }
+    
+        [Fact]
+        public void D7_the_status_of_a_non_compliant_product_shows_why()
+        {
+            _app.SelectTab(2);
+            Search("gips");
+            TapProduct("Gipsplate Våtrom 12,5 mm");
+            _app.Execute("ProductBitsTappedCommand", viewModel: OverviewTab<ProductDetailsViewModel>(0));
+
+            Assert.IsType<ProductStatusPage>(_app.Shown);
+            Assert.NotEmpty(_app.ViewModel<ProductStatusViewModel>().NonCompliantDescriptions);
+        }
+
+        /// <summary>
+        /// A pdf opens in the web view, a picture in the image page.
+        /// </summary>
+        [Theory]
+        [InlineData("pdf", typeof(WebViewPage))]
+        [InlineData("png", typeof(ImagePage))]
+        public void D8_the_documents_tab_lists_the_documents_and_a_tap_opens_one(string extension, Type page)
+        {
+            _app.SelectTab(2);
+            Search("gips");
+            TapProduct("Gipsplate Standard 12,5 mm");
+            var documents = OverviewTab<ProductDocumentsViewModel>(1).Documents;
+            Assert.Equal(3, documents.Count);
+
+            var cell = new DocumentCell { Document = documents.First(d => d.FileExtension == extension) };
+            // The list raises the tapped row's Tapped through Cell.OnTapped.
+            _app.Run(() => typeof(Cell).GetMethod("OnTapped", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cell, null));
+
+            Assert.IsType(page, _app.Shown);
+        }
+
+        /// <summary>
+        /// Signs in and opens the add-products (0) or check (1) tab from Home.
+        /// </summary>
+        internal static void SignedInTab(AppHarness app, int tab)
+        {
+            app.SignIn();
+            app.Execute(tab == 0 ? "AddProductsNavigationCommand" : "CheckNavigationCommand");
+        }
+
+        /// <summary>
+        /// Executes a command of the products selection card on the page shown.
+        /// </summary>
+        internal static void Card(AppHarness app, string command) =>
+            app.Execute(command, viewModel: Find<ProductsSelectionView>(app.Shown));
+
+        private IEnumerable<int> Added() =>
+            _app.ViewModel<AddProductsViewModel>().Products.Select(p => p.ProductDistributorId);
+
+        [Fact]
+        public void D3_D14_products_picked_from_search_go_to_the_basket_and_from_there_to_the_add_page()
+        {
+            SignedInTab(_app, 0);
+            Card(_app, "NavigateToSearchCommand");
+            Search("gips");
+            var results = _app.ViewModel<SelectableProductsSearchResultsViewModel>();
+            _app.Execute("ProductsSelectedCommand", results.Products.Where(p => p.Data.ProductDistributorId <= 1002).ToList());
+            _app.Execute("CompleteProductsSelectionCommand");
+            Assert.Equal(new[] { 1001, 1002 }, Added());
+
+            Card(_app, "ViewSelectedProductsCommand");
+            Assert.IsType<SelectedProductsPage>(_app.Shown);
+            _app.Execute("RemoveSelectedProductCommand", 1002);
+            _app.Execute("AddAllProductsCommand");
+
+            Assert.IsType<AddProductsPage>(_app.Shown);
+            Assert.Equal(new[] { 1001 }, Added());
+        }
+
+        [Fact]
+        public void D15_select_more_searches_again_and_adds_to_the_products_already_picked()
+        {
+            SignedInTab(_app, 0);
+            Card(_app, "NavigateToSearchCommand");
+            Search("Gipsplate Standard");
+            _app.Execute("AddProductFromCellCommand", 1001);
+
+            Card(_app, "SelectMoreProductsCommand");
+            Assert.IsType<ProductsPage>(_app.Shown);
+            _app.Execute("NavigateToProductsSearchCommand");
+            Search("Våtrom");
+            _app.Execute("AddProductFromCellCommand", 1002);
+
+            Assert.Equal(new[] { 1001, 1002 }, Added());
+        }
+
+        [Fact]
+        public void D4_a_product_picked_from_search_on_the_check_tab_comes_back_to_the_check()
+        {
+            SignedInTab(_app, 1);
+            Card(_app, "NavigateToSearchCommand");
+            Search("gips");
+            Assert.IsType<SelectableProductsToCheckPage>(_app.Shown);
+            _app.Execute("CheckProductFromCellCommand", 1002);
+
+            Assert.IsType<CheckPage>(_app.Shown);
+            Assert.Equal(1002, Assert.Single(_app.ViewModel<CheckViewModel>().Products).ProductDistributorId);
+        }
+    }
+}
