@@ -1,19 +1,28 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
 using System.Reflection;
 using TortaTra.Mobile.PRO.Cells;
+using TortaTra.Mobile.PRO.DependencyResolution;
 using TortaTra.Mobile.PRO.Pages.Check;
 using TortaTra.Mobile.PRO.Pages.Images;
 using TortaTra.Mobile.PRO.Pages.Products;
 using TortaTra.Mobile.PRO.Pages.Web;
+using TortaTra.Mobile.PRO.Services;
 using TortaTra.Mobile.PRO.ViewModels.Check;
 using TortaTra.Mobile.PRO.ViewModels.Products;
+using TortaTra.Mobile.PRO.ViewModels.Projects;
 using TortaTra.Mobile.PRO.Views.Entries;
 using TortaTra.Mobile.PRO.Views.Products;
+using TortaTra.Mobile.PRO.Views.Projects;
+using TortaTra.Mobile.PRO.Views.Validatable;
 using TortaTra.Mobile.PRO.Views.Tab;
 using Xamarin.Forms;
 using Xunit;
+using ZXing;
+using ZXing.Net.Mobile.Forms;
 using Strings = TortaTra.Mobile.PRO.Resources.Resources;
 
 namespace TortaTra.Mobile.PRO.Tests.Jobs
@@ -30,10 +39,12 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         public void Dispose() => _app.Dispose();
 
         /// <summary>
-        /// The first view of that type inside the element (a page's content, a view's children).
+        /// The views of that type inside the element (a page's content, a view's children).
         /// </summary>
-        internal static T Find<T>(Element root) where T : Element =>
-            root as T ?? ((IElementController)root).LogicalChildren.Select(Find<T>).FirstOrDefault(found => found != null);
+        internal static IEnumerable<T> All<T>(Element root) where T : Element =>
+            (root is T found ? new[] { found } : new T[0]).Concat(((IElementController)root).LogicalChildren.SelectMany(All<T>));
+
+        internal static T Find<T>(Element root) where T : Element => All<T>(root).FirstOrDefault();
 
         private void Search(string text)
         {
@@ -204,6 +215,81 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
             Assert.IsType<CheckPage>(_app.Shown);
             Assert.Equal(1002, Assert.Single(_app.ViewModel<CheckViewModel>().Products).ProductDistributorId);
+        }
+    
+        /// <summary>
+        /// A signed-in scan of an unknown code from the add tab, then the request page's form: a
+        /// project picked in the picker, the name and supplier typed, the photos taken (the
+        /// camera's blank picture) unless the supplier is left out.
+        /// </summary>
+        private ProductRequestFormViewModel FillRequestForm(bool withSupplier)
+        {
+            SignedInTab(_app, 0);
+            ZXingScannerPage.Present("4000000000006", BarcodeFormat.EAN_13);
+            Card(_app, "NavigateToScanCommand");
+            _app.Execute("NavigateToFormCommand");
+            var form = _app.ViewModel<ProductRequestFormViewModel>();
+
+            _app.Execute("SelectProjectCommand", viewModel: Find<SimpleProjectsSelectionView>(_app.Shown));
+            var projects = _app.ViewModel<SelectableProjectsViewModel>().Pages[0].BindingContext as SelectableProjectsListViewModel;
+            _app.Execute("ProjectsSelectedCommand", projects.Projects.Where(p => p.Data.Id == 100).ToList(), projects);
+            _app.Execute("SelectProjectCommand", viewModel: projects);
+            foreach (var picker in All<ValidatableImagePicker>(_app.Shown))
+            {
+                _app.Execute("TakePictureCommand", viewModel: picker);
+            }
+
+            _app.Run(() =>
+            {
+                form.ProductName.Value = "Gipsplate Brann 15 mm";
+                form.ProductSupplier.Value = withSupplier ? "Nordic Gips AS" : "";
+            });
+            _app.Execute("SendRequestFormCommand");
+            return form;
+        }
+
+        [Fact]
+        public void D13_the_product_request_is_sent_with_its_two_photos()
+        {
+            FillRequestForm(true);
+
+            Assert.IsType<AddProductsPage>(_app.Shown);
+            Assert.Equal(Strings.SuccessfullySentProductRequest, _app.Alerts.Last().Message);
+            var request = _app.Get<JObject>("/temp-products/1");
+            Assert.Equal("4000000000006", (string)request["GTIN"]);
+            Assert.Equal(100, (int)request["ProjectId"]);
+            Assert.Equal(new[] { 0, 1 }, request["PhotoIndexes"].Select(i => (int)i));
+        }
+
+        [Fact]
+        public void D13_a_request_with_a_field_missing_is_not_sent()
+        {
+            var form = FillRequestForm(false);
+
+            Assert.IsType<ProductRequestFormPage>(_app.Shown);
+            Assert.Equal(Strings.RequiredWithStar, Assert.Single(form.ProductSupplier.Errors));
+            Assert.Throws<HttpRequestException>(() => _app.Get<JObject>("/temp-products/1"));
+        }
+
+        /// <summary>
+        /// Orphan pages, opened through the app's navigation as their code would be.
+        /// </summary>
+        [Fact]
+        public void D16_the_filter_page_offers_the_three_document_filters()
+        {
+            _app.Run(() => DependencyResolver.Resolve<INavigationService>().NavigateToAsync<ProductFilterViewModel>());
+
+            Assert.IsType<ProductFilterPage>(_app.Shown);
+            Assert.Equal(new[] { Strings.DoP, Strings.EcoLabel, Strings.AssemblyInstructions }, _app.ViewModel<ProductFilterViewModel>().FilterOptions);
+        }
+
+        [Fact]
+        public void D17_the_not_found_page_shows_its_title()
+        {
+            _app.Run(() => DependencyResolver.Resolve<INavigationService>().NavigateToAsync<ProductNotFoundViewModel>());
+
+            Assert.IsType<ProductNotFoundPage>(_app.Shown);
+            Assert.Equal(Strings.ProductNotFound, _app.Shown.Title);
         }
     }
 }
