@@ -72,9 +72,11 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         /// Orphan page: opened through the app's navigation, as its code would be.
         /// </summary>
         [Fact]
-        public void F2_the_favourite_companies_are_listed_and_one_opens_as_a_dealer()
+        public void F2_the_favourite_companies_are_listed_once_and_one_opens_as_a_dealer()
         {
             _app.SignIn();
+            _app.Execute("AddProductsNavigationCommand");
+            _app.SelectTab(4);
             _app.Run(() => DependencyResolver.Resolve<INavigationService>().NavigateToAsync<FavoriteCompaniesViewModel>());
             Assert.IsType<FavoriteCompaniesPage>(_app.Shown);
             var company = Assert.Single(_app.ViewModel<FavoriteCompaniesViewModel>().VisibleCompanies);
@@ -84,6 +86,8 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
             Assert.IsType<ProductDealerPage>(_app.Shown);
             Assert.Equal("Nordic Gips AS", _app.ViewModel<ProductDealerViewModel>().Account.Name);
+            _app.Run(() => DependencyResolver.Resolve<INavigationService>().PopAsync());
+            Assert.Single(_app.ViewModel<FavoriteCompaniesViewModel>().VisibleCompanies);
         }
     }
 }

@@ -116,6 +116,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
 
         public override async void OnViewAppearing(object sender, EventArgs e)
         {
+            // If we already have companies then don't load the same page again.
+            if (Companies.Any())
+                return;
+
             await LoadCompaniesAsync();
             // Shares the same collection instance, so companies added by later pages show up until
             // the first search replaces it with a copy.
@@ -153,8 +157,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
                     // Loop through and add the companies
                     foreach (var company in pagedCompanies.Results)
                     {
-                        // Results are appended, never cleared, so each OnViewAppearing call adds
-                        // the current page again.
+                        // Results are appended, so each next page joins the ones loaded before.
                         Companies.Add(company);
                     }
                 }
