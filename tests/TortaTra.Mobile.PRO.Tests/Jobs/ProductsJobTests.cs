@@ -188,6 +188,20 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         }
 
         [Fact]
+        public void D5_submitting_the_overview_of_a_product_opened_while_adding_picks_it()
+        {
+            SignedInTab(_app, 0);
+            Card(_app, "NavigateToSearchCommand");
+            Search("gips");
+            var product = _app.ViewModel<SelectableProductsSearchResultsViewModel>().Products.First(p => p.Data.ProductDistributorId == 1002);
+            _app.Run(() => new SelectableProductCell { Product = product }.OnProductTapped(null, EventArgs.Empty));
+            _app.Execute("SubmitCommand");
+
+            Assert.IsType<AddProductsPage>(_app.Shown);
+            Assert.Equal(new[] { 1002 }, Added());
+        }
+
+        [Fact]
         public void D15_select_more_searches_again_and_adds_to_the_products_already_picked()
         {
             SignedInTab(_app, 0);
