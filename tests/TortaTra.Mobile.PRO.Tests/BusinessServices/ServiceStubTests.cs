@@ -35,19 +35,7 @@ namespace TortaTra.Mobile.PRO.Tests.BusinessServices
             Mapper.Reset();
             AutoMapper.Configuration.Configure();
             var baseUrl = _stub.Urls.First();
-            _configuration = new Configuration
-            {
-                Authentication = new Authentication
-                {
-                    AuthorityBaseUrl = "https://127.0.0.1/tfp",
-                    Tenant = "tenant",
-                    ClientId = Guid.NewGuid().ToString(),
-                    RedirectUrl = "msal://redirect",
-                    Scopes = new[] { "read" },
-                    Policies = new PoliciesConfiguration { SignInPolicy = "B2C_1_signin" }
-                },
-                Infrastructure = new InfrastructureConfiguration { AppAndRegistrationApi = new ApiConfiguration { BaseUrl = baseUrl } }
-            };
+            _configuration = TestConfiguration.ForStub(baseUrl);
             _api = new ApiConnectService(_configuration, new RequestService(new ErrorResolveService(), _configuration));
             _favorites = new FavoritesRepository(_api);
             _products = new ProductService(new ProductRepository(_api), _favorites);

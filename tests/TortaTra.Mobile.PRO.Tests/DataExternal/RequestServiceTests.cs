@@ -38,18 +38,7 @@ namespace TortaTra.Mobile.PRO.Tests.DataExternal
             _listener.Start();
             _ = Task.Run(AnswerAsync);
 
-            var configuration = new Configuration
-            {
-                Authentication = new Authentication
-                {
-                    AuthorityBaseUrl = "https://127.0.0.1/tfp",
-                    Tenant = "tenant",
-                    ClientId = Guid.NewGuid().ToString(),
-                    RedirectUrl = "msal://redirect",
-                    Scopes = new[] { "read" },
-                    Policies = new PoliciesConfiguration { SignInPolicy = "B2C_1_signin" }
-                }
-            };
+            var configuration = TestConfiguration.ForStub(null);
 
             _requestService = new RequestService(new ErrorResolveService(), configuration);
         }

@@ -34,24 +34,8 @@ namespace TortaTra.Mobile.PRO.Tests.DataServices
         {
             _stub = StubServer.Start("http://127.0.0.1:0", _smtpPort);
             _baseUrl = _stub.Urls.First();
-            _configuration = new Configuration
-            {
-                Authentication = new Authentication
-                {
-                    AuthorityBaseUrl = "https://127.0.0.1/tfp",
-                    Tenant = "tenant",
-                    ClientId = Guid.NewGuid().ToString(),
-                    RedirectUrl = "msal://redirect",
-                    Scopes = new[] { "read" },
-                    Policies = new PoliciesConfiguration { SignInPolicy = "B2C_1_signin" }
-                },
-                Infrastructure = new InfrastructureConfiguration
-                {
-                    AppAndRegistrationApi = new ApiConfiguration { BaseUrl = _baseUrl },
-                    LoggingServiceUrl = _baseUrl
-                },
-                SMTP = new SmtpConfiguration { Host = "127.0.0.1", Port = _smtpPort, CustomerSupportEmail = "support@tortatra.example.no" }
-            };
+            _configuration = TestConfiguration.ForStub(_baseUrl);
+            _configuration.SMTP = new SmtpConfiguration { Host = "127.0.0.1", Port = _smtpPort, CustomerSupportEmail = "support@tortatra.example.no" };
             _api = new ApiConnectService(_configuration, new RequestService(new ErrorResolveService(), _configuration));
         }
 

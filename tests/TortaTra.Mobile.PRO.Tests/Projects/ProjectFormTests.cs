@@ -160,19 +160,7 @@ namespace TortaTra.Mobile.PRO.Tests.Projects
             {
                 Mapper.Reset();
                 AutoMapper.Configuration.Configure();
-                var configuration = new Configuration
-                {
-                    Authentication = new Authentication
-                    {
-                        AuthorityBaseUrl = "https://127.0.0.1/tfp",
-                        Tenant = "tenant",
-                        ClientId = Guid.NewGuid().ToString(),
-                        RedirectUrl = "msal://redirect",
-                        Scopes = new[] { "read" },
-                        Policies = new PoliciesConfiguration { SignInPolicy = "B2C_1_signin" }
-                    },
-                    Infrastructure = new InfrastructureConfiguration { AppAndRegistrationApi = new ApiConfiguration { BaseUrl = stub.Urls.First() } }
-                };
+                var configuration = TestConfiguration.ForStub(stub.Urls.First());
                 var api = new ApiConnectService(configuration, new RequestService(new ErrorResolveService(), configuration));
                 var results = new InviteSupplierSearchResultViewModel(new CompanyService(new CompanyRepository(api)), _settings, _navigationService, _alertService);
                 results.ConfigureView(new InviteSupplierSearchResultParameter { SearchText = "maler", ProjectId = 200 });

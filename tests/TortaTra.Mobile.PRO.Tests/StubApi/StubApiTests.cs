@@ -31,23 +31,7 @@ namespace TortaTra.Mobile.PRO.Tests.StubApi
         public StubApiTests()
         {
             _baseUrl = _stub.Urls.First();
-            var configuration = new Configuration
-            {
-                Authentication = new Authentication
-                {
-                    AuthorityBaseUrl = "https://127.0.0.1/tfp",
-                    Tenant = "tenant",
-                    ClientId = Guid.NewGuid().ToString(),
-                    RedirectUrl = "msal://redirect",
-                    Scopes = new[] { "read" },
-                    Policies = new PoliciesConfiguration { SignInPolicy = "B2C_1_signin" }
-                },
-                Infrastructure = new InfrastructureConfiguration
-                {
-                    AppAndRegistrationApi = new ApiConfiguration { BaseUrl = _baseUrl },
-                    LoggingServiceUrl = _baseUrl
-                }
-            };
+            var configuration = TestConfiguration.ForStub(_baseUrl);
             var requestService = new RequestService(new ErrorResolveService(), configuration);
             _api = new ApiConnectService(configuration, requestService);
             _consents = new UserConsentApiService(configuration, requestService);
