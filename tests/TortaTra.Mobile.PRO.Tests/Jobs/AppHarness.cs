@@ -101,6 +101,12 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         public Page MainPage => Xamarin.Forms.Application.Current.MainPage;
 
         /// <summary>
+        /// The element and every element below it in the logical tree, parents first.
+        /// </summary>
+        internal static IEnumerable<Element> All(Element root) =>
+            new[] { root }.Concat(((IElementController)root).LogicalChildren.SelectMany(All));
+
+        /// <summary>
         /// The page on the screen: the top modal page, or else the main page, down through the
         /// current tab and the top of its navigation stack.
         /// </summary>

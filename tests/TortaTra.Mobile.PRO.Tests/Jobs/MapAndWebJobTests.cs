@@ -27,9 +27,6 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
         public void Dispose() => _app.Dispose();
 
-        private static Element[] All(Element element) =>
-            new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(All)).ToArray();
-
         /// <summary>
         /// From the projects tab, the sub-projects of Nordbyen skole (a tap on its cell's
         /// sub-projects count) and their map.
@@ -39,8 +36,8 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         {
             _app.SignIn();
             _app.Execute("ProjectsNavigationCommand");
-            _app.Execute("TabChangedCommand", 0, All(_app.Shown).OfType<TabView>().Single());
-            var list = All(_app.Shown).OfType<ExtendedListView>().First();
+            _app.Execute("TabChangedCommand", 0, AppHarness.All(_app.Shown).OfType<TabView>().Single());
+            var list = AppHarness.All(_app.Shown).OfType<ExtendedListView>().First();
             var cell = ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ProjectCell>().Single(c => c.Project.Id == 100);
             _app.Execute("OpenSubProjectsCommand", null, cell);
 

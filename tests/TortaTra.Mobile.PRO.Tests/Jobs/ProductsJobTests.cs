@@ -42,7 +42,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         /// The views of that type inside the element (a page's content, a view's children).
         /// </summary>
         internal static IEnumerable<T> All<T>(Element root) where T : Element =>
-            (root is T found ? new[] { found } : new T[0]).Concat(((IElementController)root).LogicalChildren.SelectMany(All<T>));
+            AppHarness.All(root).OfType<T>();
 
         internal static T Find<T>(Element root) where T : Element => All<T>(root).FirstOrDefault();
 

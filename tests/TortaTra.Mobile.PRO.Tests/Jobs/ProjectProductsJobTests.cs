@@ -33,7 +33,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
         public void Dispose() => _app.Dispose();
 
-        private T ViewOnPage<T>() => ProjectsJobTests.All(_app.Shown).OfType<T>().Single();
+        private T ViewOnPage<T>() => AppHarness.All(_app.Shown).OfType<T>().Single();
 
         /// <summary>
         /// Picks the project through the picker: from the top level, or from the sub-projects of
@@ -149,7 +149,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         public void G16_feedback_calls_or_mails_the_project_responsible()
         {
             DeliveryInformation(1001);
-            var list = ProjectsJobTests.All(_app.Shown).OfType<Views.ListViews.ExtendedListView>().First();
+            var list = AppHarness.All(_app.Shown).OfType<Views.ListViews.ExtendedListView>().First();
             _app.Execute("FeedbackCommand", null, ((Xamarin.Forms.ITemplatedItemsView<Xamarin.Forms.Cell>)list).TemplatedItems[0]);
             Assert.IsType<ProjectFeedbackPage>(_app.Shown);
 

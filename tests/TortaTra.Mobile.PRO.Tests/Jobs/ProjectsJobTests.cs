@@ -34,16 +34,13 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
         public void Dispose() => _app.Dispose();
 
-        internal static IEnumerable<Element> All(Element element) =>
-            new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(All));
-
         /// <summary>
         /// The tab of the shown page's tab view at that index, brought on the screen as a tap on
         /// its header does; its view model.
         /// </summary>
         internal static T Tab<T>(AppHarness app, int index)
         {
-            var tabs = All(app.Shown).OfType<TabView>().Single();
+            var tabs = AppHarness.All(app.Shown).OfType<TabView>().Single();
             app.Run(() => tabs.TabChangedCommand.Execute(index));
             return (T)tabs.PageViews.ElementAt(index).Content.BindingContext;
         }
@@ -52,7 +49,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         /// What the list on the tab at that index shows.
         /// </summary>
         internal static IEnumerable<T> Rows<T>(AppHarness app, int index) =>
-            All(All(app.Shown).OfType<TabView>().Single().PageViews.ElementAt(index).Content).OfType<ExtendedListView>().First().ItemsSource.Cast<T>();
+            AppHarness.All(AppHarness.All(app.Shown).OfType<TabView>().Single().PageViews.ElementAt(index).Content).OfType<ExtendedListView>().First().ItemsSource.Cast<T>();
 
         private ProjectsListViewModel List => Tab<ProjectsListViewModel>(_app, 0);
 
@@ -61,7 +58,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         /// </summary>
         private void OpenProject(int row)
         {
-            var list = All(All(_app.Shown).OfType<TabView>().Single().PageViews.First().Content).OfType<ExtendedListView>().First();
+            var list = AppHarness.All(AppHarness.All(_app.Shown).OfType<TabView>().Single().PageViews.First().Content).OfType<ExtendedListView>().First();
             _app.Execute("OpenProjectCommand", null, ((ITemplatedItemsView<Cell>)list).TemplatedItems[row]);
             Assert.IsType<ProjectAggregatePage>(_app.Shown);
         }
@@ -194,7 +191,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
             Assert.Equal("Nordbyen skole", _app.ViewModel<ProjectAggregateViewModel>().ProjectName);
             Assert.Equal(new[] { Strings.General, Strings.SubContractors, Strings.SubProjects, Strings.Products, Strings.Documents, Strings.SDS, Strings.Pictures },
-                All(_app.Shown).OfType<TabView>().Single().PageHeaders);
+                AppHarness.All(_app.Shown).OfType<TabView>().Single().PageHeaders);
 
             _app.Execute("CheckProjectCommand");
             Assert.Equal(100, _app.ViewModel<ViewModels.Check.CheckViewModel>().ProjectId);
@@ -286,7 +283,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
             Assert.Equal(new[] { 1, 2 }, Tab<ProjectPicturesViewModel>(_app, 6).PictureIds);
             // the pictures can be tapped open
-            Assert.True(All(All(_app.Shown).OfType<TabView>().Single().PageViews.Last().Content).OfType<Views.GridViews.ExtendedGridView>().Single().IsEnabled);
+            Assert.True(AppHarness.All(AppHarness.All(_app.Shown).OfType<TabView>().Single().PageViews.Last().Content).OfType<Views.GridViews.ExtendedGridView>().Single().IsEnabled);
         }
 
         [Fact]
