@@ -1,8 +1,4 @@
-using System;
-using System.Globalization;
 using TortaTra.Mobile.PRO.Application.Models.UserInterface;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace TortaTra.Mobile.PRO.Converters
 {
@@ -10,26 +6,8 @@ namespace TortaTra.Mobile.PRO.Converters
     /// Whether a product meets the chemical filters, as its icon: yes is a check, no the deviation
     /// icon, unknown (null) a question mark. Also usable inline as a markup extension.
     /// </summary>
-    public class BoolToCustomChemicalIconConverter : IValueConverter, IMarkupExtension
+    public class BoolToCustomChemicalIconConverter : BoolToIconConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            if (!(value is bool boolValue))
-            {
-                return AppIcon.QuestionCircle;
-            }
-
-            return boolValue ? AppIcon.IcCheck : AppIcon.IcStateDeviation;
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotSupportedException();
-        }
-
-        public object ProvideValue(IServiceProvider serviceProvider)
-        {
-            return this;
-        }
+        protected override AppIcon FalseIcon => AppIcon.IcStateDeviation;
     }
 }

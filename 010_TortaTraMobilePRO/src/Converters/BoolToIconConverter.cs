@@ -19,8 +19,13 @@ namespace TortaTra.Mobile.PRO.Converters
                 return AppIcon.QuestionCircle;
             }
 
-            return boolValue ? AppIcon.IcCheck : AppIcon.IcAlert;
+            return boolValue ? AppIcon.IcCheck : FalseIcon;
         }
+
+        /// <summary>
+        /// The icon for no.
+        /// </summary>
+        protected virtual AppIcon FalseIcon => AppIcon.IcAlert;
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
