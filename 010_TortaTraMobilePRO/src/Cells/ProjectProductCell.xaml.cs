@@ -155,7 +155,7 @@ namespace TortaTra.Mobile.PRO.Cells
         private async Task RemoveFromProjectAsync()
         {
             // Fade to minimal opacity
-            await MainContentGrid.FadeTo(0, 250);
+            await CellContentGrid.FadeTo(0, 250);
 
             // Set busy
             IsBusy = true;
@@ -172,7 +172,7 @@ namespace TortaTra.Mobile.PRO.Cells
             finally
             {
                 // Make the cell opaque
-                MainContentGrid.Opacity = 1;
+                CellContentGrid.Opacity = 1;
 
                 // Clear busy
                 IsBusy = false;

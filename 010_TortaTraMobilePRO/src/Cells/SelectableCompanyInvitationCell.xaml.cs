@@ -43,7 +43,7 @@ namespace TortaTra.Mobile.PRO.Cells
         {
             // Start from white so a row tinted for an earlier selection loses its tint when the
             // selection moves to another supplier or is cleared.
-            cell.MainGrid.BackgroundColor = Color.White;
+            cell.CellGrid.BackgroundColor = Color.White;
 
             // A zero id on either side means no supplier or a cleared selection, so the row stays
             // white.
@@ -55,7 +55,7 @@ namespace TortaTra.Mobile.PRO.Cells
 
             if (cell.Supplier.OrganizationElementId == cell.SelectedSupplierId)
             {
-                cell.MainGrid.BackgroundColor = Color.FromHex("#e9f5e9");
+                cell.CellGrid.BackgroundColor = Color.FromHex("#e9f5e9");
                 return;
             }
         }
@@ -82,7 +82,7 @@ namespace TortaTra.Mobile.PRO.Cells
 
             // Bindings inside the grid resolve against the cell itself, so Supplier.Name and
             // SupplierSelectedCommandInternal read this cell's properties.
-            MainGrid.BindingContext = this;
+            CellGrid.BindingContext = this;
         }
 
         private void SelectSupplier()

@@ -93,7 +93,7 @@ namespace TortaTra.Mobile.PRO.Cells
 
             // Only the grid binds to the cell itself, so XAML paths read Project.*, while the
             // cell's own context stays free for the outer list bindings.
-            MainGrid.BindingContext = this;
+            CellGrid.BindingContext = this;
         }
 
         private void OpenSubProjects()

@@ -59,11 +59,14 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         public void J3_a_supplier_found_from_the_sub_contractors_tab_is_invited_to_the_project()
         {
             _app.Execute("NavigateToSearchCompaniesCommand", viewModel: ProjectTab<ProjectSubContractorsViewModel>(_app, 1));
-            _app.Execute("SearchCommand", "Rørlegger");
+            _app.Execute("SearchCommand", "AS");
             var result = _app.ViewModel<InviteSupplierSearchResultViewModel>();
-            var supplier = Assert.Single(result.Suppliers);
+            var row = result.Suppliers.Select(s => s.Name).ToList().IndexOf("Rørlegger Hansen AS");
 
-            _app.Execute("SelectSupplierCommand", $"{supplier.OrganizationElementId}/{supplier.Email}");
+            // a tap on its row
+            var list = Find<Views.ListViews.ExtendedListView>(_app.Shown);
+            _app.Execute("SupplierSelectedCommandInternal", null, ((ITemplatedItemsView<Cell>)list).TemplatedItems[row]);
+            Assert.True(result.SupplierSelected);
             _app.Execute("InviteSupplierCommand");
 
             Assert.Contains(_app.Alerts, a => a.Message == Strings.Success);

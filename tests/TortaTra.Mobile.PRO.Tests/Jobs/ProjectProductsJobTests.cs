@@ -47,7 +47,9 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             var list = ProjectsJobTests.Tab<SelectableProjectsListViewModel>(_app, 0);
             if (parentId.HasValue)
             {
-                _app.Execute("SubProjectsClickedCommand", parentId.Value, list);
+                // the sub-projects badge on its row
+                var row = list.Projects.Select(p => p.Data.Id).ToList().IndexOf(parentId.Value);
+                _app.Execute("SubProjectsClickedCommandInternal", null, ProjectsJobTests.Cell(_app, 0, row));
                 Assert.IsType<SelectableProjectSubProjectsPage>(_app.Shown);
                 var subProjects = _app.ViewModel<SelectableProjectSubProjectsViewModel>();
                 _app.Execute("ProjectsSelectedCommand", subProjects.SubProjects.Where(p => p.Data.Id == projectId).ToList(), subProjects);

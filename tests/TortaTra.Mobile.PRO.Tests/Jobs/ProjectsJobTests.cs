@@ -58,9 +58,17 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         /// </summary>
         private void OpenProject(int row)
         {
-            var list = AppHarness.All(AppHarness.All(_app.Shown).OfType<TabView>().Single().PageViews.First().Content).OfType<ExtendedListView>().First();
-            _app.Execute("OpenProjectCommand", null, ((ITemplatedItemsView<Cell>)list).TemplatedItems[row]);
+            _app.Execute("OpenProjectCommand", null, Cell(_app, 0, row));
             Assert.IsType<ProjectAggregatePage>(_app.Shown);
+        }
+
+        /// <summary>
+        /// The cell of that row in the list on the shown page's tab at that index.
+        /// </summary>
+        internal static Cell Cell(AppHarness app, int tab, int row)
+        {
+            var list = AppHarness.All(AppHarness.All(app.Shown).OfType<TabView>().Single().PageViews.ElementAt(tab).Content).OfType<ExtendedListView>().First();
+            return ((ITemplatedItemsView<Cell>)list).TemplatedItems[row];
         }
 
         private void Search(string text)
@@ -236,8 +244,9 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             var products = Tab<ProjectProductsViewModel>(_app, 3);
             Assert.Equal(new[] { 1001, 1003, 1002, 1004 }, Rows<MessagedObservableProjectProduct>(_app, 3).Select(p => p.ProductDistributorId));
 
+            // the delete icon on its row
             _app.Press(Strings.Delete);
-            _app.Execute("ProductRemovedFromProjectCommand", 1001, products);
+            _app.Execute("RemoveFromProjectCommand", null, Cell(_app, 3, 0));
 
             Assert.Equal(Strings.ProductRemovedSuccessfully, _app.Alerts.Last().Message);
             Assert.Equal(new[] { 1003, 1002, 1004 }, Rows<MessagedObservableProjectProduct>(_app, 3).Select(p => p.ProductDistributorId));
