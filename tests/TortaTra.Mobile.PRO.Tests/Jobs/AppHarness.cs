@@ -15,6 +15,7 @@ using Newtonsoft.Json.Linq;
 using Plugin.Settings;
 using TortaTra.Mobile.PRO.Application.Interfaces.Settings;
 using TortaTra.Mobile.PRO.Application.Models.Messaging;
+using TortaTra.Mobile.PRO.Application.Models.UserInterface;
 using TortaTra.Mobile.PRO.Application.Services.Messaging;
 using TortaTra.Mobile.PRO.Business.Models;
 using TortaTra.Mobile.PRO.Core.Enums;
@@ -22,6 +23,7 @@ using TortaTra.Mobile.PRO.DependencyResolution;
 using TortaTra.Mobile.PRO.Platform;
 using TortaTra.Mobile.PRO.Services;
 using TortaTra.Mobile.PRO.Stubs.Api;
+using TortaTra.Mobile.PRO.Views.ToolbarItems;
 using Xamarin.Forms;
 
 namespace TortaTra.Mobile.PRO.Tests.Jobs
@@ -153,6 +155,13 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
                 ?? throw new ArgumentException($"{viewModel.GetType().Name} has no {command}");
             PhonePlatform.Run(() => ((ICommand)property.GetValue(viewModel)).Execute(parameter));
         }
+
+        /// <summary>
+        /// Taps the shown page's toolbar item with that icon, which must be in its toolbar, and
+        /// waits until the app settles.
+        /// </summary>
+        public void TapToolbarItem(AppIcon icon) =>
+            PhonePlatform.Run(() => ((IMenuItemController)Shown.ToolbarItems.OfType<ExtendedToolbarItem>().Single(i => i.Icon == icon)).Activate());
 
         public void Run(Action work) => PhonePlatform.Run(work);
 

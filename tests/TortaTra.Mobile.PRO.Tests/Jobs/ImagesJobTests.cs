@@ -89,8 +89,8 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         {
             var pictures = OpenPicture();
 
-            _app.Execute("SharePictureCommand");
-            _app.Execute("EditPictureCommand");
+            _app.TapToolbarItem(AppIcon.Share);
+            _app.TapToolbarItem(AppIcon.Edit);
             _app.ViewModel<ProjectPictureViewModel>().PictureName.Value = "Fasade nord ferdig";
             _app.Execute("SaveEditCommand");
 
@@ -99,7 +99,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.Equal("Fasade nord ferdig", (string)_app.Get<JObject>("/photos/1")["name"]);
 
             _app.Press(Strings.OK);
-            _app.Execute("DeletePictureCommand");
+            _app.TapToolbarItem(AppIcon.Delete);
 
             Assert.Contains(_app.Alerts, a => a.Message == Strings.PictureRemovedSuccessfully);
             Assert.IsType<ProjectAggregatePage>(_app.Shown);

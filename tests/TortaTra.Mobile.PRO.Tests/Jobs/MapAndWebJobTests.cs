@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using TortaTra.Mobile.PRO.Application.Models.UserInterface;
 using TortaTra.Mobile.PRO.Business.Interfaces.Services;
 using TortaTra.Mobile.PRO.Cells;
 using TortaTra.Mobile.PRO.DependencyResolution;
@@ -62,8 +63,8 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             var web = _app.ViewModel<WebViewModel>();
             Assert.Equal(document.Name, Assert.IsType<WebViewPage>(_app.Shown).Title);
 
-            _app.Execute("ShareCommand");
-            _app.Execute("EmailCommand");
+            _app.TapToolbarItem(AppIcon.Share);
+            _app.TapToolbarItem(AppIcon.Email);
 
             Assert.Single(PhonePlatform.OpenedUris);
             Assert.Single(PhonePlatform.Shared);

@@ -141,6 +141,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.Equal("https://helpdesk.example/support/solutions/folders/80000434816", ((UrlWebViewSource)_app.ViewModel<WebViewModel>().WebViewSource).Url);
 
             // Help offers neither share nor e-mail.
+            Assert.Empty(web.ToolbarItems);
             _app.Execute("ShareCommand");
             _app.Execute("EmailCommand");
             Assert.Empty(PhonePlatform.OpenedUris);

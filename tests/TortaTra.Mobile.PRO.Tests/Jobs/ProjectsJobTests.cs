@@ -201,7 +201,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.Equal(new[] { Strings.General, Strings.SubContractors, Strings.SubProjects, Strings.Products, Strings.Documents, Strings.SDS, Strings.Pictures },
                 AppHarness.All(_app.Shown).OfType<TabView>().Single().PageHeaders);
 
-            _app.Execute("CheckProjectCommand");
+            _app.TapToolbarItem(Application.Models.UserInterface.AppIcon.Check);
             Assert.Equal(100, _app.ViewModel<ViewModels.Check.CheckViewModel>().ProjectId);
         }
 

@@ -104,7 +104,8 @@ namespace TortaTra.Mobile.PRO.Views.ToolbarItems
 
         /// <summary>
         /// The toolbar changes only when visibility and membership disagree, so calling again on a
-        /// settled toolbar does nothing.
+        /// settled toolbar does nothing. Both are read after the wait, so the last call sees the
+        /// last IsVisible.
         /// </summary>
         private async Task InitializeIconAsync()
         {
@@ -112,15 +113,14 @@ namespace TortaTra.Mobile.PRO.Views.ToolbarItems
             if (ItemParent != null)
             {
                 var toolbarItems = ItemParent.ToolbarItems;
+                await Task.Delay(100);
 
                 if (IsVisible && !toolbarItems.Contains(this))
                 {
-                    await Task.Delay(100);
                     toolbarItems.Add(this);
                 }
                 else if (!IsVisible && toolbarItems.Contains(this))
                 {
-                    await Task.Delay(100);
                     toolbarItems.Remove(this);
                 }
             }
