@@ -298,6 +298,7 @@ namespace TortaTra.Mobile.PRO.Services
 
                 viewModel.OnViewAppearing(sender, e);
             };
+            page.Disappearing += viewModel.OnViewDisappearing;
         }
 
         private void RegisterViewForViewModel<TViewModel>(PageView view)
@@ -330,6 +331,7 @@ namespace TortaTra.Mobile.PRO.Services
 
                 viewModel.OnViewAppearing(sender, e);
             };
+            view.Disappearing += viewModel.OnViewDisappearing;
         }
 
         /// <summary>

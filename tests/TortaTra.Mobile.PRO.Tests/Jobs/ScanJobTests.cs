@@ -50,6 +50,13 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
             Assert.IsType<ProductAggregatePage>(_app.Shown);
             Assert.Equal(1001, _app.ViewModel<ProductAggregateViewModel>().Product.ProductDistributorId);
+
+            // back, to the Search tab and back to Scan: the scanner opens again
+            _app.Run(() => _app.Shown.Navigation.PopAsync());
+            ZXingScannerPage.Present("7041234567894", BarcodeFormat.EAN_13);
+            _app.SelectTab(2);
+            _app.SelectTab(1);
+            Assert.IsType<ProductAggregatePage>(_app.Shown);
         }
 
         /// <summary>
