@@ -8,8 +8,9 @@ using XamEffects;
 namespace TortaTra.Mobile.PRO.Views
 {
     /// <summary>
-    /// A tick box. A tap (the XamEffects tap command on the box) flips IsChecked and runs
-    /// CheckboxToggledCommand with the new value.
+    /// A tick box. A tap (the XamEffects tap command on the box) runs CheckboxToggledCommand with
+    /// the new value, which comes back through the IsChecked binding; with no command, the tap
+    /// flips IsChecked.
     /// </summary>
     public class Checkbox : ContentView
     {
@@ -41,11 +42,13 @@ namespace TortaTra.Mobile.PRO.Views
 
         private void Toggle()
         {
-            IsChecked = !IsChecked;
-
-            if (CheckboxToggledCommand != null && CheckboxToggledCommand.CanExecute(IsChecked))
+            if (CheckboxToggledCommand == null)
             {
-                CheckboxToggledCommand.Execute(IsChecked);
+                IsChecked = !IsChecked;
+            }
+            else if (CheckboxToggledCommand.CanExecute(!IsChecked))
+            {
+                CheckboxToggledCommand.Execute(!IsChecked);
             }
         }
 

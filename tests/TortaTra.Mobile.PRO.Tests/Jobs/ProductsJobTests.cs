@@ -173,8 +173,16 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             SignedInTab(_app, 0);
             Card(_app, "NavigateToSearchCommand");
             Search("gips");
-            var results = _app.ViewModel<SelectableProductsSearchResultsViewModel>();
-            _app.Execute("ProductsSelectedCommand", results.Products.Where(p => p.Data.ProductDistributorId <= 1002).ToList());
+
+            // the rows' tick boxes: ticked, cancelled (unticked) and ticked again
+            var list = (ITemplatedItemsView<Cell>)Find<Views.ListViews.ExtendedListView>(_app.Shown);
+            var boxes = list.TemplatedItems.OfType<SelectableProductCell>().Where(c => c.Product.Data.ProductDistributorId <= 1002).Select(c => Find<Views.Checkbox>(c.View)).ToList();
+            void Tick() => boxes.ForEach(box => _app.Run(() => XamEffects.Commands.GetTap(box).Execute(null)));
+            Tick();
+            _app.Execute("CancelCommand");
+            Assert.All(boxes, box => Assert.False(box.IsChecked));
+            Tick();
+            Assert.All(boxes, box => Assert.True(box.IsChecked));
             _app.Execute("CompleteProductsSelectionCommand");
             Assert.Equal(new[] { 1001, 1002 }, Added());
 
