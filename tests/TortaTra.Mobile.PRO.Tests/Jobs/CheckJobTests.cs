@@ -67,13 +67,19 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         [InlineData("CancelCommand", null)]
         public void H4_a_new_check_keeps_the_project_and_cancel_clears_both(string command, int? project)
         {
-            var check = CheckProduct(1001);
+            var check = CheckProduct(1002);
 
             _app.Execute(command);
 
             Assert.Equal(project, check.ProjectId);
             Assert.Null(check.Products);
             Assert.False(check.SelectionIsCompleted || check.ShowProductExistsFrame);
+
+            // the next product's card shows its own status bits: 1002 has a safety data sheet, 1001 none
+            _app.Execute("NavigateToSearchCommand", viewModel: Find<ProductsSelectionView>(_app.Shown));
+            _app.Execute("SearchCommand", "gips");
+            _app.Execute("CheckProductFromCellCommand", 1001);
+            Assert.False(Find<ProductBitsView>(_app.Shown).ContainsSDS);
         }
 
         /// <summary>

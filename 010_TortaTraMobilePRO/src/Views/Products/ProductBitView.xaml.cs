@@ -18,7 +18,7 @@ namespace TortaTra.Mobile.PRO.Views.Products
              typeof(bool?),
              typeof(ProductBitView),
              default(bool?),
-             BindingMode.TwoWay,
+             BindingMode.OneWay,
              propertyChanged: ValuePropertyChanged);
 
         public static readonly BindableProperty LabelProperty = BindableProperty.Create(
