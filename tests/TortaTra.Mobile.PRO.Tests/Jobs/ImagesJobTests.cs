@@ -97,6 +97,10 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.Single(PhonePlatform.Shared, s => Path.GetFileName(s) == "Fasade nord");
             Assert.Contains(_app.Alerts, a => a.Message == Strings.PictureUpdatedSuccessfully);
             Assert.Equal("Fasade nord ferdig", (string)_app.Get<JObject>("/photos/1")["name"]);
+            // and its tile in the pictures tab shows the new name
+            var overview = (ProjectAggregateViewModel)_app.Shown.Navigation.NavigationStack.OfType<ProjectAggregatePage>().Single().BindingContext;
+            var tile = AppHarness.All(Find<Views.GridViews.ExtendedGridView>(overview.Pages[6])).OfType<ImageView>().Single(v => v.PictureId == 1);
+            Assert.Equal("Fasade nord ferdig", AppHarness.All(tile).OfType<Label>().First().Text);
 
             _app.Press(Strings.OK);
             _app.TapToolbarItem(AppIcon.Delete);

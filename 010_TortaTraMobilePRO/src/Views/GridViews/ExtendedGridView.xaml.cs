@@ -217,7 +217,7 @@ namespace TortaTra.Mobile.PRO.Views.GridViews
         /// <summary>
         /// Items are paired by index, and each new view takes the column and row of the view it
         /// replaces. Nothing changes when either list is null or there are fewer new items than old
-        /// ones. Old items are matched by reference.
+        /// ones. Old items are matched by value, so boxed ids match too.
         /// </summary>
         private void ReplaceItemsInGrid(IEnumerable oldItems, IEnumerable newItems)
         {
@@ -234,7 +234,7 @@ namespace TortaTra.Mobile.PRO.Views.GridViews
             {
                 var oldItem = oldItemsList.ElementAt(i);
 
-                var viewToRemove = _contentGrid.Children.FirstOrDefault(c => c.BindingContext == oldItem);
+                var viewToRemove = _contentGrid.Children.FirstOrDefault(c => Equals(c.BindingContext, oldItem));
 
                 if (viewToRemove != null)
                 {
