@@ -8,6 +8,7 @@ using TortaTra.Mobile.PRO.Pages.Products;
 using TortaTra.Mobile.PRO.Services;
 using TortaTra.Mobile.PRO.ViewModels.Favorites;
 using TortaTra.Mobile.PRO.ViewModels.Products;
+using TortaTra.Mobile.PRO.Views.Buttons;
 using TortaTra.Mobile.PRO.Views.ToolbarItems;
 using Xunit;
 using Strings = TortaTra.Mobile.PRO.Resources.Resources;
@@ -69,7 +70,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         }
 
         /// <summary>
-        /// Orphan page: opened through the app's navigation, as its code would be.
+        /// More › Favourite companies, the row shown when signed in.
         /// </summary>
         [Fact]
         public void F2_the_favourite_companies_are_listed_once_and_one_opens_as_a_dealer()
@@ -77,7 +78,9 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             _app.SignIn();
             _app.Execute("AddProductsNavigationCommand");
             _app.SelectTab(4);
-            _app.Run(() => DependencyResolver.Resolve<INavigationService>().NavigateToAsync<FavoriteCompaniesViewModel>());
+            var row = AppHarness.All(_app.Shown).OfType<ImageTextButton>().Single(b => b.Text == Strings.FavoriteCompanies);
+            Assert.True(row.IsVisible);
+            _app.Run(() => row.Command.Execute(null));
             Assert.IsType<FavoriteCompaniesPage>(_app.Shown);
             var company = Assert.Single(_app.ViewModel<FavoriteCompaniesViewModel>().VisibleCompanies);
             Assert.Equal("Nordic Gips AS", company.Name);

@@ -183,6 +183,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Initial
         public ICommand HomeCommand { get; set; }
         public ICommand AccountCommand { get; set; }
         public ICommand FavoriteProductsCommand { get; set; }
+        public ICommand FavoriteCompaniesCommand { get; set; }
 
         public override string PageTitle => Resources.Resources.More;
         public override AppIcon? PageIcon => AppIcon.More;
@@ -203,6 +204,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Initial
 
             LanguagesCommand = new NavigationCommand<LanguagesViewModel>(_navigationService);
             FavoriteProductsCommand = new NavigationCommand<FavoriteProductsViewModel>(_navigationService);
+            FavoriteCompaniesCommand = new NavigationCommand<FavoriteCompaniesViewModel>(_navigationService);
             AccountCommand = new NavigationCommand<AccountViewModel>(_navigationService);
             HomeCommand = new AsyncCommand(NavigateToHomeAsync);
             HelpCommand = new AsyncCommand(OpenHelpAsync);
