@@ -63,7 +63,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
         /// <summary>
         /// Ola misses the required privacy consent and the optional newsletter: they are shown in
-        /// turn; OK without the tick saves nothing.
+        /// turn, each unticked; OK without the tick saves nothing.
         /// </summary>
         [Theory]
         [InlineData(true)]
@@ -81,11 +81,20 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             }
 
             app.Execute("AcceptConsentCommand");
+            Assert.Equal((tick ? "en-news-1" : "en-privacy-1", false), (home.Consent.VersionId, home.IsConsentAccepted));
             app.Execute("AcceptConsentCommand");
 
-            var missing = app.Get<JArray>($"/consent/missing?userName={AppHarness.OlaUsername}&languageCode=en-GB").Select(c => (string)c["VersionId"]);
-            Assert.Equal(tick ? new string[0] : new[] { "en-privacy-1", "en-news-1" }, missing);
-            Assert.Equal(!tick, home.UserHasMissingConsents);
+            string[] Missing() => app.Get<JArray>($"/consent/missing?userName={AppHarness.OlaUsername}&languageCode=en-GB").Select(c => (string)c["VersionId"]).ToArray();
+            Assert.Equal(tick ? new[] { "en-news-1" } : new[] { "en-privacy-1", "en-news-1" }, Missing());
+            Assert.True(home.UserHasMissingConsents);
+            if (tick)
+            {
+                app.Execute("ToggleConsentCommand");
+                app.Execute("AcceptConsentCommand");
+                Assert.Empty(Missing());
+                Assert.False(home.UserHasMissingConsents);
+            }
+
             Assert.Empty(app.Alerts);
         }
 

@@ -197,6 +197,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.Initial
             consent.Text = consent.Text.Replace(HtmlNewLineSymbol, Environment.NewLine);
             consent.ConsentInfo = consent.ConsentInfo.Replace(HtmlNewLineSymbol, Environment.NewLine);
 
+            // Each consent starts unticked.
+            IsConsentAccepted = false;
             Consent = consent;
         }
 
