@@ -74,6 +74,26 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.Equal(1001, Assert.Single(products).ProductDistributorId);
         }
 
+        /// <summary>
+        /// Adding to project 100: 1003 scanned, then Select more › scan 1003 again.
+        /// </summary>
+        [Fact]
+        public void E1_a_product_scanned_again_while_adding_returns_to_the_add_page_as_it_was()
+        {
+            SignedInTab(_app, 0);
+            CheckJobTests.PickProject(_app, Find<Views.Projects.ProjectsSelectionView>(_app.Shown), 100);
+            ZXingScannerPage.Present("96385074", BarcodeFormat.EAN_8);
+            Card(_app, "NavigateToScanCommand");
+            Card(_app, "SelectMoreProductsCommand");
+            ZXingScannerPage.Present("96385074", BarcodeFormat.EAN_8);
+            _app.Execute("NavigateToScanCommand");
+
+            Assert.Equal(Strings.ThisProductIsAlreadySelected, _app.Alerts.Last().Message);
+            Assert.IsType<AddProductsPage>(_app.Shown);
+            var add = _app.ViewModel<AddProductsViewModel>();
+            Assert.Equal((100, 1003), (add.ProjectId, Assert.Single(add.Products).ProductDistributorId));
+        }
+
         [Fact]
         public void E1_D12_no_match_opens_the_product_request_and_it_leads_back_to_scanning()
         {

@@ -348,9 +348,13 @@ namespace TortaTra.Mobile.PRO.ViewModels.Scan
 
                 // The second message is only sent for a newly added product; a duplicate just
                 // returns to the add page.
-                if (await _navigationService.PopToAsync<Products.AddProductsViewModel>() && !productIsAlreadySelected)
+                if (await _navigationService.PopToAsync<Products.AddProductsViewModel>())
                 {
-                    _messagingService.Send<ViewModelBase, ProductsAddedParameter>(this, "products_selected_for_add_product", productsAddedParameter);
+                    if (!productIsAlreadySelected)
+                    {
+                        _messagingService.Send<ViewModelBase, ProductsAddedParameter>(this, "products_selected_for_add_product", productsAddedParameter);
+                    }
+
                     return;
                 }
 
