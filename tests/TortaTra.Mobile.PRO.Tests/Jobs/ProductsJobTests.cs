@@ -164,6 +164,15 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         internal static void Card(AppHarness app, string command) =>
             app.Execute(command, viewModel: Find<ProductsSelectionView>(app.Shown));
 
+        /// <summary>
+        /// The tick box on the row of that product in the selectable results shown.
+        /// </summary>
+        private Views.Checkbox Box(int product) =>
+            Find<Views.Checkbox>(((ITemplatedItemsView<Cell>)Find<Views.ListViews.ExtendedListView>(_app.Shown)).TemplatedItems
+                .OfType<SelectableProductCell>().Single(c => c.Product.Data.ProductDistributorId == product).View);
+
+        private void Tap(Views.Checkbox box) => _app.Run(() => XamEffects.Commands.GetTap(box).Execute(null));
+
         private IEnumerable<int> Added() =>
             _app.ViewModel<AddProductsViewModel>().Products.Select(p => p.ProductDistributorId);
 
@@ -175,9 +184,8 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Search("gips");
 
             // the rows' tick boxes: ticked, cancelled (unticked) and ticked again
-            var list = (ITemplatedItemsView<Cell>)Find<Views.ListViews.ExtendedListView>(_app.Shown);
-            var boxes = list.TemplatedItems.OfType<SelectableProductCell>().Where(c => c.Product.Data.ProductDistributorId <= 1002).Select(c => Find<Views.Checkbox>(c.View)).ToList();
-            void Tick() => boxes.ForEach(box => _app.Run(() => XamEffects.Commands.GetTap(box).Execute(null)));
+            var boxes = new[] { Box(1001), Box(1002) };
+            void Tick() => Array.ForEach(boxes, Tap);
             Tick();
             _app.Execute("CancelCommand");
             Assert.All(boxes, box => Assert.False(box.IsChecked));
@@ -193,6 +201,25 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
             Assert.IsType<AddProductsPage>(_app.Shown);
             Assert.Equal(new[] { 1001 }, Added());
+        }
+
+        [Fact]
+        public void D3_a_product_picked_in_an_earlier_search_is_unpicked_in_a_later_one()
+        {
+            SignedInTab(_app, 0);
+            Card(_app, "NavigateToSearchCommand");
+            Search("Gipsplate Standard");
+            _app.Execute("AddProductFromCellCommand", 1001);
+            Card(_app, "SelectMoreProductsCommand");
+            _app.Execute("NavigateToProductsSearchCommand");
+            Search("gips");
+            Assert.True(Box(1001).IsChecked);
+
+            Tap(Box(1001));
+            Tap(Box(1002));
+            _app.Execute("CompleteProductsSelectionCommand");
+
+            Assert.Equal(new[] { 1002 }, Added());
         }
 
         [Fact]

@@ -349,10 +349,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
             // Products picked earlier that are not in the current result list (from an earlier
             // search, or passed in through ConfigureView) never show up in selectedItems. They are
             // collected here so that rebuilding the selection below does not drop them. The match
-            // is by reference on Data, not by ProductDistributorId.
-            if (_selectedProducts != null && Products != null && _selectedProducts.Any(sp => !Products.Any(p => p.Data == sp)))
+            // is by ProductDistributorId.
+            if (_selectedProducts != null && Products != null && _selectedProducts.Any(sp => !Products.Any(p => p.Data.ProductDistributorId == sp.ProductDistributorId)))
             {
-                productsWhichWereInSelectionListAndNoLongerSelected = _selectedProducts.Where(sp => !Products.Any(p => p.Data == sp)).ToList();
+                productsWhichWereInSelectionListAndNoLongerSelected = _selectedProducts.Where(sp => !Products.Any(p => p.Data.ProductDistributorId == sp.ProductDistributorId)).ToList();
             }
 
             _selectedProducts =  selectedItems
