@@ -94,13 +94,15 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         [Fact]
         public void G2_the_map_shows_the_located_projects_and_filters_them_by_address()
         {
-            var map = Tab<ProjectsMapViewModel>(_app, 1);
-            Assert.Contains(map.Locations, l => l.Address.Contains("Bryggen 12"));
-            Assert.Contains(map.Locations, l => l.Address.Contains("Skoleveien 1"));
-
+            // searched before the map tab is first opened
             Search("bryggen");
+            var map = Tab<ProjectsMapViewModel>(_app, 1);
             Assert.NotEmpty(map.Locations);
             Assert.All(map.Locations, l => Assert.Contains("Bryggen", l.Address));
+
+            Search("");
+            Assert.Contains(map.Locations, l => l.Address.Contains("Bryggen 12"));
+            Assert.Contains(map.Locations, l => l.Address.Contains("Skoleveien 1"));
         }
         /// <summary>
         /// Opens the create form from the list's button and fills it in; the fields not given are

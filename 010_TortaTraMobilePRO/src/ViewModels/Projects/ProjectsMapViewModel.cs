@@ -29,6 +29,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
         private bool _noLocationsAvailable;
         private string _searchText;
         private IEnumerable<LocationModel> _allLocations = new List<LocationModel>();
+        private bool _locationsRequested;
 
         public Guid ReceiverId { get; set; } = Guid.NewGuid();
 
@@ -64,11 +65,12 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
 
         public override async void OnViewAppearing(object sender, EventArgs e)
         {
-            // Locations is set before the await, so a second appearance during the load does not
-            // start another fetch.
-            if (Locations != null)
+            // The flag is set before the await, so a second appearance during the load does not
+            // start another fetch; a search before the first appearance does not stop it.
+            if (_locationsRequested)
                 return;
 
+            _locationsRequested = true;
             Locations = new List<LocationModel>();
 
             IsBusy = true;
