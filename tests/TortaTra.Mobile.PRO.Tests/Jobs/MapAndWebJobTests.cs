@@ -30,7 +30,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
         /// <summary>
         /// From the projects tab, the sub-projects of Nordbyen skole (a tap on its cell's
-        /// sub-projects count) and their map.
+        /// sub-projects count) and their map (its toolbar item, offered as they have locations).
         /// </summary>
         [Fact]
         public void K1_the_map_shows_the_locations_it_is_given()
@@ -42,7 +42,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             var cell = ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ProjectCell>().Single(c => c.Project.Id == 100);
             _app.Execute("OpenSubProjectsCommand", null, cell);
 
-            _app.Execute("NavigateToMapsCommand");
+            _app.TapToolbarItem(AppIcon.Map);
 
             Assert.IsType<MapPage>(_app.Shown);
             var map = _app.ViewModel<MapViewModel>();

@@ -255,8 +255,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
             // Advances only after a page with items, so an empty page is requested again on the
             // next load.
             pageNumber++;
-            // Always false after a non-empty load. ProjectContainsLocation is not checked here.
-            AnySubProjectsWithLocations = false;
+            AnySubProjectsWithLocations = SubProjects.Any(ProjectContainsLocation);
             // Sorting options are created only once. Later calls keep the user's current
             // selection.
             CreateSortingOptions();
