@@ -354,12 +354,13 @@ namespace TortaTra.Mobile.PRO.Stubs.Api
                 return Results.Ok();
             });
 
-            // A project's documents are those of the products it holds; type 1 asks for SDS only.
+            // A project's documents are those of the products it holds; type 1 asks for SDS only
+            // (type code "H", as the app reads it; "BX" is a DoP).
             app.MapGet("/projects/{projectId:int}/documents", (HttpRequest request, int projectId, int? type) =>
                 store.Project(projectId) is SeedProject project
                     ? Json(store.Tree(project).SelectMany(p => p.Products).Distinct().Select(store.Product).Where(p => p != null)
                         .SelectMany(p => p.Documents).DistinctBy(d => d.KortId)
-                        .Where(d => type != 1 || d.DocumentType == "SDS").Select(d => Document(request, d)))
+                        .Where(d => type != 1 || d.DocumentType == "H").Select(d => Document(request, d)))
                     : Results.NotFound());
 
             app.MapGet("/projects/{projectId:int}/companies", (int projectId) =>

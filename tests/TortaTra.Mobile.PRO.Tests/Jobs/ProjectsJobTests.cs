@@ -287,6 +287,32 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.Equal(documents, string.Join(",", Rows<Document>(_app, tab).Select(d => d.KortId)));
         }
 
+        /// <summary>
+        /// The documents tab's type filters: the safety data sheets, then the declarations of
+        /// performance.
+        /// </summary>
+        [Fact]
+        public void G9_the_documents_tab_filters_by_document_type()
+        {
+            OpenProject(1);
+            var documents = Tab<ProjectDocumentsViewModel>(_app, 4);
+
+            void Filter(Application.Models.Enums.DocumentType type)
+            {
+                foreach (var option in documents.FilterOptions)
+                {
+                    option.IsSelected = option.DocumentType == type;
+                }
+
+                _app.Execute("FilterOptionChangedCommand", null, documents);
+            }
+
+            Filter(Application.Models.Enums.DocumentType.SDS);
+            Assert.Equal(new[] { 5004, 5007 }, Rows<Document>(_app, 4).Select(d => d.KortId));
+            Filter(Application.Models.Enums.DocumentType.DoP);
+            Assert.Equal(new[] { 5001, 5006 }, Rows<Document>(_app, 4).Select(d => d.KortId));
+        }
+
         [Fact]
         public void G11_the_pictures_tab_shows_the_pictures_of_the_project_and_below()
         {
