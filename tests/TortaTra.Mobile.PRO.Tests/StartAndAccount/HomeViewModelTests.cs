@@ -24,8 +24,8 @@ namespace TortaTra.Mobile.PRO.Tests.StartAndAccount
 
         /// <summary>
         /// Missing consents ("SortOrder" and r for required, o for optional) are shown only when
-        /// one is required, lowest SortOrder first, one per accept; accepting needs the tick and
-        /// sends just the consent shown, accepted.
+        /// one is required, lowest SortOrder first, each unticked, one per accept; accepting needs
+        /// the tick and sends just the consent shown, accepted.
         /// </summary>
         [Theory]
         [InlineData("3r,1o,2o", "1,2,3")]
@@ -40,11 +40,12 @@ namespace TortaTra.Mobile.PRO.Tests.StartAndAccount
             home.AcceptConsentCommand.Execute(null);
 
             var seen = new List<string>();
-            home.ToggleConsentCommand.Execute(null);
             while (home.UserHasMissingConsents)
             {
                 seen.Add(home.Consent.VersionId);
                 Assert.Equal($"a{Environment.NewLine}b", home.Consent.Text);
+                Assert.False(home.IsConsentAccepted);
+                home.ToggleConsentCommand.Execute(null);
                 home.AcceptConsentCommand.Execute(null);
             }
 
