@@ -109,6 +109,12 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             new[] { root }.Concat(((IElementController)root).LogicalChildren.SelectMany(All));
 
         /// <summary>
+        /// The cells that the first list view inside the element made for its rows, in row order.
+        /// </summary>
+        internal static IReadOnlyList<Cell> Cells(Element root) =>
+            ((ITemplatedItemsView<Cell>)All(root).OfType<Views.ListViews.ExtendedListView>().First()).TemplatedItems;
+
+        /// <summary>
         /// The page on the screen: the top modal page, or else the main page, down through the
         /// current tab and the top of its navigation stack.
         /// </summary>

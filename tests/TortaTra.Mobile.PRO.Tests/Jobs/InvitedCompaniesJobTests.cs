@@ -64,8 +64,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             var row = result.Suppliers.Select(s => s.Name).ToList().IndexOf("Rørlegger Hansen AS");
 
             // a tap on its row
-            var list = Find<Views.ListViews.ExtendedListView>(_app.Shown);
-            _app.Execute("SupplierSelectedCommandInternal", null, ((ITemplatedItemsView<Cell>)list).TemplatedItems[row]);
+            _app.Execute("SupplierSelectedCommandInternal", null, AppHarness.Cells(_app.Shown)[row]);
             Assert.True(result.SupplierSelected);
             _app.Execute("InviteSupplierCommand");
 

@@ -10,7 +10,6 @@ using TortaTra.Mobile.PRO.Pages.Web;
 using TortaTra.Mobile.PRO.Platform;
 using TortaTra.Mobile.PRO.ViewModels.Map;
 using TortaTra.Mobile.PRO.ViewModels.Web;
-using TortaTra.Mobile.PRO.Views.ListViews;
 using TortaTra.Mobile.PRO.Views.Tab;
 using Xamarin.Forms;
 using Xunit;
@@ -38,8 +37,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             _app.SignIn();
             _app.Execute("ProjectsNavigationCommand");
             _app.Execute("TabChangedCommand", 0, AppHarness.All(_app.Shown).OfType<TabView>().Single());
-            var list = AppHarness.All(_app.Shown).OfType<ExtendedListView>().First();
-            var cell = ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ProjectCell>().Single(c => c.Project.Id == 100);
+            var cell = AppHarness.Cells(_app.Shown).OfType<ProjectCell>().Single(c => c.Project.Id == 100);
             _app.Execute("OpenSubProjectsCommand", null, cell);
 
             _app.TapToolbarItem(AppIcon.Map);

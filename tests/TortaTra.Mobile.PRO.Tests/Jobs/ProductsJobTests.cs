@@ -168,7 +168,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         /// The tick box on the row of that product in the selectable results shown.
         /// </summary>
         private Views.Checkbox Box(int product) =>
-            Find<Views.Checkbox>(((ITemplatedItemsView<Cell>)Find<Views.ListViews.ExtendedListView>(_app.Shown)).TemplatedItems
+            Find<Views.Checkbox>(AppHarness.Cells(_app.Shown)
                 .OfType<SelectableProductCell>().Single(c => c.Product.Data.ProductDistributorId == product).View);
 
         private void Tap(Views.Checkbox box) => _app.Run(() => XamEffects.Commands.GetTap(box).Execute(null));

@@ -151,8 +151,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         public void G16_feedback_calls_or_mails_the_project_responsible()
         {
             DeliveryInformation(1001);
-            var list = AppHarness.All(_app.Shown).OfType<Views.ListViews.ExtendedListView>().First();
-            _app.Execute("FeedbackCommand", null, ((Xamarin.Forms.ITemplatedItemsView<Xamarin.Forms.Cell>)list).TemplatedItems[0]);
+            _app.Execute("FeedbackCommand", null, AppHarness.Cells(_app.Shown)[0]);
             Assert.IsType<ProjectFeedbackPage>(_app.Shown);
 
             _app.Execute("CallCommand");

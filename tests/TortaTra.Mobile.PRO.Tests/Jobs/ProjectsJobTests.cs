@@ -65,11 +65,8 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         /// <summary>
         /// The cell of that row in the list on the shown page's tab at that index.
         /// </summary>
-        internal static Cell Cell(AppHarness app, int tab, int row)
-        {
-            var list = AppHarness.All(AppHarness.All(app.Shown).OfType<TabView>().Single().PageViews.ElementAt(tab).Content).OfType<ExtendedListView>().First();
-            return ((ITemplatedItemsView<Cell>)list).TemplatedItems[row];
-        }
+        internal static Cell Cell(AppHarness app, int tab, int row) =>
+            AppHarness.Cells(AppHarness.All(app.Shown).OfType<TabView>().Single().PageViews.ElementAt(tab).Content)[row];
 
         private void Search(string text)
         {
