@@ -49,7 +49,7 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
         
         public async Task<IEnumerable<ContactData>> SearchContactsByUsernameAsync(string username, string accessToken)
         {
-            var uri = new Uri(_appAndRegistrationApi + "/contacts?username=" + username);
+            var uri = new Uri(_appAndRegistrationApi + "/contacts?username=" + Uri.EscapeDataString(username ?? string.Empty));
             return await _requestService.GetDataAsync<IEnumerable<ContactData>>(uri, accessToken, withLogs: true);
         }
 
@@ -59,7 +59,7 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
             // and ProjectId= are sent with empty values rather than left out. includeExpired is
             // written as "True" or "False". No access token is passed; only the cancellation token
             // is forwarded.
-            var uri = new Uri($"{ _appAndRegistrationApi }/products?searchTerm={ searchTerm }&pageIndex={ pageIndex }&pageSize={ pageSize }&IncludeExpired={ includeExpired }&ContactId={ contactId }&ProjectId={ workplaceId }");
+            var uri = new Uri($"{ _appAndRegistrationApi }/products?searchTerm={ Uri.EscapeDataString(searchTerm ?? string.Empty) }&pageIndex={ pageIndex }&pageSize={ pageSize }&IncludeExpired={ includeExpired }&ContactId={ contactId }&ProjectId={ workplaceId }");
             return await _requestService.GetDataAsync<SearchResultData<ProductData>>(uri, null, cancellationToken, withLogs: true);
         }
 
@@ -71,7 +71,7 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
 
         public async Task<SearchResultData<ProductData>> SearchFavoriteProductsAsync(Guid contactId, string searchTerm, int pageIndex, int pageSize, string accessToken)
         {
-            var uri = new Uri($"{ _appAndRegistrationApi }/users/{contactId }/favorite-products?searchTerm={ searchTerm }&pageIndex={ pageIndex }&pageSize={ pageSize }");
+            var uri = new Uri($"{ _appAndRegistrationApi }/users/{contactId }/favorite-products?searchTerm={ Uri.EscapeDataString(searchTerm ?? string.Empty) }&pageIndex={ pageIndex }&pageSize={ pageSize }");
             return await _requestService.GetDataAsync<SearchResultData<ProductData>>(uri, accessToken, withLogs: true);
         }
 
@@ -90,7 +90,7 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
 
         public async Task<SearchResultData<AccountData>> SearchFavoriteCompaniesAsync(Guid contactId, string searchTerm, int pageIndex, int pageSize, string accessToken)
         {
-            var uri = new Uri($"{ _appAndRegistrationApi }/users/{ contactId }/favorite-companies?searchTerm={ searchTerm }&pageIndex={ pageIndex }&pageSize={ pageSize }");
+            var uri = new Uri($"{ _appAndRegistrationApi }/users/{ contactId }/favorite-companies?searchTerm={ Uri.EscapeDataString(searchTerm ?? string.Empty) }&pageIndex={ pageIndex }&pageSize={ pageSize }");
             return await _requestService.GetDataAsync<SearchResultData<AccountData>>(uri, accessToken, withLogs: true);
         }
 
@@ -368,14 +368,14 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
         {
             // A null userId is sent as an empty userId= value. Paging here uses pageNumber and
             // pageSize, not skip and take.
-            var uri = new Uri($"{ _appAndRegistrationApi }/suppliers/search?projectId={projectId}&searchTerm={searchTerm}&pageNumber={pageNumber}&pageSize={pageSize}&userId={userId}");
+            var uri = new Uri($"{ _appAndRegistrationApi }/suppliers/search?projectId={projectId}&searchTerm={Uri.EscapeDataString(searchTerm ?? string.Empty)}&pageNumber={pageNumber}&pageSize={pageSize}&userId={userId}");
             return await _requestService.GetDataAsync<IEnumerable<SupplierData>>(uri, accessToken, withLogs: true);
         }
 
         public async Task<bool> InviteSupplierAsync(int supplierOrganizationElementId, Guid? userId, int projectId, string email, string accessToken)
         {
             // A null userId is sent as an empty userId= value.
-            var uri = new Uri($"{ _appAndRegistrationApi }/project/{ projectId }/suppliers?&userId={ userId }&supplierOrganizationElementId={ supplierOrganizationElementId }&supplierCompanyEmail={ email }");
+            var uri = new Uri($"{ _appAndRegistrationApi }/project/{ projectId }/suppliers?&userId={ userId }&supplierOrganizationElementId={ supplierOrganizationElementId }&supplierCompanyEmail={ Uri.EscapeDataString(email ?? string.Empty) }");
             // The body is empty; all data goes in the query string. The result is parsed as a bool
             // from the response, not taken from the status.
             return await _requestService.PostDataAsync<bool>(uri, accessToken, Array.Empty<PostObject>());

@@ -85,6 +85,15 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.All(results.Products, p => Assert.Contains("Gips", p.Name));
         }
     
+        [Fact]
+        public void D2_a_search_text_with_an_ampersand_is_searched_whole()
+        {
+            _app.SelectTab(2);
+            Search("gips & fuge");
+
+            Assert.True(_app.ViewModel<ProductsSearchResultsViewModel>().NoProductsAvailable);
+        }
+
         [Theory]
         [InlineData("")]
         [InlineData("   ")]
