@@ -63,7 +63,7 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
             if (string.IsNullOrWhiteSpace(languageCode))
                 throw new ArgumentNullException(nameof(languageCode));
 
-            Uri requestUri = new Uri(_basesUrl + $"/consent/missing?userName={username}&languageCode={languageCode}");
+            Uri requestUri = new Uri(_basesUrl + $"/consent/missing?userName={Uri.EscapeDataString(username)}&languageCode={languageCode}");
 
             return await _requestService.GetDataAsync<IEnumerable<ConsentData>>(requestUri);
         }
