@@ -80,10 +80,10 @@ namespace TortaTra.Mobile.PRO.Cells {
         }
 
         async Task NavigateToProductOverviewAsync() {
-            // Throws rather than returning, so a tap on a cell without product data fails inside
-            // the async void tap handler.
+            // Returns without navigating when a tapped cell has no product data, so the
+            // async void tap handler does not fail.
             if (this.Product == null || this.Product.Data == null) {
-                throw new ArgumentNullException(nameof(Product));
+                return;
             }
 
             var navigationParameter = new ProductAggregateParameter() {
