@@ -12,7 +12,7 @@ namespace TortaTra.Mobile.PRO.Cells
     {
 
         public static readonly BindableProperty SupplierProperty =
-            BindableProperty.Create("Supplier", typeof(Supplier), typeof(SelectableSupplierInvitationCell));
+            BindableProperty.Create("Supplier", typeof(Supplier), typeof(SelectableSupplierInvitationCell), propertyChanged: SelectedSupplierChangedHandler);
 
         public Supplier Supplier
         {
@@ -31,8 +31,8 @@ namespace TortaTra.Mobile.PRO.Cells
         }
 
         /// <summary>
-        /// Only a change of SelectedSupplierId re-marks the row. Setting Supplier alone does not
-        /// recompute the tint.
+        /// A change of either Supplier or SelectedSupplierId re-marks the row, so setting Supplier
+        /// alone also recomputes the tint.
         /// </summary>
         private static void SelectedSupplierChangedHandler(BindableObject bindable, object oldValue, object newValue)
         {
