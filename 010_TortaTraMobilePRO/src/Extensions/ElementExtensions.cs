@@ -31,7 +31,7 @@ namespace TortaTra.Mobile.PRO.Extensions
 
         public static Point GetAbsoluteLocation(this VisualElement e)
         {
-            var point = new Point();
+            var point = new Point(e.X, e.Y);
 
             for (var parent = e.Parent; parent != null; parent = parent.Parent)
             {
@@ -39,11 +39,10 @@ namespace TortaTra.Mobile.PRO.Extensions
 
                 if (visualParent != null)
                 {
-                    // Keeps the largest X and Y seen, each separately and not summed. The
-                    // element's own position and negative values are dropped: ancestors at (10, 0)
-                    // and (5, 20) give (10, 20).
-                    point.X = Math.Max(visualParent.X, point.X);
-                    point.Y = Math.Max(visualParent.Y, point.Y);
+                    // Adds each visual ancestor's X and Y to the element's own position:
+                    // ancestors at (10, 0) and (5, 20) add (15, 20).
+                    point.X += visualParent.X;
+                    point.Y += visualParent.Y;
                 }
             }
 
