@@ -45,6 +45,9 @@ namespace TortaTra.Mobile.PRO.Extensions
                     case SortingOption.RevisionDateDescending:
                         newSortedListings = enumerableList.OrderByDescending(d => d.RevisionDate).ToList();
                         break;
+                    default:
+                        newSortedListings = enumerableList;
+                        break;
                 }
             }
 
