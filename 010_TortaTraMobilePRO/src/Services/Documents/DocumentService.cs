@@ -164,11 +164,11 @@ namespace TortaTra.Mobile.PRO.Services.Documents
 
             var uriToLoad = documentUri.AbsoluteUri;
             // Android WebView cannot render documents inline, so the URL is wrapped in the Google
-            // Docs viewer. The URL is inserted without URL-encoding, so a "&" inside it ends the
-            // url parameter early.
+            // Docs viewer. The URL is URL-encoded so that its own query string stays inside the
+            // url parameter.
             if (Device.RuntimePlatform == Device.Android)
             {
-                uriToLoad = string.Format(GoogleDocsOnlineViewerUrl, uriToLoad);
+                uriToLoad = string.Format(GoogleDocsOnlineViewerUrl, Uri.EscapeDataString(uriToLoad));
             }
 
             var navigationParameter = new WebViewParameter
