@@ -176,8 +176,8 @@ namespace TortaTra.Mobile.PRO.Services
         }
 
         /// <summary>
-        /// async void: callers cannot await it and an exception from the version check is not
-        /// returned to them.
+        /// async void: callers cannot await it. A version check that fails goes on to the
+        /// login-based start page.
         /// </summary>
         public async void ReInitializeApp(bool checkUserConsents = true, bool checkAppVersion = true)
         {
@@ -188,20 +188,28 @@ namespace TortaTra.Mobile.PRO.Services
             {
                 var currentVersion = _appInfoService.GetAppCurrentVersion();
 
-                var checkAppVersionWith = await _apiConnectService.CheckAppVersion(
-                    Device.RuntimePlatform,
-                    currentVersion);
+                try
+                {
+                    var checkAppVersionWith = await _apiConnectService.CheckAppVersion(
+                        Device.RuntimePlatform,
+                        currentVersion);
 
-                if (checkAppVersionWith.ForceUpdate)
-                {
-                    newPage = _viewFactory.Resolve<ForceUpdateViewModel>();
+                    if (checkAppVersionWith.ForceUpdate)
+                    {
+                        newPage = _viewFactory.Resolve<ForceUpdateViewModel>();
+                    }
+                    else if (checkAppVersionWith.RecommendUpdate)
+                    {
+                        newPage = _viewFactory.Resolve<RecommendUpdateViewModel>();
+                    }
+                    else
+                    {
+                        isUpToDate = true;
+                    }
                 }
-                else if (checkAppVersionWith.RecommendUpdate)
+                catch (Exception)
                 {
-                    newPage = _viewFactory.Resolve<RecommendUpdateViewModel>();
-                }
-                else
-                {
+                    // The version could not be checked; continue with the login-based start page.
                     isUpToDate = true;
                 }
             }

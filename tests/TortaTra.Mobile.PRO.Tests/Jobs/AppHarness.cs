@@ -206,6 +206,11 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             });
         }
 
+        /// <summary>
+        /// Takes the API stub away, as when the phone loses its connection.
+        /// </summary>
+        public void StopServer() => _stub.StopAsync().GetAwaiter().GetResult();
+
         public void Dispose()
         {
             PhonePlatform.Run(async () =>

@@ -160,7 +160,7 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
 
         /// <summary>
         /// C1 (nothing opens the settings page: opened as its callers do) leads to C2; each pick
-        /// restarts the app in that language.
+        /// restarts the app in that language, also when the version check cannot reach the server.
         /// </summary>
         [Fact]
         public void C1_C2_the_settings_show_the_language_and_a_new_one_restarts_the_app_in_it()
@@ -169,6 +169,8 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             _app.Run(() => DependencyResolver.Resolve<INavigationService>().NavigateToAsync<SettingsViewModel>());
             Assert.Equal("English (United Kingdom)", _app.ViewModel<SettingsViewModel>().CurrentLanguage);
             _app.Execute("SelectLanguageCommand");
+            // the restarts' version checks cannot reach the server
+            _app.StopServer();
 
             foreach (var language in new[] { "nb-NO", "en-GB" })
             {
