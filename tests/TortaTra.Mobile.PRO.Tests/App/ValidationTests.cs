@@ -17,10 +17,11 @@ namespace TortaTra.Mobile.PRO.Tests.App
         [InlineData("ola.nordmann@example.no", true)]
         [InlineData("kari-hansen@firma-as.com", true)]
         [InlineData("ola@example", false)]
-        [InlineData("ola@example.info", false)]
+        [InlineData("ola@example.info", true)]
+        [InlineData("ola@example.n", false)]
         [InlineData("ola nordmann@example.no", false)]
         [InlineData(null, false)]
-        public void EmailRule_accepts_addresses_with_a_two_or_three_letter_domain(string email, bool valid)
+        public void EmailRule_accepts_addresses_whose_domain_labels_have_two_letters_or_more(string email, bool valid)
         {
             Assert.Equal(valid, new EmailRule<string>().Check(email));
         }

@@ -14,7 +14,7 @@ namespace TortaTra.Mobile.PRO.Validation.Rules
             }
 
             var str = value.ToString();
-            var r = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            var r = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             var m = r.Match(str);
             return m.Success;
         }
