@@ -68,7 +68,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Account
         }
 
         /// <summary>
-        /// async void override; exceptions from the consent service are not caught here, but IsBusy
+        /// async void override; exceptions from the consent service are caught here, and IsBusy
         /// is still reset in finally.
         /// </summary>
         public override async void OnViewAppearing(object sender, EventArgs e)
@@ -86,6 +86,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Account
                 // Turns HTML line breaks into platform newlines, for example "a<br>b" becomes "a",
                 // newline, "b".
                 ConsentText = consentText.Replace(HtmlNewLineSymbol, Environment.NewLine);
+            }
+            catch (Exception)
+            {
+                // Consents could not be loaded; the consent text stays as it was.
             }
             finally
             {
