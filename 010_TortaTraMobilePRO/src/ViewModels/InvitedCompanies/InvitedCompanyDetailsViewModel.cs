@@ -81,6 +81,9 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
                     ResponsibleEmail = projectResponsibleTask.Result.Email
                 };
             }
+            catch (Exception)
+            {
+            }
             finally
             {
                 IsBusy = false;
