@@ -56,6 +56,20 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         }
 
         [Fact]
+        public void J2_a_product_removed_from_the_invited_company_stays_out_of_its_searched_list()
+        {
+            var company = OpenInvitedCompany();
+            _app.Execute("TabChangedCommand", 3, Find<TabView>(_app.Shown));
+            var products = (InvitedCompanyProductsViewModel)company.Pages[3].Content.BindingContext;
+
+            _app.Press(Strings.Delete);
+            _app.Execute("ProductRemovedFromProjectCommand", products.Products.Single().ProductDistributorId, products);
+            _app.Execute("SearchChangedCommand", "", products);
+
+            Assert.Empty(products.Products);
+        }
+
+        [Fact]
         public void J3_a_supplier_found_from_the_sub_contractors_tab_is_invited_to_the_project()
         {
             _app.Execute("NavigateToSearchCompaniesCommand", viewModel: ProjectTab<ProjectSubContractorsViewModel>(_app, 1));

@@ -128,6 +128,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
 
                 this.CreateSortingOptions();
             }
+            catch (Exception)
+            {
+                // Products stays null, so the next appearance tries the load again.
+            }
             finally
             {
                 IsBusy = false;
@@ -169,8 +173,9 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
                     return;
                 }
 
-                // Only the visible collection loses the item; _allProducts still holds it, so a
-                // later search or sort rebuilds the list from _allProducts.
+                // Both the visible collection and _allProducts lose the item, so a later search
+                // or sort that rebuilds the list from _allProducts does not bring it back.
+                this._allProducts = this._allProducts.Where(p => p.ProductDistributorId != productDistributorId).ToList();
                 MessagedObservableProjectProduct removedProduct = this.Products.FirstOrDefault(p => p.ProductDistributorId == productDistributorId);
                 if (removedProduct != null)
                 {
