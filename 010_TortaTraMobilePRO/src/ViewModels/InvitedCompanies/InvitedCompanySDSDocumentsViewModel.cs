@@ -105,12 +105,18 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
                 }
                 else
                 {
+                    this.NoDocumentsAvailable = false;
                     this.Documents = new ObservableCollection<Document>(this._allDocuments);
                 }
 
                 // Although it is named CreateFilterOptions, it fills SortingOptions, and only when
                 // they are not set yet.
                 this.CreateFilterOptions();
+            }
+            catch (Exception)
+            {
+                // Documents stays null so the next appearance fetches again.
+                this.NoDocumentsAvailable = true;
             }
             finally
             {
