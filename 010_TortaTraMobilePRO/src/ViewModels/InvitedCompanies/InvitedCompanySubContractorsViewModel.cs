@@ -108,8 +108,9 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
         }
 
         /// <summary>
-        /// async void because it is an event handler. An exception from the fetch is not caught
-        /// here; the finally block only clears the busy flag.
+        /// async void because it is an event handler. An exception from the fetch is caught here
+        /// and leaves the list unloaded, so the next appearance fetches again; the finally block
+        /// clears the busy flag.
         /// </summary>
         public override async void OnViewAppearing(object sender, System.EventArgs e)
         {
@@ -148,6 +149,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
                 // Runs on both the empty and non-empty paths, so the sort picker always gets its
                 // options after the first load.
                 CreateSortingOptions();
+            }
+            catch (System.Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
             }
             finally
             {
