@@ -41,6 +41,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
         /// and search or sort resets it to 1.
         /// </summary>
         int pageNumber = 1;
+        int _loadVersion;
+        bool _isLoading;
 
         ProjectHierarchyOrderByEnum orderBy;
         bool isDescendingOrder;
@@ -102,10 +104,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
         public ICommand SortingOptionChangedCommand => new AsyncCommand(SortSubProjectsAsync);
         public ICommand SearchChangedCommand => new AsyncCommand<string>(SearchSubProjectsAsync);
         /// <summary>
-        /// Bound to the scroll-end event, this calls the same loader as the first load. The
-        /// loader's guard stops extra requests.
+        /// Bound to the scroll-end event, this calls the same loader as the first load once no load
+        /// is in flight. The loader's guard stops extra requests.
         /// </summary>
-        public ICommand LoadMoreCommand => new AsyncCommand(StartProjectLoad);
+        public ICommand LoadMoreCommand => new AsyncCommand(LoadMoreAsync);
         public InvitedCompanySubProjectsViewModel(IAppSettingsService appSettingsService,
                                                   IProjectService projectService,
                                                   INavigationService navigationService,
@@ -141,6 +143,21 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
                 return;
             }
 
+            try
+            {
+                await StartProjectLoad();
+            }
+            catch (System.Exception)
+            {
+                // The loader resets the busy indicators; the list stays empty until the page appears again.
+            }
+        }
+
+        async Task LoadMoreAsync()
+        {
+            if (_isLoading)
+                return;
+
             await StartProjectLoad();
         }
 
@@ -158,6 +175,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
             IsBusy = pageNumber == 1;
             IsInfiniteScrollLoading = pageNumber > 1;
             NoSubProjectsAvailable = false;
+            var version = ++_loadVersion;
+            _isLoading = true;
 
             try
             {
@@ -165,8 +184,12 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
             }
             finally
             {
-                IsBusy = false;
-                IsInfiniteScrollLoading = false;
+                if (version == _loadVersion)
+                {
+                    IsBusy = false;
+                    IsInfiniteScrollLoading = false;
+                    _isLoading = false;
+                }
             }
         }
 
@@ -174,6 +197,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
         {
             var accessToken = _appSettingsService.GetAccessToken();
             var currentUserId = _appSettingsService.GetCurrentUserUniqueId();
+            var loadVersion = _loadVersion;
 
             var result = await _projectService.GetUserProjectsAsync(currentUserId,
                                                                     pageNumber,
@@ -182,6 +206,9 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
                                                                     _projectId,
                                                                     orderBy,
                                                                     isDescendingOrder);
+
+            if (loadVersion != _loadVersion)
+                return;
 
             // TotalItemsCount is taken from the server and is what the guard in StartProjectLoad
             // compares the loaded count against.
