@@ -149,6 +149,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
 
                 CreateSortingOptions();
             }
+            catch (Exception)
+            {
+                // Dealers stays null, so the next appearance fetches the list again.
+            }
             finally
             {
                 IsBusy = false;
