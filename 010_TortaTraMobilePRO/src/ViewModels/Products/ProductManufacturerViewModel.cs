@@ -79,6 +79,11 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
 
                 this.Account = account;
                 ShowData = true;
+                NoManufacturerDataAvailable = false;
+            }
+            catch (Exception)
+            {
+                NoManufacturerDataAvailable = true;
             }
             finally
             {
