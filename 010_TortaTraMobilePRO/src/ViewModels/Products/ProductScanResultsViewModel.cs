@@ -117,9 +117,12 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
 
         public override void OnViewAppearing(object sender, EventArgs e)
         {
-            // _searchTextArg is never assigned here, so this sets SearchText to null each time the
-            // view appears.
-            SearchText = _searchTextArg;
+            // _searchTextArg is only applied when set, so typed search text is kept when the view
+            // appears again.
+            if (_searchTextArg != null)
+            {
+                SearchText = _searchTextArg;
+            }
         }
 
         /// <summary>
@@ -136,7 +139,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
             {
                 // _currentIndex counts pages, not items: 0 is the first page of 30, 1 the next.
                 _currentIndex++;
-                await LoadMoreProductsAsync();
+                try
+                {
+                    await LoadMoreProductsAsync();
+                }
+                catch (Exception)
+                {
+                    // A failed or cancelled page stops the paging.
+                }
             }
         }
 
