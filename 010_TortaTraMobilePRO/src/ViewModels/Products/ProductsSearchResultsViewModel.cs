@@ -112,7 +112,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
             _messagingService = messagingService;
 
             // Starts busy so the page shows the indicator until the first search completes; IsBusy
-            // is only cleared by LoadProductsAsync, which never runs for blank search text.
+            // is cleared by LoadProductsAsync, or on appearing when the search text is blank.
             IsBusy = true;
         }
 
@@ -142,6 +142,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
         {
             // Set the search text to start a search
             SearchText = _searchTextArg;
+            if (string.IsNullOrWhiteSpace(_searchTextArg))
+            {
+                IsBusy = false;
+            }
         }
 
         #endregion // Page Lifecycle
@@ -170,7 +174,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
                 // while the first is still loading would skip ahead a page, since _hasNextPage is
                 // only cleared once SearchProductsForCurrentIndex starts.
                 _currentIndex++; // Increment the next page index
-                await LoadMoreProductsAsync();
+                try
+                {
+                    await LoadMoreProductsAsync();
+                }
+                catch (Exception)
+                {
+                    // A failed or cancelled page stops the paging.
+                }
             }
         }
 
