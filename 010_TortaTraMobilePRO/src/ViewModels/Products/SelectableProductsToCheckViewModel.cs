@@ -155,7 +155,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
                 // Page numbers start at 0 and rise by one per load. With a page size of 30, the
                 // third load asks for index 2, which holds rows 60 to 89.
                 _currentIndex++;
-                await LoadMoreProductsAsync();
+                try
+                {
+                    await LoadMoreProductsAsync();
+                }
+                catch (Exception)
+                {
+                    _hasNextPage = false;
+                }
             }
         }
 
