@@ -86,6 +86,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                     ResponsibleEmail = projectResponsibleTask.Result.Email,
                 };
             }
+            catch (Exception)
+            {
+                // ProjectInfo keeps its previous value when either request fails.
+            }
             finally
             {
                 IsBusy = false;
