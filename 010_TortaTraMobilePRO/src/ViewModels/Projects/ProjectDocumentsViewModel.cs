@@ -125,6 +125,11 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                 // Runs after loading, in both the empty and the non-empty case.
                 CreateFilterOptions();
             }
+            catch (Exception ex)
+            {
+                // Documents stays null, so the next appearance tries the fetch again.
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
             finally
             {
                 IsBusy = false;
