@@ -130,8 +130,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
 
             if (ResponsibleContact == null)
             {
-                // Fire-and-forget async void: an exception thrown by the service is not observed
-                // here and is raised on the synchronization context.
+                // Fire-and-forget async void: an exception thrown by the service is caught inside
+                // the loader.
                 LoadResponsibleContactAsync(accessToken);
             }
 
@@ -152,6 +152,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
             {
                 ResponsibleContact = await _projectService.GetProjectResponsibleAsync(Project.Id, accessToken);
             }
+            catch (Exception)
+            {
+                // Left null so the next appearance tries again.
+            }
             finally
             {
                 IsLoadingResponsibleContact = false;
@@ -164,6 +168,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
             try
             {
                 ProjectAddress = await _projectService.GetProjectAddressAsync(Project.Id, accessToken);
+            }
+            catch (Exception)
+            {
+                // Left null so the next appearance tries again.
             }
             finally
             {
