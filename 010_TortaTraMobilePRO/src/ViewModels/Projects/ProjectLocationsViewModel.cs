@@ -56,8 +56,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
 
         public override async void OnViewAppearing(object sender, System.EventArgs e)
         {
-            // Locations is null only before the first load, so later appearances keep the loaded
-            // list.
+            // Locations is null only before the first load or after a failed one, so later
+            // appearances keep the loaded list.
             if (Locations != null)
             {
                 return;
@@ -70,6 +70,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
             try
             {
                 await LoadProjectsOnMapAsync();
+            }
+            catch (System.Exception)
+            {
+                Locations = null;
             }
             finally
             {
