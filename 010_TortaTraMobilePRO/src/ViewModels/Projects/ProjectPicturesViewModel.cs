@@ -148,6 +148,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                     NoPicturesAvailable = true;
                 }
             }
+            catch (Exception)
+            {
+                // PictureIds stays null so the next appearance loads again.
+            }
             finally
             {
                 // stop the indicator
