@@ -257,6 +257,18 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
         }
 
         [Fact]
+        public void G8_the_products_tab_stays_unloaded_when_the_server_cannot_be_reached()
+        {
+            OpenProject(1);
+            _app.StopServer();
+
+            var products = Tab<ProjectProductsViewModel>(_app, 3);
+
+            Assert.Null(products.Products);
+            Assert.False(products.IsBusy);
+        }
+
+        [Fact]
         public void G8_a_product_searched_from_the_products_tab_is_added_to_the_project()
         {
             OpenProject(1);

@@ -191,6 +191,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                 // products.
                 CreateSortingOptions();
             }
+            catch (Exception)
+            {
+                // Products stays null, so the next appearance tries the load again.
+            }
             finally
             {
                 IsBusy = false;
