@@ -133,6 +133,11 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                 // documents.
                 CreateFilterOptions();
             }
+            catch (Exception ex)
+            {
+                // Documents stays null, so the next appearance tries the fetch again.
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
             finally
             {
                 IsBusy = false;
