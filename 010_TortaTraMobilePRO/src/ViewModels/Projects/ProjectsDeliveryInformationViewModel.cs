@@ -131,8 +131,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
         }
 
         /// <summary>
-        /// Async void handler: an exception thrown by the fetch is not caught here, but IsBusy is
-        /// still reset by the finally block.
+        /// Async void handler: an exception thrown by the fetch is caught here and shown as no
+        /// delivery companies found, and IsBusy is still reset by the finally block.
         /// </summary>
         public override async void OnViewAppearing(object sender, EventArgs e)
         {
@@ -172,6 +172,11 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
 
                 // Sorting options are built after the fetch, and only when it does not throw.
                 CreateSortingOptions();
+            }
+            catch (Exception)
+            {
+                // The list stays unloaded, so the next appearance fetches again.
+                NoDeliveryCompaniesFound = true;
             }
             finally
             {
