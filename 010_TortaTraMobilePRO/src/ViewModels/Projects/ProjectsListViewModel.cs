@@ -136,7 +136,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                 return;
             }
 
-            await StartProjectLoad();
+            try
+            {
+                await StartProjectLoad();
+            }
+            catch (Exception)
+            {
+                // A failed first load leaves Projects null, so the next appearance tries again.
+            }
         }
 
         private async Task StartProjectLoad()
@@ -197,9 +204,15 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
         /// </summary>
         private async void AddCreatedProject(object sender, ProjectCreatedParameter projectCreated)
         {
-            pageNumber = 1;
-            await LoadProjectsAsync();
-            await SearchProjects(_searchText);
+            try
+            {
+                pageNumber = 1;
+                await LoadProjectsAsync();
+                await SearchProjects(_searchText);
+            }
+            catch (Exception)
+            {
+            }
         }
 
         private async Task NavigateToProjectCreateAsync()
@@ -212,8 +225,15 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
             var accessToken = _appSettingsService.GetAccessToken();
             var userId = _appSettingsService.GetCurrentUserUniqueId();
             
-            var projects = await _projectService.GetUserProjectsAsync(userId, pageNumber, accessToken,
-                _searchText, null, ProjectHierarchyOrderByEnum.Name);
+            var requestedPage = pageNumber;
+            var requestedSearchText = _searchText;
+
+            var projects = await _projectService.GetUserProjectsAsync(userId, requestedPage, accessToken,
+                requestedSearchText, null, ProjectHierarchyOrderByEnum.Name);
+
+            // A newer search started while this page was loading, so these results no longer apply.
+            if (pageNumber != requestedPage || requestedSearchText != _searchText)
+                return;
 
             // TotalItemsCount is what the load-more guard compares the shown count against.
             TotalItemsCount = projects.TotalItemsCount;
