@@ -79,6 +79,11 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
             {
                 await LoadProjectsOnMapAsync();
             }
+            catch (Exception)
+            {
+                // The next appearance tries the load again.
+                _locationsRequested = false;
+            }
             finally
             {
                 IsBusy = false;
@@ -93,7 +98,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
 
         private async void AddCreatedProjectOnMap(ProjectCreateViewModel arg1, ProjectCreatedParameter arg2)
         {
-            await LoadProjectsOnMapAsync();
+            try
+            {
+                await LoadProjectsOnMapAsync();
+            }
+            catch (Exception)
+            {
+                // The map keeps the locations it has.
+            }
         }
 
         private void SearchLocations(string searchText)
@@ -138,11 +150,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
             // place.
             _allLocations = projectsLocations.Select(upl => upl.Location).Where(l => l != null).ToList();
 
-            // The flag is only ever set to true here. A later reload that finds locations does not
-            // clear it.
+            // The flag follows each load, so a later reload that finds locations clears it.
             if (!_allLocations.Any())
             {
                 NoLocationsAvailable = true;
+            }
+            else
+            {
+                NoLocationsAvailable = false;
             }
 
             // Re-applies the current search, so a reload after a new project keeps the user's
