@@ -160,7 +160,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                 return;
             }
 
-            await StartProjectLoad();
+            try
+            {
+                await StartProjectLoad();
+            }
+            catch (Exception)
+            {
+                // A failed first load leaves SubProjects null, so the next appearance tries again.
+            }
         }
 
         #endregion
