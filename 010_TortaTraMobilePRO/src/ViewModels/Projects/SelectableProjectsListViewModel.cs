@@ -47,6 +47,11 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
         /// It only advances after a load succeeds, so a failed load retries the same page.
         /// </summary>
         private int pageNumber = 1;
+
+        /// <summary>
+        /// Advances on each new search, so a response for an earlier search is dropped.
+        /// </summary>
+        private int _searchVersion;
         private IEnumerable<ProjectMainInfo> _allProjects = new List<ProjectMainInfo>();
         private bool _noProjectsAvailable;
         private bool _projectSelected;
@@ -155,7 +160,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                 return;
             }
 
-            await StartProjectLoad();
+            try
+            {
+                await StartProjectLoad();
+            }
+            catch (Exception)
+            {
+                // A failed first load leaves Projects null, so the next appearance tries again.
+            }
         }
 
         private async Task StartProjectLoad()
@@ -197,12 +209,18 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
         {
             var accessToken = _appSettingsService.GetAccessToken();
             var currentUserUniqueId = _appSettingsService.GetCurrentUserUniqueId();
+            var searchVersion = _searchVersion;
 
             var projectsForUser = await _projectService.GetUserProjectsAsync(currentUserUniqueId,
                                                                              pageStart: pageNumber,
                                                                              accessToken,
                                                                              _searchText,
                                                                              orderBy: ProjectHierarchyOrderByEnum.Name);
+
+            if (searchVersion != _searchVersion)
+            {
+                return;
+            }
 
             _allProjects = projectsForUser.Items;
             TotalItemsCount = projectsForUser.TotalItemsCount;
@@ -256,8 +274,16 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
             }
 
             _searchText = searchText;
+            _searchVersion++;
             pageNumber = 1;
-            await StartProjectLoad();
+            try
+            {
+                await StartProjectLoad();
+            }
+            catch (Exception)
+            {
+                // The list keeps its rows; searching again retries.
+            }
         }
 
         private void ToggleSelectedProjects(IEnumerable<SelectableData<ProjectMainInfo>> selectableSearchedProjects)
