@@ -9,6 +9,11 @@ namespace TortaTra.Mobile.PRO.Views.Entries
 {
     public class AsyncEntry : Entry
     {
+        public AsyncEntry()
+        {
+            TextChanged += AsyncEntry_TextChanged;
+        }
+
         public static readonly BindableProperty TextUpdateCommandProperty = BindableProperty.Create("TextUpdateCommand", typeof(IAsyncCommand), typeof(AsyncEntry), default(IAsyncCommand));
 
         public IAsyncCommand TextUpdateCommand
