@@ -251,7 +251,7 @@ namespace TortaTra.Mobile.PRO.Views.GridViews
 
         private void AddItemsToGrid(IEnumerable newItems)
         {
-            foreach (var newItem in newItems)
+            foreach (var newItem in newItems ?? Enumerable.Empty<object>())
             {
                 AddItemToGrid(newItem);
             }
@@ -337,6 +337,7 @@ namespace TortaTra.Mobile.PRO.Views.GridViews
         private int GetCount(IEnumerable list)
         {
             int count = 0;
+            if (list == null) return count;
             foreach (var item in list)
             {
                 count++;
@@ -357,7 +358,7 @@ namespace TortaTra.Mobile.PRO.Views.GridViews
 
             foreach (var child in _contentGrid.Children)
             {
-                child.IsEnabled = this.IsEnabled;
+                child.IsEnabled = (bool)GetValue(IsEnabledProperty);
             }
         }
 
