@@ -102,7 +102,12 @@ namespace TortaTra.Mobile.PRO.Views.Images
 
         public async Task UpdateImageSourceAsync()
         {
-            BaseSource = await this._imagesService.GetImageSourceAsync(Source);
+            var source = Source;
+            var imageSource = await this._imagesService.GetImageSourceAsync(source);
+            if (Equals(source, Source))
+            {
+                BaseSource = imageSource;
+            }
         }
 
         /// <summary>
