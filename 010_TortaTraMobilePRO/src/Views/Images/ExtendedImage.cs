@@ -100,7 +100,12 @@ namespace TortaTra.Mobile.PRO.Views.Images
         /// </summary>
         public async Task UpdateImageSourceAsync()
         {
-            BaseSource = await this._imagesService.GetImageSourceAsync(Source);
+            var icon = Source;
+            var imageSource = await this._imagesService.GetImageSourceAsync(icon);
+            if (Equals(icon, Source))
+            {
+                BaseSource = imageSource;
+            }
         }
 
         /// <summary>
