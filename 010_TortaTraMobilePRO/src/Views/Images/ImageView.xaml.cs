@@ -163,7 +163,14 @@ namespace TortaTra.Mobile.PRO.Views.Images
                 return;
             }
 
-            await embededImage.UpdateImageAsync(embededImage.PictureId.Value);
+            try
+            {
+                await embededImage.UpdateImageAsync(embededImage.PictureId.Value);
+            }
+            catch (Exception)
+            {
+                // A failed load leaves the current Picture in place.
+            }
         }
 
         private static void UseThumbnailChanged(
@@ -203,13 +210,12 @@ namespace TortaTra.Mobile.PRO.Views.Images
             }
         }
 
-        static System.Net.WebClient Client = new System.Net.WebClient();
         /// <summary>
         /// Picks ThumbnailUrl when UseThumbnail is set, otherwise ImageUrl, and runs on changes to
         /// either Picture or UseThumbnail. When Picture or the chosen URL is null, the existing
         /// Source is left unchanged.
         /// </summary>
-        private void UpdateImageSource()
+        private async void UpdateImageSource()
         {
             Uri imageUri = null;
             if (UseThumbnail)
@@ -223,7 +229,23 @@ namespace TortaTra.Mobile.PRO.Views.Images
 
             if (imageUri != null)
             {
-                var imageData = Client.DownloadData(imageUri);
+                byte[] imageData;
+                try
+                {
+                    using (var client = new System.Net.WebClient())
+                    {
+                        imageData = await client.DownloadDataTaskAsync(imageUri);
+                    }
+                }
+                catch (System.Net.WebException)
+                {
+                    return;
+                }
+
+                if ((UseThumbnail ? Picture?.ThumbnailUrl : Picture?.ImageUrl) != imageUri)
+                {
+                    return;
+                }
                 // Each call of the factory wraps the same downloaded bytes in a new stream, so the
                 // image can be read again from the start.
                 ImageElement.Source = ImageSource.FromStream(() => new System.IO.MemoryStream(imageData));
