@@ -38,7 +38,7 @@ namespace TortaTra.Mobile.PRO.Views.Maps
             {
                 if (task.Result)
                 {
-                    IsShowingUser = true;
+                    Device.BeginInvokeOnMainThread(() => IsShowingUser = true);
                 }
             });
 
