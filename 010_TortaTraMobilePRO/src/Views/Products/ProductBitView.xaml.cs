@@ -53,6 +53,7 @@ namespace TortaTra.Mobile.PRO.Views.Products
             // and UseCustomIcon here while the view keeps the parent's binding context, so
             // bindings set on these properties from outside still resolve.
             this.Content.BindingContext = this;
+            this.UpdateVisibilityBasedOnValue();
         }
 
         public bool? Value
