@@ -121,7 +121,7 @@ namespace TortaTra.Mobile.PRO.Views.Products
 
             // The description is applied only while Value matches its sign. Its class ids let a
             // later assignment rewrite the tagged labels in place instead of adding rows.
-            if (view?.Value == true)
+            if (view?.Value == true && view.PositiveDescription != null)
                 view.AddDescription(view.PositiveDescription,
                     _positiveDescriptionHeaderClassId,
                     _positiveDescriptionValueClassId);
@@ -133,7 +133,7 @@ namespace TortaTra.Mobile.PRO.Views.Products
             if (view == null)
                 return;
 
-            if (view?.Value == false)
+            if (view?.Value == false && view.NegativeDescription != null)
                 view.AddDescription(view.NegativeDescription,
                     _negativeDescriptionHeaderClassId,
                     _negativeDescriptionValueClassId);
@@ -257,7 +257,9 @@ namespace TortaTra.Mobile.PRO.Views.Products
                 this.RemoveGridChild(_negativeDescriptionValueClassId);
 
                 if (this.PositiveDescription != null)
-                    this.AddDescription(this.PositiveDescription);
+                    this.AddDescription(this.PositiveDescription,
+                        _positiveDescriptionHeaderClassId,
+                        _positiveDescriptionValueClassId);
             }
             else
             {
@@ -265,7 +267,9 @@ namespace TortaTra.Mobile.PRO.Views.Products
                 this.RemoveGridChild(_positiveDescriptionValueClassId);
 
                 if (this.NegativeDescription != null)
-                    this.AddDescription(this.NegativeDescription);
+                    this.AddDescription(this.NegativeDescription,
+                        _negativeDescriptionHeaderClassId,
+                        _negativeDescriptionValueClassId);
             }
         }
 
