@@ -131,7 +131,14 @@ namespace TortaTra.Mobile.PRO.Views.Projects
             {
                 return;
             }
-            await projectsSelectionView.LoadProjectInfoAsync();
+            try
+            {
+                await projectsSelectionView.LoadProjectInfoAsync();
+            }
+            catch (Exception)
+            {
+                // A failed load leaves the card hidden and the select button shown.
+            }
 
         }
 
