@@ -133,7 +133,14 @@ namespace TortaTra.Mobile.PRO.Views.Projects
             if (item == null)
                 return;
 
-            await item.LoadProjectInfoAsync();
+            try
+            {
+                await item.LoadProjectInfoAsync();
+            }
+            catch (Exception)
+            {
+                // A failed load leaves the project unselected and the prompt shown.
+            }
         }
 
         private async Task LoadProjectInfoAsync()
