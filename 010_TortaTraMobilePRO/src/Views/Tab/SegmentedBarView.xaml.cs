@@ -210,6 +210,13 @@ namespace TortaTra.Mobile.PRO.Views.Tab
 
         private void RefreshSelectedItem(int? oldPosition = null, int? newPosition = null, bool? scrollToElement = null)
         {
+            // Before TabHeaders is first assigned there are no headers to select. Loading the
+            // headers later selects the current Position.
+            if (_tabHeaderLayouts == null)
+            {
+                return;
+            }
+
             var currentPosition = Position;
 
             // When Position is past the last tab, it is reset to 0. That assignment raises
@@ -404,6 +411,8 @@ namespace TortaTra.Mobile.PRO.Views.Tab
 
             if (TabHeaders != null && TabHeaders.Any())
             {
+                ClearTabHeaders();
+
                 foreach (var header in TabHeaders)
                 {
                     AddTab(header);
