@@ -45,7 +45,16 @@ namespace TortaTra.Mobile.PRO.Views.ToggleButtons
         /// </summary>
         protected override async Task DoWorkAsync()
         {
-            await ToggleProductFavoriteStatusAsync(IsToggled);
+            var requestedStatus = IsToggled;
+            try
+            {
+                await ToggleProductFavoriteStatusAsync(requestedStatus);
+            }
+            catch (System.Exception)
+            {
+                // The favourite status did not change, so the toggle goes back to its previous state.
+                IsToggled = !requestedStatus;
+            }
         }
 
         private async Task ToggleProductFavoriteStatusAsync(bool toggleStatus)
