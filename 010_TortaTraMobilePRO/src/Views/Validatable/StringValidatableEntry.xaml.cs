@@ -157,6 +157,7 @@ namespace TortaTra.Mobile.PRO.Views.Validatable
                 // method. The EndsWith("*") check above makes that nested call return without
                 // adding a second asterisk.
                 Placeholder += " *";
+                IsRequired = true;
             }
         }
     }
