@@ -57,6 +57,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
         /// or searching sets it back to 1.
         /// </summary>
         private int pageNumber = 1;
+        private int _loadVersion;
+        private bool _isLoading;
         private string _currentProjectName;
 
         public override string PageTitle => Resources.Resources.SubProjects;
@@ -125,7 +127,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
 
         public ICommand SearchChangedCommand => new AsyncCommand<string>(SearchSubProjectsAsync);
 
-        public ICommand LoadMoreCommand => new AsyncCommand(StartProjectLoad);
+        public ICommand LoadMoreCommand => new AsyncCommand(LoadMoreAsync);
 
         public ProjectSubProjectsViewModel(
             IAppSettingsService appSettingsService,
@@ -165,6 +167,24 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                 return;
             }
 
+            try
+            {
+                await StartProjectLoad();
+            }
+            catch (Exception)
+            {
+                // A failed first load leaves SubProjects null, so the next appearance tries again.
+            }
+        }
+
+        /// <summary>
+        /// Bound to the scroll-end event; it loads the next page once no load is in flight.
+        /// </summary>
+        private async Task LoadMoreAsync()
+        {
+            if (_isLoading)
+                return;
+
             await StartProjectLoad();
         }
 
@@ -183,6 +203,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
             IsBusy = pageNumber == 1;
             IsInfiniteScrollLoading = pageNumber > 1;
             NoSubProjectsAvailable = false;
+            var version = ++_loadVersion;
+            _isLoading = true;
 
             try
             {
@@ -190,8 +212,12 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
             }
             finally
             {
-                IsBusy = false;
-                IsInfiniteScrollLoading = false;
+                if (version == _loadVersion)
+                {
+                    IsBusy = false;
+                    IsInfiniteScrollLoading = false;
+                    _isLoading = false;
+                }
             }
         }
 
@@ -199,6 +225,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
         {
             var accessToken = _appSettingsService.GetAccessToken();
             var currentUserId = _appSettingsService.GetCurrentUserUniqueId();
+            var loadVersion = _loadVersion;
             var pagedSubProjects =
                 await _projectService.GetUserProjectsAsync(
                     currentUserId,
@@ -208,6 +235,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
                     _projectId,
                     orderBy,
                     isDescendingOrder);
+
+            // A newer search or sort started while this page was loading.
+            if (loadVersion != _loadVersion)
+                return;
 
             // Only the latest page is kept here, not the whole result set, and TotalItemsCount
             // comes from the same response.
