@@ -180,7 +180,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Check
             SelectionIsCompleted = ProjectIsSelected && ProductIsSelected;
             if (SelectionIsCompleted)
             {
-                await CheckProductAsync();
+                try
+                {
+                    await CheckProductAsync();
+                }
+                catch (Exception)
+                {
+                    // The check could not be made; the frames keep their state.
+                }
             }
         }
 

@@ -120,7 +120,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
             if (Companies.Any())
                 return;
 
-            await LoadCompaniesAsync();
+            try
+            {
+                await LoadCompaniesAsync();
+            }
+            catch (Exception)
+            {
+                // No company is loaded, so the next appearance tries again.
+            }
             // Shares the same collection instance, so companies added by later pages show up until
             // the first search replaces it with a copy.
             VisibleCompanies = Companies;
@@ -183,7 +190,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
                         // continues from the last page fetched.
                         _currentIndex++;
 
-                        await LoadCompaniesAsync();
+                        try
+                        {
+                            await LoadCompaniesAsync();
+                        }
+                        catch (Exception)
+                        {
+                            // A failed page stops the paging.
+                        }
                     }
                 }
             }

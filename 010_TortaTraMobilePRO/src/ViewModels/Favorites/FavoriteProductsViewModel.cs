@@ -127,7 +127,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
                 return;
             }
 
-            await LoadProductsAsync();
+            try
+            {
+                await LoadProductsAsync();
+            }
+            catch (Exception)
+            {
+                // No product is loaded, so the next appearance tries again.
+            }
 
             // Filters are created after the first load, so any search before that runs with
             // ProductFilters still null.

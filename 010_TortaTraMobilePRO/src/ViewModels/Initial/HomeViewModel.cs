@@ -142,6 +142,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Initial
             {
                 await ValidateUserConsentsAsync();
             }
+            catch (Exception)
+            {
+                // The consents could not be checked; the next appearance checks them again.
+            }
             finally
             {
                 ConsentsAreLoading = false;

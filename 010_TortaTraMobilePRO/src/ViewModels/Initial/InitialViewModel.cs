@@ -77,7 +77,16 @@ namespace TortaTra.Mobile.PRO.ViewModels.Initial
             string currentAppVersion = _appInfoService.GetAppCurrentVersion();
             // The result is used without a null check. A forced update takes priority over a
             // recommended one, and both take priority over sign-in state.
-            CheckAppVersionData checkAppVersionData = await _apiConnectService.CheckAppVersion(Device.RuntimePlatform, currentAppVersion);
+            CheckAppVersionData checkAppVersionData;
+            try
+            {
+                checkAppVersionData = await _apiConnectService.CheckAppVersion(Device.RuntimePlatform, currentAppVersion);
+            }
+            catch (Exception)
+            {
+                // The version could not be checked; continue with the login-based start page.
+                checkAppVersionData = new CheckAppVersionData();
+            }
 
             if (checkAppVersionData.ForceUpdate)
             {
@@ -96,7 +105,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Initial
                 await _navigationService.NavigateToAsync<MainViewModel>(true);
             }
 
-            // Not reached if the version check or navigation throws, so IsBusy would stay true.
+            // Not reached if navigation throws, so IsBusy would stay true.
             IsBusy = false;
         }
 

@@ -126,6 +126,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
                 Suppliers = new ObservableCollection<Supplier>(await SearchSuppliersForCurrentPageAsync());
                 NoSupplierAvailable = !Suppliers.Any();
             }
+            catch (Exception)
+            {
+                // Suppliers stays null, so the next appearance searches again.
+            }
             finally
             {
                 IsBusy = false;
@@ -148,9 +152,16 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
             }
 
             _pageNumber++;
-            foreach (var nextSupplier in await SearchSuppliersForCurrentPageAsync())
+            try
             {
-                Suppliers.Add(nextSupplier);
+                foreach (var nextSupplier in await SearchSuppliersForCurrentPageAsync())
+                {
+                    Suppliers.Add(nextSupplier);
+                }
+            }
+            catch (Exception)
+            {
+                // A failed page stops the paging.
             }
         }
 

@@ -114,6 +114,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
                 // user's type selections survive later appearances.
                 this.CreateFilterOptions();
             }
+            catch (Exception)
+            {
+                // Documents stays null, so the next appearance tries the fetch again.
+            }
             finally
             {
                 IsBusy = false;

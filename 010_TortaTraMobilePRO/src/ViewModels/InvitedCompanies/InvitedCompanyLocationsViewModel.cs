@@ -64,6 +64,11 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
             {
                 await this.LoadProjectsOnMapAsync();
             }
+            catch (Exception)
+            {
+                // Locations goes back to null, so the next appearance tries the load again.
+                Locations = null;
+            }
             finally
             {
                 IsBusy = false;

@@ -102,6 +102,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
                     this.NoPicturesAvailable = true;
                 }
             }
+            catch (Exception)
+            {
+                // PictureIds stays null, so the next appearance loads again.
+            }
             finally
             {
                 IsBusy = false;

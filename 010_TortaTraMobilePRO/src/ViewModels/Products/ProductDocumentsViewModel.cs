@@ -115,8 +115,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
         }
 
         /// <summary>
-        /// async void because it is an event handler; an exception from the fetch is not caught
-        /// here, only IsBusy is reset.
+        /// async void because it is an event handler; an exception from the fetch is caught
+        /// here, and IsBusy is reset.
         /// </summary>
         public override async void OnViewAppearing(object sender, EventArgs e)
         {
@@ -149,6 +149,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
                 }
 
                 CreateSortingOptions();
+            }
+            catch (Exception)
+            {
+                // Documents stays null, so the next appearance tries the fetch again.
             }
             finally
             {

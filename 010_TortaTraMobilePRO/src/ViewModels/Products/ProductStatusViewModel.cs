@@ -161,6 +161,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
                 // If the service returns null, the guard above lets the next appearance try again.
                 NonCompliantDescriptions = await _productService.GetNonComplianceDetailsForProductAsync(Product.ProductDistributorId, userId, country, accessToken, _projectId);
             }
+            catch (Exception)
+            {
+                // NonCompliantDescriptions stays null, so the next appearance tries again.
+            }
             finally
             {
                 IsBusy = false;

@@ -203,7 +203,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
                     // The page index is advanced before the request; a failed load leaves it
                     // advanced.
                     _currentIndex++;
-                    await LoadMoreProductsAsync();
+                    try
+                    {
+                        await LoadMoreProductsAsync();
+                    }
+                    catch (Exception)
+                    {
+                        // A failed or cancelled page stops the paging.
+                    }
                 }
             }
         }

@@ -169,7 +169,14 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
             if (lastProduct != null && lastProduct.Data.ProductDistributorId == item.Data.ProductDistributorId)
             {
                 _currentIndex++;
-                await LoadMoreProductsAsync();
+                try
+                {
+                    await LoadMoreProductsAsync();
+                }
+                catch (Exception)
+                {
+                    // A failed or cancelled page stops the paging.
+                }
             }
         }
         async Task LoadMoreProductsAsync()

@@ -151,6 +151,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
 
                 CreateSortingOptions();
             }
+            catch (Exception)
+            {
+                // SubContractors stays null, so the next appearance fetches again.
+            }
             finally
             {
                 IsBusy = false;

@@ -142,7 +142,15 @@ namespace TortaTra.Mobile.PRO.ViewModels.Scan
 
                 // IsLoadingScanner stays true until the scanner call returns, including while a
                 // scanned code is being processed.
-                await StartScanningAsync();
+                try
+                {
+                    await StartScanningAsync();
+                }
+                catch (Exception)
+                {
+                    // The scan could not be processed, so the next appearance scans again.
+                    _isScanning = false;
+                }
                 IsLoadingScanner = false;
             }
         }

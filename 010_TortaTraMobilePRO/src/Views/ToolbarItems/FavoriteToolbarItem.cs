@@ -64,15 +64,22 @@ namespace TortaTra.Mobile.PRO.Views.ToolbarItems
             // at the moment of the tap.
             var toggleStatus = Product.IsFavorite;
 
-            if (toggleStatus)
+            try
             {
-                await _productService.RemoveProductFromFavoritesAsync(userId, Product.ProductDistributorId, Product, accessToken);
-                _alertService.DisplayShortAlert(Resources.Resources.SuccessfullyRemovedFromFavorite);
+                if (toggleStatus)
+                {
+                    await _productService.RemoveProductFromFavoritesAsync(userId, Product.ProductDistributorId, Product, accessToken);
+                    _alertService.DisplayShortAlert(Resources.Resources.SuccessfullyRemovedFromFavorite);
+                }
+                else
+                {
+                    await _productService.AddProductToFavoritesAsync(userId, Product.ProductDistributorId, Product, accessToken);
+                    _alertService.DisplayShortAlert(Resources.Resources.SuccessfullyAddedToFavorite);
+                }
             }
-            else
+            catch (System.Exception)
             {
-                await _productService.AddProductToFavoritesAsync(userId, Product.ProductDistributorId, Product, accessToken);
-                _alertService.DisplayShortAlert(Resources.Resources.SuccessfullyAddedToFavorite);
+                // The favourite status did not change, so the icon stays as it is.
             }
 
             // This reads Product.IsFavorite again, so the icon changes only if the service call
