@@ -143,7 +143,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
                 _hasNextPage = false;
 
                 // Get favorite companies.
-                var currentDistributorId = _appSettingsService.GetAccessToken();
+                var accessToken = _appSettingsService.GetAccessToken();
                 var currentUserUniqueId = _appSettingsService.GetCurrentUserUniqueId();
 
                 // Passing SearchText = "" clears the search on every load, and its setter
@@ -153,7 +153,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
                     SearchText = "",
                     _currentIndex,
                     30,
-                    currentDistributorId);
+                    accessToken);
 
                 // If we got a page of favorites then add them to the collection
                 if (pagedCompanies != null && pagedCompanies.Results != null && pagedCompanies.Results.Any())
