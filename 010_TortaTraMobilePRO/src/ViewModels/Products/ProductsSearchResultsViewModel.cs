@@ -249,7 +249,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
             _hasNextPage = false;
 
             var accessToken = _appSettingsService.GetAccessToken();
-            var deviceUniqueIdentifier = _appSettingsService.GetCurrentUserUniqueId();
+            var currentUserUniqueId = _appSettingsService.GetCurrentUserUniqueId();
 
             // Pages are 30 items long and indexed by _currentIndex from 0, so the third page is
             // index 2 and holds items 60 to 89.
@@ -258,7 +258,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
                 _currentIndex,
                 30,
                 true,
-                deviceUniqueIdentifier,
+                currentUserUniqueId,
                 accessToken,
                 cancellationToken: CancellationTokenSource.Token);
 
