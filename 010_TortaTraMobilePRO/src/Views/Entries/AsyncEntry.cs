@@ -69,9 +69,9 @@ namespace TortaTra.Mobile.PRO.Views.Entries
             // meanwhile, this call gives up and a later keystroke's call takes over. Typing "ab"
             // quickly: the "a" call sees "ab" and returns, so only the "b" call can run the
             // command.
-            var searchUrl = Text;
+            var capturedText = Text;
             await Task.Delay(500);
-            if (searchUrl != Text)
+            if (capturedText != Text)
                 return;
 
             if (CancellationTokenSource != null && !CancellationTokenSource.IsCancellationRequested && TextUpdateCommand != null && TextUpdateCommand.CanExecute(null))
