@@ -188,13 +188,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
 			{
 				var accessToken = _appSettingsService.GetAccessToken();
                 var userId = _appSettingsService.GetCurrentUserUniqueId();
-                // userProjectId and userId are both read from GetCurrentUserUniqueId, so they
-                // always hold the same value.
-                var userProjectId = _appSettingsService.GetCurrentUserUniqueId();
 
 				var productIds = Products.Select(p => p.ProductDistributorId).ToList();
 
-				var productsPosted = await _productService.AddProductsToProjectAsync(userProjectId, ProjectId.Value, productIds, _productsAddedFromScan, accessToken);
+				var productsPosted = await _productService.AddProductsToProjectAsync(userId, ProjectId.Value, productIds, _productsAddedFromScan, accessToken);
 				// When the service reports failure nothing else happens: no alert is shown and the
 				// selection is kept for another try.
 				if (productsPosted)
