@@ -92,7 +92,7 @@ namespace TortaTra.Mobile.PRO.Tests.Products
         [InlineData(true)]
         public async Task A_scanned_product_joins_the_selection_once(bool alreadySelected)
         {
-            // The product map the app's start adds (App.ConfigureMapper, issue 13's).
+            // The product map the app's start adds (App.ConfigureMapper).
             Mapper.Reset();
             AutoMapper.Configuration.Configure(cfg => cfg.CreateMap<Product, MessagedObservableProduct>()
                 .ForMember(dest => dest.ReceiverId, opt => opt.Ignore())
