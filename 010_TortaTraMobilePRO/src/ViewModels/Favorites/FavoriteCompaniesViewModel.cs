@@ -92,7 +92,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
                 {
                     searchText = value;
                     OnPropertyChanged("SearchText");
-                    FilterVisibleProducts();
+                    FilterVisibleCompanies();
                 }
             }
         }
@@ -203,7 +203,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
             }
         }
 
-        private void FilterVisibleProducts()
+        private void FilterVisibleCompanies()
         {
             if (!string.IsNullOrWhiteSpace(searchText))
             {

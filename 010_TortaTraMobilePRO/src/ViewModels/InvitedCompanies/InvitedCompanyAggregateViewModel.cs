@@ -76,13 +76,13 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
             // fetch is not observed here.
             if (string.IsNullOrEmpty(InvitedCompanyName))
             {
-                LoadProjectNameAsync();
+                LoadInvitedCompanyNameAsync();
             }
 
             LoadPages();
         }
 
-        private async Task LoadProjectNameAsync()
+        private async Task LoadInvitedCompanyNameAsync()
         {
             var accessToken = _appSettingsService.GetAccessToken();
             var companyInfo = await _invitedCompanyService.GetInvitedCompanyInfoAsync(_parentProjectId, _invitedCompanyId, accessToken);

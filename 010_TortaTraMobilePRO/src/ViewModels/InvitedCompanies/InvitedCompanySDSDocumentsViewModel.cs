@@ -109,9 +109,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
                     this.Documents = new ObservableCollection<Document>(this._allDocuments);
                 }
 
-                // Although it is named CreateFilterOptions, it fills SortingOptions, and only when
-                // they are not set yet.
-                this.CreateFilterOptions();
+                // Fills SortingOptions, and only when they are not set yet.
+                this.CreateSortingOptions();
             }
             catch (Exception)
             {
@@ -164,7 +163,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
             }
         }
 
-        private void CreateFilterOptions()
+        private void CreateSortingOptions()
         {
             if (this.SortingOptions != null && this.SortingOptions.Any())
             {

@@ -131,7 +131,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
 
                 // Built after the load so the sort picker is filled even when there are no
                 // documents.
-                CreateFilterOptions();
+                CreateSortingOptions();
             }
             catch (Exception ex)
             {
@@ -190,7 +190,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
         /// <summary>
         /// Keeps an existing non-empty option list, so the user's selection survives a reload.
         /// </summary>
-        private void CreateFilterOptions()
+        private void CreateSortingOptions()
         {
             if (SortingOptions != null && SortingOptions.Any())
                 return;
