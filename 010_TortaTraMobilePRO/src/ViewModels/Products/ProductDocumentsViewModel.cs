@@ -172,9 +172,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
         private async Task SortDocumentsAsync()
         {
             // Null when no option is selected, in which case the sort is passed a null option.
-            var o = SortingOptions.FirstOrDefault(so => so.IsSelected);
-
-            _currentSortingOption = o;
+            _currentSortingOption = SortingOptions.FirstOrDefault(so => so.IsSelected);
 
             await RefreshDocumentsAsync();
         }
