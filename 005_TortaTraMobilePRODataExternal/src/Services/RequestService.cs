@@ -396,12 +396,12 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
 
                         if (errorCode.HasValue)
                         {
-                            string query = _errorResolveService.GetErrorMessageByCode(errorCode.Value);
+                            string userFriendlyMessage = _errorResolveService.GetErrorMessageByCode(errorCode.Value);
 
                             // Only codes with a localized message become AppUserException; the
                             // rest fall through to a generic exception.
-                            if (!string.IsNullOrEmpty(query))
-                                throw new AppUserException(message, query, errorCode.Value);
+                            if (!string.IsNullOrEmpty(userFriendlyMessage))
+                                throw new AppUserException(message, userFriendlyMessage, errorCode.Value);
                         }
 
                         throw new Exception(message);

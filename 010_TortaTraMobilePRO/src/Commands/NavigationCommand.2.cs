@@ -51,8 +51,8 @@ namespace TortaTra.Mobile.PRO.Commands {
             // A null parameter falls through to parameterless navigation rather than being passed
             // as a default TParameter.
             if (parameter != null && parameter is TParameter) {
-                var navFrom = (TParameter)parameter;
-                await _navigationService.NavigateToAsync<TViewModel, TParameter>(navFrom, false);
+                var navigationParameter = (TParameter)parameter;
+                await _navigationService.NavigateToAsync<TViewModel, TParameter>(navigationParameter, false);
                 return;
             }
 

@@ -190,15 +190,15 @@ namespace TortaTra.Mobile.PRO.Services
 
                 try
                 {
-                    var checkAppVersionWith = await _apiConnectService.CheckAppVersion(
+                    var checkAppVersionData = await _apiConnectService.CheckAppVersion(
                         Device.RuntimePlatform,
                         currentVersion);
 
-                    if (checkAppVersionWith.ForceUpdate)
+                    if (checkAppVersionData.ForceUpdate)
                     {
                         newPage = _viewFactory.Resolve<ForceUpdateViewModel>();
                     }
-                    else if (checkAppVersionWith.RecommendUpdate)
+                    else if (checkAppVersionData.RecommendUpdate)
                     {
                         newPage = _viewFactory.Resolve<RecommendUpdateViewModel>();
                     }

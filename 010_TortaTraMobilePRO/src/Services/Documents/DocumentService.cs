@@ -126,9 +126,9 @@ namespace TortaTra.Mobile.PRO.Services.Documents
                 return;
             }
 
-            var fileByteArray = await _webOperationsService.DownloadAndSaveFileFromUrlAsync(documentUri, fileExtension, documentName);
+            var savedFilePath = await _webOperationsService.DownloadAndSaveFileFromUrlAsync(documentUri, fileExtension, documentName);
 
-            await _fileStorageService.OpenFileExternalAsync(fileByteArray);
+            await _fileStorageService.OpenFileExternalAsync(savedFilePath);
         }
 
         /// <summary>

@@ -150,7 +150,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Check
         /// A second overload is needed because the cell publishes as CheckProductCell rather than
         /// ViewModelBase, so it needs its own subscription.
         /// </summary>
-        private void ProductsSelected(CheckProductCell viewModelBase, ProductSelectedParameter productSelectedParameter)
+        private void ProductsSelected(CheckProductCell cell, ProductSelectedParameter productSelectedParameter)
         {
             ParseProductsAddedParameter(productSelectedParameter);
         }
@@ -215,9 +215,9 @@ namespace TortaTra.Mobile.PRO.ViewModels.Check
                 // Only the first product is checked. The id is kept in a field so the feedback and
                 // info commands navigate with the same product.
                 _productDistributorId = Products.Select(p => p.ProductDistributorId).FirstOrDefault();
-                var productContainsProduct = await _productService.CheckProductInProjectAsync(_productDistributorId, ProjectId.Value, accessToken);
-                ShowProductExistsFrame = productContainsProduct;
-                ShowProductNotFoundFrame = !productContainsProduct;
+                var projectContainsProduct = await _productService.CheckProductInProjectAsync(_productDistributorId, ProjectId.Value, accessToken);
+                ShowProductExistsFrame = projectContainsProduct;
+                ShowProductNotFoundFrame = !projectContainsProduct;
             }
             finally
             {

@@ -140,9 +140,9 @@ namespace TortaTra.Mobile.PRO.ViewModels.InvitedCompanies
 
         private void MarkProductsAsUnActionable()
         {
-            foreach (var project in this._allProducts)
+            foreach (var product in this._allProducts)
             {
-                project.AllowActions = false;
+                product.AllowActions = false;
             }
         }
 

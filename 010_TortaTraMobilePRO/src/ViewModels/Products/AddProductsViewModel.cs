@@ -131,12 +131,12 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
 			ParseProductsAddedParameter(productsAddedParameter);
 		}
 		
-		private void ProductsSelected(SelectableProductCell viewModelBase, ProductsAddedParameter productsAddedParameter)
+		private void ProductsSelected(SelectableProductCell cell, ProductsAddedParameter productsAddedParameter)
 		{
 			ParseProductsAddedParameter(productsAddedParameter);
 		}
 		
-		private void ProductsSelected(SelectedProductCell viewModelBase, ProductsAddedParameter productsAddedParameter)
+		private void ProductsSelected(SelectedProductCell cell, ProductsAddedParameter productsAddedParameter)
 		{
 			ParseProductsAddedParameter(productsAddedParameter);
 		}

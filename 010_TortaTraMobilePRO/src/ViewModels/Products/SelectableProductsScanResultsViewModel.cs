@@ -273,13 +273,13 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
             return products;
         }
 
-        private void ToggleSelectedProducts(IEnumerable<SelectableData<MessagedObservableProduct>> selectableSearchedProjects)
+        private void ToggleSelectedProducts(IEnumerable<SelectableData<MessagedObservableProduct>> selectableSearchedProducts)
         {
             if (_selectedProducts != null && _selectedProducts.Any())
             {
                 foreach (var product in _selectedProducts)
                 {
-                    var foundProduct = selectableSearchedProjects.FirstOrDefault(sp => sp.Data.ProductDistributorId == product.ProductDistributorId);
+                    var foundProduct = selectableSearchedProducts.FirstOrDefault(sp => sp.Data.ProductDistributorId == product.ProductDistributorId);
 
                     // Disabled (locked) rows are never switched to Selected, even when they are
                     // among the picks.

@@ -235,9 +235,9 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
 
             // HasMore is read only when the page has results, so an empty page always ends paging.
             _hasNextPage = results.HasMore;   
-            var selectableSearchedProjects = Mapper.Map<List<SelectableData<MessagedObservableProduct>>>(results.Results);
-            ToggleSelectedProducts(selectableSearchedProjects);
-            return selectableSearchedProjects;
+            var selectableSearchedProducts = Mapper.Map<List<SelectableData<MessagedObservableProduct>>>(results.Results);
+            ToggleSelectedProducts(selectableSearchedProducts);
+            return selectableSearchedProducts;
         }
 
         /// <summary>
@@ -245,13 +245,13 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
         /// ProductDistributorId. This keeps the selection visible across pages and new searches.
         /// Disabled cells are never marked as selected.
         /// </summary>
-        void ToggleSelectedProducts(IEnumerable<SelectableData<MessagedObservableProduct>> selectableSearchedProjects)
+        void ToggleSelectedProducts(IEnumerable<SelectableData<MessagedObservableProduct>> selectableSearchedProducts)
         {
             if (_selectedProducts != null && _selectedProducts.Any())
             {
                 foreach (MessagedObservableProduct product in _selectedProducts)
                 {
-                    SelectableData<MessagedObservableProduct> foundSelectedProduct = selectableSearchedProjects.FirstOrDefault(sp => sp.Data.ProductDistributorId == product.ProductDistributorId);
+                    SelectableData<MessagedObservableProduct> foundSelectedProduct = selectableSearchedProducts.FirstOrDefault(sp => sp.Data.ProductDistributorId == product.ProductDistributorId);
 
                     if (foundSelectedProduct != null && foundSelectedProduct.Status != CellStatus.Disabled)
                     {

@@ -215,12 +215,12 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
             _hasNextPage = false;
 
             string accessToken = _appSettingsService.GetAccessToken();
-            Guid workerId = _appSettingsService.GetCurrentUserUniqueId();
+            Guid currentUserUniqueId = _appSettingsService.GetCurrentUserUniqueId();
 
             // The page size of 30 here decides how far apart the page indexes are. Every request
             // uses the same CancellationTokenSource, so replacing or cancelling it affects the
             // requests that follow.
-            SearchResult<Product> searchResult = await _productService.SearchProductsAsync(SearchText, _currentIndex, 30, true, workerId, accessToken, _projectId, CancellationTokenSource.Token, true);
+            SearchResult<Product> searchResult = await _productService.SearchProductsAsync(SearchText, _currentIndex, 30, true, currentUserUniqueId, accessToken, _projectId, CancellationTokenSource.Token, true);
 
             // A null result, null Results or no rows all give an empty list, never null, so
             // callers can add it or wrap it without checking.

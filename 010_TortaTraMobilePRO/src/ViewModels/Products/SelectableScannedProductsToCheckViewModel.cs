@@ -188,11 +188,11 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
             _hasNextPage = false;
 
             string accessToken = _appSettingsService.GetAccessToken();
-            Guid workerId = _appSettingsService.GetCurrentUserUniqueId();
+            Guid currentUserUniqueId = _appSettingsService.GetCurrentUserUniqueId();
 
             // Sends SearchText and the workplace with a page size of 30. An empty result returns
             // an empty list rather than null.
-            SearchResult<Product> searchResult = await _productService.SearchProductsAsync(SearchText, _currentIndex, 30, true, workerId, accessToken, _projectId, CancellationTokenSource.Token, true);
+            SearchResult<Product> searchResult = await _productService.SearchProductsAsync(SearchText, _currentIndex, 30, true, currentUserUniqueId, accessToken, _projectId, CancellationTokenSource.Token, true);
 
             if (searchResult?.Results == null || !searchResult.Results.Any())
             {

@@ -217,8 +217,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
         {
             // Cancelling returns before IsBusy is set, so the busy indicator is never shown for a
             // declined removal.
-            var deleteVisitConfirmation = await App.DisplayConfirmationAlertAsync(Resx.Confirmation, Resx.ConfirmProductRemovalFromProject, Resx.Delete, Resx.Cancel);
-            if (deleteVisitConfirmation == false)
+            var confirmed = await App.DisplayConfirmationAlertAsync(Resx.Confirmation, Resx.ConfirmProductRemovalFromProject, Resx.Delete, Resx.Cancel);
+            if (confirmed == false)
             {
                 return;
             }

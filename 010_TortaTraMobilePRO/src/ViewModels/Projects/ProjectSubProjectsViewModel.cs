@@ -359,9 +359,9 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
         {
             // Only name sorting is supported. The selected option decides the direction, and with
             // nothing selected the order is ascending.
-            var sortingBtn = SortingOptions.FirstOrDefault(so => so.IsSelected);
+            var selectedSortingOption = SortingOptions.FirstOrDefault(so => so.IsSelected);
 
-            _currentSortingOption = sortingBtn;
+            _currentSortingOption = selectedSortingOption;
             orderBy = ProjectHierarchyOrderByEnum.Name;
             isDescendingOrder = _currentSortingOption != null &&
                                 _currentSortingOption.SortingOption == SortingOption.Descending;
