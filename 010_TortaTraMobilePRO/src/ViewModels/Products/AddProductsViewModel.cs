@@ -280,7 +280,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
 		{
 			_messagingService.Subscribe<ViewModelBase, int>(
 				this,
-				"projects_selected_for_add_product", 
+				MessageKey, 
 				ProjectsSelected);
 
 			_messagingService.Subscribe<ViewModelBase, ProductsAddedParameter>(

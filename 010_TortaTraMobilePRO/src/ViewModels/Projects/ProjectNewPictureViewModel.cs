@@ -309,7 +309,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Projects
 
         public void SubscribeForMessages()
         {
-            _messagingService.Subscribe<ViewModelBase, int>(this, "project_selected_for_add_image", ProjectsSelected);
+            _messagingService.Subscribe<ViewModelBase, int>(this, MessageKey, ProjectsSelected);
             _messagingService.Subscribe<ViewModelBase, ImageEditedParameter>(this, "image_edited", ImageEdited);
         }
     }
