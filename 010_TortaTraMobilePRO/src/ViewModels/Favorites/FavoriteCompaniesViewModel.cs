@@ -168,7 +168,6 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
                         Companies.Add(company);
                     }
                 }
-                var populated = Companies.Any();
             }
             finally
             {

@@ -226,7 +226,6 @@ namespace TortaTra.Mobile.PRO.ViewModels.Products
             {
                 // Call the search products
                 IList<MessagedObservableProduct> products = await SearchProductsForCurrentIndex();
-                var singleSearch = products.FirstOrDefault();
 
                 Products = new ObservableCollection<MessagedObservableProduct>(products);
                 NoProductsAvailable = !Products.Any();

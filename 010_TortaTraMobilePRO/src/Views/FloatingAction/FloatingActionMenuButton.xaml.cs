@@ -135,7 +135,7 @@ namespace TortaTra.Mobile.PRO.Views.FloatingAction
             if (MenuItems == null || !MenuItems.Any())
                 return;
 
-            var parent = (this as View).GetParentView();
+            var parent = this.GetParentView();
             if (parent == null)
                 return;
 

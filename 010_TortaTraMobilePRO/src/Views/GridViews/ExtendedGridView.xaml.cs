@@ -71,8 +71,6 @@ namespace TortaTra.Mobile.PRO.Views.GridViews
         /// </summary>
         public async Task ScrollToBottomAsync()
         {
-            var size = MainScrollView.ContentSize.Height;
-
             await MainScrollView.ScrollToAsync(0, MainScrollView.ContentSize.Height, true);
         }
 

@@ -262,7 +262,7 @@ namespace TortaTra.Mobile.PRO.Views.ListViews
             if (!selectedItems.SequenceEqual(_reportedSelection))
             {
                 _reportedSelection = selectedItems;
-                ExecuteCommand(ItemsSelectedCommand, (IList)selectedItems);
+                ExecuteCommand(ItemsSelectedCommand, selectedItems);
             }
         }
 

@@ -112,7 +112,7 @@ namespace TortaTra.Mobile.PRO.Views.Validatable
             OpenPictureCommand = new AsyncCommand(OpenPictureAsync);
             // Runs after the ReceiverId initializer, so the subscription uses this instance's key.
             SubscribeForMessages();
-            ((BindableObject)this.Content).BindingContext = this;
+            this.Content.BindingContext = this;
         }
 
         private void ValidateImage()
