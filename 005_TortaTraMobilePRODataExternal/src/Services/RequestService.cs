@@ -24,8 +24,8 @@ using Task = System.Threading.Tasks.Task;
 namespace TortaTra.Mobile.PRO.Data.External.Services
 {
     /// <summary>
-    /// Shared HTTP client for all API calls. Default headers live on one HttpClient, so each call
-    /// resets them before sending.
+    /// Shared HTTP client for all API calls. Each call sets its headers on its own request, so
+    /// calls running at the same time keep their own token.
     /// </summary>
     public class RequestService : IRequestService
     {
@@ -76,21 +76,22 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
         /// </summary>
         public async Task<TData> GetDataAsync<TData>(Uri requestUri, string accessToken = null, CancellationToken cancellationToken = default, bool throwOnNotFound = true, bool withLogs = false)
         {
-            AddDefaultHeaders();
+            var request = new HttpRequestMessage(HttpMethod.Get, requestUri);
+            AddDefaultHeaders(request);
 
             // The passed token is only a signal; a fresh token from the cache is used when a
             // signed-in user is stored.
             if (!string.IsNullOrEmpty(accessToken))
-                AddAuthorizationHeader(await GetValidTokenAsync(accessToken));
+                AddAuthorizationHeader(request, await GetValidTokenAsync(accessToken));
 
             HttpResponseMessage response;
 
             // A default token is sent through the overload without one, so the request only ends
             // at the five-minute timeout.
             if (cancellationToken == default)
-                response = await _httpClient.GetAsync(requestUri);
+                response = await _httpClient.SendAsync(request);
             else
-                response = await _httpClient.GetAsync(requestUri, cancellationToken);
+                response = await _httpClient.SendAsync(request, cancellationToken);
 
             var json = await response.Content.ReadAsStringAsync();
 
@@ -149,14 +150,15 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
 
         public async Task<bool> DeleteDataAsync(Uri requestUri, string accessToken = null)
         {
-            AddDefaultHeaders();
+            var request = new HttpRequestMessage(HttpMethod.Delete, requestUri);
+            AddDefaultHeaders(request);
 
             if (!string.IsNullOrEmpty(accessToken))
-                AddAuthorizationHeader(await GetValidTokenAsync(accessToken));
+                AddAuthorizationHeader(request, await GetValidTokenAsync(accessToken));
 
             // Only the status is checked; error bodies from delete, put and head calls are never
             // turned into exceptions.
-            var response = await _httpClient.DeleteAsync(requestUri);
+            var response = await _httpClient.SendAsync(request);
 
             return response.IsSuccessStatusCode;
 
@@ -164,40 +166,41 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
 
         public async Task<bool> PutDataAsync(Uri requestUri, object bodyContent = null, System.IO.Stream streamContent = null, string accessToken = null)
         {
-            AddDefaultHeaders();
+            var request = new HttpRequestMessage(HttpMethod.Put, requestUri);
+            AddDefaultHeaders(request);
 
             if (!string.IsNullOrEmpty(accessToken))
-                AddAuthorizationHeader(await GetValidTokenAsync(accessToken));
+                AddAuthorizationHeader(request, await GetValidTokenAsync(accessToken));
 
-            var httpContent = BuildHttpContent(bodyContent, streamContent);
+            request.Content = BuildHttpContent(bodyContent, streamContent);
 
-            var response = await _httpClient.PutAsync(requestUri, httpContent);
+            var response = await _httpClient.SendAsync(request);
 
             return response.IsSuccessStatusCode;
         }
 
         public async Task<bool> PutDataAsync(Uri requestUri, string accessToken = null, params PostObject[] postObjects)
         {
-            AddDefaultHeaders();
+            var request = new HttpRequestMessage(HttpMethod.Put, requestUri);
+            AddDefaultHeaders(request);
 
             if (!string.IsNullOrEmpty(accessToken))
-                AddAuthorizationHeader(await GetValidTokenAsync(accessToken));
+                AddAuthorizationHeader(request, await GetValidTokenAsync(accessToken));
 
-            var httpContent = BuildHttpContent(postObjects);
+            request.Content = BuildHttpContent(postObjects);
 
-            var response = await _httpClient.PutAsync(requestUri, httpContent);
+            var response = await _httpClient.SendAsync(request);
 
             return response.IsSuccessStatusCode;
         }
 
         public async Task<bool> HeadAsync(Uri requestUri, string accessToken = null)
         {
-            AddDefaultHeaders();
+            var request = new HttpRequestMessage(HttpMethod.Head, requestUri);
+            AddDefaultHeaders(request);
 
             if (!string.IsNullOrEmpty(accessToken))
-                AddAuthorizationHeader(await GetValidTokenAsync(accessToken));
-
-            var request = new HttpRequestMessage(HttpMethod.Head, requestUri);
+                AddAuthorizationHeader(request, await GetValidTokenAsync(accessToken));
 
             var response = await _httpClient.SendAsync(request);
 
@@ -206,37 +209,37 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
 
         private async Task<HttpResponseMessage> PostAsync(Uri requestUri, object bodyContent, System.IO.Stream streamContent, string accessToken)
         {
-            AddDefaultHeaders();
+            var request = new HttpRequestMessage(HttpMethod.Post, requestUri);
+            AddDefaultHeaders(request);
 
             if (!string.IsNullOrEmpty(accessToken))
-                AddAuthorizationHeader(await GetValidTokenAsync(accessToken));
+                AddAuthorizationHeader(request, await GetValidTokenAsync(accessToken));
 
-            var httpContent = BuildHttpContent(bodyContent, streamContent);
+            request.Content = BuildHttpContent(bodyContent, streamContent);
 
-            return await _httpClient.PostAsync(requestUri, httpContent).ConfigureAwait(false);
+            return await _httpClient.SendAsync(request).ConfigureAwait(false);
         }
 
         private async Task<HttpResponseMessage> PostAsync(Uri requestUri, string accessToken, params PostObject[] postObjects)
         {
-            AddDefaultHeaders();
+            var request = new HttpRequestMessage(HttpMethod.Post, requestUri);
+            AddDefaultHeaders(request);
 
             if (!string.IsNullOrEmpty(accessToken))
-                AddAuthorizationHeader(await GetValidTokenAsync(accessToken));
+                AddAuthorizationHeader(request, await GetValidTokenAsync(accessToken));
 
-            var httpContent = BuildHttpContent(postObjects);
+            request.Content = BuildHttpContent(postObjects);
 
-            return await _httpClient.PostAsync(requestUri, httpContent);
+            return await _httpClient.SendAsync(request);
         }
 
         /// <summary>
-        /// Clearing every default header also drops the previous call's bearer token, so anonymous
-        /// calls never reuse it.
+        /// The headers go on this call's own request, so an anonymous call never carries another
+        /// call's bearer token.
         /// </summary>
-        private void AddDefaultHeaders()
+        private void AddDefaultHeaders(HttpRequestMessage request)
         {
-            _httpClient.DefaultRequestHeaders.Clear();
-            _httpClient.DefaultRequestHeaders.Accept.Clear();
-            _httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+            request.Headers.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
         }
 
         /// <summary>
@@ -292,11 +295,11 @@ namespace TortaTra.Mobile.PRO.Data.External.Services
         }
 
         /// <summary>
-        /// Set on the shared client, so it stays until the next AddDefaultHeaders call clears it.
+        /// Set on this call's request only.
         /// </summary>
-        private void AddAuthorizationHeader(string accessToken)
+        private void AddAuthorizationHeader(HttpRequestMessage request, string accessToken)
         {
-            _httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", accessToken);
+            request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", accessToken);
         }
 
         private LoginResultData ExtractLoginResultData(AuthenticationResult authenticationResult)

@@ -1,9 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using Plugin.Settings;
 using TortaTra.Mobile.PRO.Core.Configuration;
 using TortaTra.Mobile.PRO.Core.Enums;
@@ -15,7 +17,8 @@ namespace TortaTra.Mobile.PRO.Tests.DataExternal
 {
     /// <summary>
     /// RequestService against a local listener that answers each request with the status and body
-    /// named in its query, and keeps the Authorization header it was sent.
+    /// named in its query (without a body, the Authorization header it was sent, as JSON), and
+    /// keeps that header.
     /// </summary>
     public class RequestServiceTests : IDisposable
     {
@@ -50,7 +53,7 @@ namespace TortaTra.Mobile.PRO.Tests.DataExternal
                 var context = await _listener.GetContextAsync();
                 _lastAuthorization = context.Request.Headers["Authorization"];
 
-                var body = Encoding.UTF8.GetBytes(context.Request.QueryString["body"] ?? "");
+                var body = Encoding.UTF8.GetBytes(context.Request.QueryString["body"] ?? JsonConvert.SerializeObject(_lastAuthorization));
                 context.Response.StatusCode = int.Parse(context.Request.QueryString["status"]);
                 await context.Response.OutputStream.WriteAsync(body, 0, body.Length);
                 context.Response.Close();
@@ -107,6 +110,18 @@ namespace TortaTra.Mobile.PRO.Tests.DataExternal
 
             Assert.True(await _requestService.DeleteDataAsync(Answer(204)));
             Assert.Null(_lastAuthorization);
+        }
+
+        /// <summary>
+        /// Calls running at the same time, each with its own token, on the one shared service.
+        /// </summary>
+        [Fact]
+        public async Task Calls_at_the_same_time_each_send_their_own_token()
+        {
+            var calls = Enumerable.Range(0, 50).Select(i => Task.Run(() =>
+                _requestService.GetDataAsync<string>(new Uri(_baseUrl + "?status=200"), "token-" + i))).ToArray();
+
+            Assert.Equal(Enumerable.Range(0, 50).Select(i => "Bearer token-" + i), await Task.WhenAll(calls));
         }
 
         public void Dispose()
