@@ -118,6 +118,39 @@ namespace TortaTra.Mobile.PRO.Tests.Jobs
             Assert.IsType<ProductAggregatePage>(_app.Shown);
         }
 
+        /// <summary>
+        /// Ola (Norway) scans 1007, a product only for the United Kingdom.
+        /// </summary>
+        [Fact]
+        public void E2_a_product_only_of_another_country_shows_the_invalid_scan_page_when_signed_in()
+        {
+            Scan(0, "7047770003339");
+
+            Assert.IsType<InvalidScanResultPage>(_app.Shown);
+            Assert.Equal(Strings.YouScannedAProductNotApplicableToCurrentLoggedInUsersCountry, _app.ViewModel<InvalidScanResultViewModel>().ScanResultMessage);
+        }
+
+        /// <summary>
+        /// With the server gone, each scan's lookup fails: the one as the page appears is silent,
+        /// the page's scan button's is shown, and the button scans again each time.
+        /// </summary>
+        [Fact]
+        public void E1_a_scan_whose_lookup_fails_leaves_the_scanner_ready_for_the_next()
+        {
+            _app.StopServer();
+            Scan(-1, "7041234567894");
+
+            foreach (var expected in new[] { 1, 2 })
+            {
+                var before = _app.Alerts.Length;
+                ZXingScannerPage.Present("7041234567894", BarcodeFormat.EAN_13);
+                _app.Execute("ScanCommand");
+                Assert.Equal(before + 1, _app.Alerts.Length);
+            }
+
+            Assert.IsType<ScanPage>(_app.Shown);
+        }
+
         [Fact]
         public void E3_several_matches_to_view_are_listed()
         {

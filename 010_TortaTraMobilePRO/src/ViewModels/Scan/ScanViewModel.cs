@@ -148,8 +148,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Scan
                 }
                 catch (Exception)
                 {
-                    // The scan could not be processed, so the next appearance scans again.
-                    _isScanning = false;
+                    // The scan could not be processed; the next appearance scans again.
                 }
                 IsLoadingScanner = false;
             }
@@ -175,16 +174,21 @@ namespace TortaTra.Mobile.PRO.ViewModels.Scan
             }
 
             _isScanning = true;
-            // A null result means the scan ended without a code, so nothing is navigated to and
-            // the page stays put.
-            BarcodeScanResult result = await _scanService.ScanAsync(true, true);
-            if (result != null)
+            try
             {
-                await ProcessScanResultAsync(result);
+                // A null result means the scan ended without a code, so nothing is navigated to
+                // and the page stays put.
+                BarcodeScanResult result = await _scanService.ScanAsync(true, true);
+                if (result != null)
+                {
+                    await ProcessScanResultAsync(result);
+                }
             }
-            // Not in a finally block, so if processing throws, _isScanning stays true and later
-            // scans return immediately.
-            _isScanning = false;
+            finally
+            {
+                // Also when processing throws, so later scans still run.
+                _isScanning = false;
+            }
         }
 
         private async Task ProcessScanResultAsync(BarcodeScanResult result)
@@ -233,9 +237,8 @@ namespace TortaTra.Mobile.PRO.ViewModels.Scan
 
         private async Task ProcessFoundProductAsync(Business.Models.SearchResult<Business.Models.Product> businessProducts)
         {
-            // Results are never empty here, because the caller only comes here when Any() is true,
-            // so this country branch is not reached from ProcessFoundProductAsync's only caller.
-            if (_appSettingsService.UserIsLoggedIn() && !businessProducts.Results.Any())
+            // A signed-in user is told when none of the matches is for the user's country.
+            if (_appSettingsService.UserIsLoggedIn() && !businessProducts.Results.Any(x => x.CountryIndex == _appSettingsService.GetCurrentUserCountryIndex()))
             {
                 var userCountryIndex = _appSettingsService.GetCurrentUserCountryIndex();
                 businessProducts.Results = businessProducts.Results
