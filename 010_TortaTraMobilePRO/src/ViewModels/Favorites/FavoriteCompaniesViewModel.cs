@@ -128,8 +128,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
             {
                 // No company is loaded, so the next appearance tries again.
             }
-            // Shares the same collection instance, so companies added by later pages show up until
-            // the first search replaces it with a copy.
+            // Shares the same collection instance until a search or a later page refilters it.
             VisibleCompanies = Companies;
         }
 
@@ -146,11 +145,10 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
                 var accessToken = _appSettingsService.GetAccessToken();
                 var currentUserUniqueId = _appSettingsService.GetCurrentUserUniqueId();
 
-                // Passing SearchText = "" clears the search on every load, and its setter
-                // refilters from the companies loaded so far.
+                // Every page is loaded unsearched; the typed search filters them here.
                 var pagedCompanies = await _favoritesService.GetFavoriteCompaniesAsync(
                     currentUserUniqueId,
-                    SearchText = "",
+                    "",
                     _currentIndex,
                     30,
                     accessToken);
@@ -167,6 +165,9 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
                         // Results are appended, so each next page joins the ones loaded before.
                         Companies.Add(company);
                     }
+
+                    // The new page's companies join the visible list under the current search.
+                    FilterVisibleCompanies();
                 }
             }
             finally
@@ -213,8 +214,7 @@ namespace TortaTra.Mobile.PRO.ViewModels.Favorites
             }
             else
             {
-                // A copy, so later pages reach the visible list only after the next filter or
-                // appearance.
+                // A copy; each later page refilters it.
                 VisibleCompanies = new ObservableCollection<Account>(_companies);
             }
         }
