@@ -287,11 +287,13 @@ namespace TortaTra.Mobile.PRO.Views
         /// </summary>
         private void CreateUIElements()
         {
-            // This runs on every change of Filters, so assigning null throws from the
-            // property-changed callback.
+            // This runs on every change of Filters; a null list leaves no chips and no popup
+            // buttons.
             if (Filters == null)
             {
-                throw new ArgumentNullException(nameof(Filters));
+                TappableFramesWrapper.Children.Clear();
+                PopupStackLayout.Children.Clear();
+                return;
             }
 
             // Both lists are rebuilt from scratch, with one hidden chip and one popup button per

@@ -37,6 +37,6 @@ namespace TortaTra.Mobile.PRO.Views
             BindableProperty.Create(nameof(Filter), typeof(FilterModel), typeof(TappableFrame));
         
         public static readonly BindableProperty OnTapCommandProperty =
-            BindableProperty.Create(nameof(OnTapCommand), typeof(Command), typeof(TappableFrame));
+            BindableProperty.Create(nameof(OnTapCommand), typeof(ICommand), typeof(TappableFrame));
     }
 }

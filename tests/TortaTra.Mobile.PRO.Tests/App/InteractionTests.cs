@@ -11,6 +11,7 @@ using TortaTra.Mobile.PRO.DependencyResolution;
 using TortaTra.Mobile.PRO.Pages.Base;
 using TortaTra.Mobile.PRO.Platform;
 using TortaTra.Mobile.PRO.Services.ErrorHandling;
+using TortaTra.Mobile.PRO.Views;
 using TortaTra.Mobile.PRO.Views.ListViews;
 using Xamarin.Forms;
 using Xunit;
@@ -79,6 +80,25 @@ namespace TortaTra.Mobile.PRO.Tests.App
             Assert.Equal(selected, reported.Cast<SelectableData<string>>().Select(r => r.Data));
             Assert.Equal(selected, rows.Where(r => r.Status == CellStatus.Selected).Select(r => r.Data));
             Assert.Same(rows[2], refused);
+        }
+
+        /// <summary>
+        /// The filter bar makes a chip per filter, and none when the view model's list goes back
+        /// to null; a chip keeps whatever tap command it is given.
+        /// </summary>
+        [Fact]
+        public void FilterView_drops_its_chips_when_the_filters_go_to_null_and_a_chip_keeps_any_command()
+        {
+            DependencyResolver.RegisterComponents();
+            var view = new FilterView();
+            var command = new AsyncCommand<FilterModel>(filter => Task.CompletedTask);
+
+            view.Filters = new[] { new FilterModel { Name = "DoP" }, new FilterModel { Name = "SDS" } };
+            var chips = Jobs.AppHarness.All(view).OfType<TappableFrame>().Count();
+            view.Filters = null;
+
+            Assert.Equal((2, 0), (chips, Jobs.AppHarness.All(view).OfType<TappableFrame>().Count()));
+            Assert.Same(command, new TappableFrame { OnTapCommand = command }.OnTapCommand);
         }
 
         [Fact]
